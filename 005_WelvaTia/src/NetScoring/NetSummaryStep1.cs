@@ -9,21 +9,15 @@
  * Invoke.
  */
 using Newtonsoft.Json;
-using BELRERIO.ScoringPaper.Base;
 using BELRERIO.ScoringPaper.Data;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using BELRERIO.ScoringPaper.Data.School.Paper;
 using BELRERIO.ScoringPaper.Data.School.Student;
-using BELRERIO.ScoringPaper.Data.School.ThirdPart;
 using BELRERIO.ScoringPaper.Data.Service;
-using BELRERIO.ScoringPaper.Utility.FileProcess;
-using BELRERIO.ScoringPaper.Utility.Operation;
 using WelvaTia.AnswerPaperDesigner;
 using WelvaTia.Heplers;
 using WelvaTia.OtherSys;
 using WelvaTia.Runtime;
-using WelvaTia.Runtime.Common.DataService;
-using WelvaTia.Runtime.Common.Forms;
 using WelvaTia.WebClient;
 using System;
 using System.Collections.Generic;

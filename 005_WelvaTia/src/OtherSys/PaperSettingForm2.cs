@@ -20,11 +20,7 @@ using BELRERIO.ScoringPaper.Utility;
 using static WelvaTia.Runtime.AnswerPaperSetting;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using BELRERIO.ScoringPaper.Data.Service;
-using WelvaTia.Runtime.Service;
 using BELRERIO.ScoringPaper.Data;
-using BELRERIO.ScoringPaper.SearchField;
-using BELRERIO.ScoringPaper.Data.Download;
-using BELRERIO.ScoringPaper.Data.MySearch;
 using BELRERIO.ScoringPaper.Data.Upload;
 using System.Runtime.InteropServices;
 using PeldeVik;
@@ -1793,12 +1789,12 @@ namespace WelvaTia.OtherSys
 
                 if (_DetectResult.IsCodeMode)
                 {
-                    cutPosition.X = int.Parse(_DetectResult.CodeModeEndPoint.X.ToString().Split('.')[0]);
-                    cutPosition.Y = int.Parse(_DetectResult.CodeModeEndPoint.Y.ToString().Split('.')[0]);
+                    cutPosition.X = int.Parse(_DetectResult.Sheets[0].CodeModeEndPoint.X.ToString().Split('.')[0]);
+                    cutPosition.Y = int.Parse(_DetectResult.Sheets[0].CodeModeEndPoint.Y.ToString().Split('.')[0]);
                 }
                 else
                 {
-                    var it = _DetectResult.StudentInfo[_DetectResult.StudentInfo.Count - 1][_DetectResult.StudentInfo[_DetectResult.StudentInfo.Count - 1].Count - 1];
+                    var it = _DetectResult.Sheets[0].StudentInfo[_DetectResult.Sheets[0].StudentInfo.Count - 1][_DetectResult.Sheets[0].StudentInfo[_DetectResult.Sheets[0].StudentInfo.Count - 1].Count - 1];
                     cutPosition.X = int.Parse((it.P.X + it.S.W).ToString().Split('.')[0]);
                     cutPosition.Y = int.Parse((it.P.Y + it.S.H).ToString().Split('.')[0]);
                 }

@@ -15,7 +15,6 @@ using System.Configuration;
 using System.Linq;
 using System.Windows.Forms;
 using WelvaTia.AnswerPaperDesigner;
-using WelvaTia.AnswerPaperDesigner.ProcessingForm;
 using WelvaTia.Runtime;
 using BELRERIO.ScoringPaper.Data.School.Paper;
 using BELRERIO.ScoringPaper.Data.Service;

@@ -7,6 +7,7 @@ using BELRERIO.ScoringPaper.Data;
 
 namespace WelvaTia.Runtime
 {
+    using WebClient = System.Net.WebClient;
     //更新事件参数
     public class UpdateQueryNewestVersionEventArgs : EventArgs
     {

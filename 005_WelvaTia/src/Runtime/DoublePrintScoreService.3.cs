@@ -14,10 +14,8 @@ using Newtonsoft.Json;
 using BELRERIO.ScoringPaper.Utility;
 using System.IO;
 using System.Drawing.Imaging;
-using TwLib.WinAPI;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using System.Runtime.ExceptionServices;
-using BELRERIO.Data;
 using WelvaTia.AnswerPaperDesigner;
 namespace WelvaTia.Runtime
 {

@@ -1,19 +1,15 @@
 using BELRERIO.ScoringPaper.Data;
-using BELRERIO.ScoringPaper.Data.Config;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using BELRERIO.ScoringPaper.Enums;
-using BELRERIO.ScoringPaper.PictureHelper;
 using BELRERIO.ScoringPaper.Utility;
 using WelvaTia.AnswerPaperDesigner;
 using WelvaTia.Heplers;
-using ScoreDataNew;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Drawing.Imaging;
 using System.Data;
-using ColorHatch;
 
 namespace WelvaTia.Runtime
 {

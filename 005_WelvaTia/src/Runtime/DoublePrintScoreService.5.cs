@@ -1,5 +1,3 @@
-using BELRERIO.ScoringPaper.Data.DataService;
-using BELRERIO.ScoringPaper.Data.Model;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using BELRERIO.ScoringPaper.Data.Service;
 using BELRERIO.ScoringPaper.Data.Upload;

@@ -10,15 +10,12 @@ using BELRERIO.ScoringPaper.Data;
 using BELRERIO.ScoringPaper.Data.PaperJson;
 using BELRERIO.ScoringPaper.Data.Service;
 using WelvaTia.AnswerPaperDesigner;
-using WelvaTia.DLL;
 using WelvaTia.Heplers;
 using WelvaTia.V3;
 using log4net;
 using Newtonsoft.Json;
-using WelvaTia.OperatorConfig;
 using System.Threading;
 using WelvaTia.V3.Service;
-using BELRERIO.ScoringPaper.Data.Enums;
 
 namespace WelvaTia.Runtime
 {

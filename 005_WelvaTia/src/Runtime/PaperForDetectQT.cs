@@ -41,6 +41,11 @@ namespace WelvaTia.Runtime
         {
             Sheets = new List<ThirdSheet>();
         }
+
+        public string CovertToJson()
+        {
+            return BELRERIO.ScoringPaper.Data.Service.JsonService.CovertToJson(this);
+        }
     }
 
     /// <summary>

@@ -16,6 +16,11 @@ namespace WelvaTia.Runtime
         /// <summary>
         /// 網路建置(只納入網路板，一般板不納入)
         /// </summary>
-        Net
+        Net,
+        // Names that callers use for the same types
+        客观题 = TK,
+        StandardScore = Intelligent,
+        质量分析 = Intelligent,
+        SummaryOnlyAnswer = Net
     }
 }

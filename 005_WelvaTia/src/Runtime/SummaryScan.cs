@@ -21,7 +21,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using BELRERIO.ScoringPaper.Data.Model;
 using WelvaTia;
 using WelvaTia.Heplers;
 using WelvaTia.OtherSys;

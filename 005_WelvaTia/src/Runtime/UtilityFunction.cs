@@ -148,6 +148,21 @@ namespace WelvaTia.Runtime
             g.Dispose();
             return dsImage;
         }
+
+        /// <summary>
+        /// 截取图片的一块 (起点 start, 宽 width, 高 height) 另存为 jpg
+        /// </summary>
+        public static void CutImage(this System.Drawing.Image img, string fileName, int width, int height, System.Drawing.Point start)
+        {
+            using (System.Drawing.Bitmap cut = new System.Drawing.Bitmap(width, height))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(cut))
+                {
+                    g.DrawImage(img, new System.Drawing.Rectangle(0, 0, width, height), new System.Drawing.Rectangle(start.X, start.Y, width, height), System.Drawing.GraphicsUnit.Pixel);
+                }
+                cut.Save(fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+        }
         #endregion
     }
 

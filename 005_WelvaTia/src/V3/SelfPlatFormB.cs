@@ -31,6 +31,7 @@ using BELRERIO.ScoringPaper.Data.School;
 using BELRERIO.ScoringPaper.Data.School.Student;
 using BELRERIO.ScoringPaper.Data.School.Paper;
 using BELRERIO.ScoringPaper.Data.PaperJson;
+using List = BELRERIO.ScoringPaper.Data.School.Student.List;
 
 namespace WelvaTia.V3
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelvaTia.Extension;
 using log4net;
 using System.Windows.Forms;
 

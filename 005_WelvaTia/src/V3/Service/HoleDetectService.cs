@@ -10,6 +10,7 @@ using WelvaTia.Runtime;
 using WelvaTia.V3.Domain;
 using WelvaTia.V3.Utils;
 using WelvaTia.WebClient;
+using ThreadObject = WelvaTia.Runtime.ThreadObject;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
