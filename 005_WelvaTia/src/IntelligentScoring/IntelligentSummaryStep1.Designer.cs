@@ -221,7 +221,6 @@ namespace WelvaTia.IntelligentScoring
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1308, 511);
             this.Controls.Add(this.panel1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MinimizeBox = false;
             this.Name = "IntelligentSummaryStep1";
             this.Text = "阅卷系统";

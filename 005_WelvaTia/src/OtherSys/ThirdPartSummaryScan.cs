@@ -2514,7 +2514,6 @@ namespace WelvaTia.OtherSys
 			base.ClientSize = new System.Drawing.Size(1308, 511);
 			base.Controls.Add(this.panelB);
 			base.Controls.Add(this.panelTool);
-			base.Icon = (System.Drawing.Icon)componentResourceManager.GetObject("$this.Icon");
 			base.MinimizeBox = false;
 			base.Name = "ThirdPartSummaryScan";
 			base.ShowInTaskbar = false;

@@ -4074,7 +4074,6 @@ namespace WelvaTia.Runtime
 			base.ClientSize = new Size(1308, 618);
 			base.Controls.Add(this.panelB);
 			base.Controls.Add(this.panelTool);
-			base.Icon = (Icon)resources.GetObject("$this.Icon");
 			base.MinimizeBox = false;
 			base.Name = "SummaryScan";
 			base.ShowInTaskbar = false;

@@ -211,7 +211,6 @@ namespace WelvaTia.TongKao
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1308, 511);
             this.Controls.Add(this.panel1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MinimizeBox = false;
             this.Name = "TongKaoNewStep1";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;

@@ -160,7 +160,6 @@ namespace WelvaTia.V3
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1308, 511);
             this.Controls.Add(this.panelC);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MinimizeBox = false;
             this.Name = "SelfPlatFormB";
             this.Text = "阅卷系统";
