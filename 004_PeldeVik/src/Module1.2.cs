@@ -15,36 +15,13 @@ using System.Security;
 internal partial class Module1
 {
 	/// <summary>
-	/// Native release entry point taking only the address; the overload below also takes a byte
-	/// count, which ent passes as 24.
-	/// </summary>
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void delete(void* p0);
-
-	/// <summary>
 	/// Native thiscall on an ios_base with one int argument; eqf passes 4 and returns the same
 	/// ios_base for chaining.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	internal static extern unsafe int hvr(std.ios_base* p0, int p1);
 
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void delete(void* p0, uint p1);
-
-	/// <summary>
-	/// Every range copy in this class goes through this cdecl memmove, so source and destination
-	/// may overlap and a zero byte count copies nothing.
-	/// </summary>
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-	internal static extern unsafe void* memmove(void* p0, void* p1, uint p2);
-
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int hvr(std.ios_base* p0, int p1, int p2);
@@ -53,7 +30,6 @@ internal partial class Module1
 	/// Called by eqo on the stream object that lies 80 bytes into a std.yj, after esk has run on
 	/// the same address.
 	/// </summary>
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe void hvw(std.rs* p0);
@@ -676,7 +652,7 @@ internal partial class Module1
 	{
 		*(int*)self = 0;
 		*(int*)((int)self + 4) = 0;
-		*(int*)self = ein(self);
+		*(int*)self = (int)ein(self);
 		return self;
 	}
 
