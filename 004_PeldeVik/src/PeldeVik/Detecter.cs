@@ -169,7 +169,7 @@ namespace PeldeVik
                     int marked = pageNos.FindIndex(b => Share(place(warped[0]), b) >= fillRate);
                     index = marked >= 0 && marked < sheets.Count ? marked
                         : warped.OrderByDescending(i => OutlineShare(place(i), (JObject)sheets[i])).First();
-                    pageNumber = pageNos.Count > 0 ? marked + 1 : index + 1;
+                    pageNumber = pageNos.Count > 0 && sheets.Count > 1 ? marked + 1 : index + 1;
                     page = place(index);
                 }
                 else if (tagged.Count > 0)
