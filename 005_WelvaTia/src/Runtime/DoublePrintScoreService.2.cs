@@ -16,7 +16,7 @@ using TwLib.Froms;
 
 namespace WelvaTia.Runtime
 {
-    public partial class DoublePrintScoreService : BaseScoreService, IDisposable
+    public partial class DoublePrintScoreService : WelvaTia.V3.Service.DetectBaseService, IDisposable
     {
         /// <summary>
         /// Re-reads every fixed image of one scanned item, matches the pages to a student, then

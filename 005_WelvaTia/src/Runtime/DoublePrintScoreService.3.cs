@@ -19,7 +19,7 @@ using System.Runtime.ExceptionServices;
 using WelvaTia.AnswerPaperDesigner;
 namespace WelvaTia.Runtime
 {
-    public partial class DoublePrintScoreService : BaseScoreService, IDisposable
+    public partial class DoublePrintScoreService : WelvaTia.V3.Service.DetectBaseService, IDisposable
     {
         /// <summary>
         /// Processes one scanned sheet (all page images of one scan sequence): detects each page,
@@ -823,12 +823,6 @@ namespace WelvaTia.Runtime
                 }
             }
         }
-
-        /// <summary>
-        /// Set to false when the background pass starts. The thread method is expected to set it
-        /// back to true when it finishes.
-        /// </summary>
-        public bool MissOrFailProcessComplete { get; set; }
 
         /// <summary>
         /// Starts the background pass over the missing and failed sheets on a new thread and

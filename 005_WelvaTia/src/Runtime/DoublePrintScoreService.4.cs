@@ -13,7 +13,7 @@ using System.Data;
 
 namespace WelvaTia.Runtime
 {
-    public partial class DoublePrintScoreService: BaseScoreService,IDisposable
+    public partial class DoublePrintScoreService : WelvaTia.V3.Service.DetectBaseService, IDisposable
     {
         /// <summary>
         /// Runs on its own worker thread: it removes its hash from _threadHashList, sets

@@ -17,14 +17,14 @@ using System.Windows.Forms;
 
 namespace WelvaTia.Runtime
 {
-    public partial class DoublePrintScoreService : BaseScoreService, IDisposable
+    public partial class DoublePrintScoreService : WelvaTia.V3.Service.DetectBaseService, IDisposable
     {
         /// <summary>
         /// 上传数据到统考
         /// </summary>
         /// <param name="paper">答题卡数据</param>
         /// <returns>是否成功</returns>
-        private bool EntryStudentScoreTK(TKScoredPaperJson paper)
+        protected override bool EntryStudentScoreTK(TKScoredPaperJson paper)
         {
             // Retry budget: attempt 0 plus two retries; when trynum reaches 3 the loop writes the
             // payload to disk and stops instead of posting again.
@@ -198,7 +198,7 @@ namespace WelvaTia.Runtime
         /// </summary>
         /// <param name="paper">答题卡数据</param>
         /// <returns>是否成功</returns>
-        private bool EntryStudentScore(ScoredPaperJson paper)
+        protected override bool EntryStudentScore(ScoredPaperJson paper)
         {
             bool issuccess = false;
             // Same three-attempt budget as EntryStudentScoreTK.
@@ -599,7 +599,7 @@ namespace WelvaTia.Runtime
         /// </summary>
         /// <param name="path">绝对路径</param>
         /// <returns>上传结果</returns>
-        private UploadResponse UploadImg(string path)
+        protected override UploadResponse UploadImg(string path)
         {
             UploadResponse response = null;
             // One multipart content is shared by all attempts and the file is added again on each,
@@ -711,7 +711,7 @@ namespace WelvaTia.Runtime
         /// <param name="images">图片路径</param>
         /// <param name="json">Json数据</param>
         /// <param name="webImages">上传后的地址</param>
-        private void UpdateDBTK(string examNumber, string images, string json, string webImages)
+        protected override void UpdateDBTK(string examNumber, string images, string json, string webImages)
         {
             // Held so concurrent upload threads don't write the table at the same time.
             lock (Locker)
@@ -740,7 +740,7 @@ namespace WelvaTia.Runtime
         /// <param name="images">图片路径</param>
         /// <param name="json">Json数据</param>
         /// <param name="webImages">上传后的地址</param>
-        private void UpdateDB(string examNumber, string images, string json, string webImages)
+        protected override void UpdateDB(string examNumber, string images, string json, string webImages)
         {
             lock (Locker)
             {

@@ -19,42 +19,20 @@ using WelvaTia.V3.Service;
 
 namespace WelvaTia.Runtime
 {
-    public partial class DoublePrintScoreService : BaseScoreService, IDisposable
+    public partial class DoublePrintScoreService : DetectBaseService, IDisposable
     {
         private const int MAXTIMES = 1;
 
-        public readonly object Locker = new object();
         private Configuration config = ConfigurationManager.OpenExeConfiguration(System.Reflection.Assembly.GetEntryAssembly().Location);
 
-        private float _fillRate = 0.45f;
         private ScanScore _scanScore = new ScanScore();
-        private string _jsonStr = "";
         private string _paperName = "";
-        private ScoreType _scoreType;
-        private int _sheetCount;
-        private bool _isAdd;
-        private ILogService log;
-        public bool IsUnauthorized { get; set; }
-        public int SheetCount { get { return _sheetCount; } }
         public string PaperName { get { return _paperName; } }
         public ScanScore ScanScore { get { return _scanScore; } }
 
-        public DataTable DtResult { get; set; }
-        public DataTable DtExp { get; set; }
-
-        public DataTable DtMiss { get; set; }
-
-        string dir = "";
-        string[] options = new string[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J" };
-        string[] judges = new string[] { "1", "0" };
         List<ScoreStudent> _scoreStudents = new List<ScoreStudent>();
-        List<ScoreStudentExt> _failStudents = new List<ScoreStudentExt>();
-        List<ScoreStudentExt> _missStudents = new List<ScoreStudentExt>();
         List<string> _existInfos = new List<string>();
 
-        private int ThreadCount = Arguments.Global_Thread_Count;
-        private List<int> _threadHashList = new List<int>();
-        private List<ThreadObject> _threads = new List<ThreadObject>();
         private List<StudentUploadGroup> _succStudents = new List<StudentUploadGroup>();
 
         /// <summary>
@@ -82,19 +60,11 @@ namespace WelvaTia.Runtime
             Directory.CreateDirectory(Application.StartupPath + "/HandingImagesExp/");
         }
 
-        public string Dir { get { return dir; } }
-
         public List<ScoreStudentExt> FailStudents
         {
             get { return _failStudents; }
         }
 
-        public List<ScoreStudentExt> MissStudents
-        {
-            get { return _missStudents; }
-        }
-
-        public bool IgnoreMiss { get; set; }
         /// <summary>
         /// 识别是否完成
         /// </summary>
@@ -222,9 +192,9 @@ namespace WelvaTia.Runtime
                             foreach (var item in _threads.Where(x => x.Thread.ThreadState == ThreadState.Running || x.Thread.ThreadState == ThreadState.WaitSleepJoin))
                             {
                                 ScoreStudentExt ss = new ScoreStudentExt();
-                                ss.Sequence = (item.ThreadParameter as MultiScanEventArgs).Sequence;
+                                ss.Sequence = (item.ThreadParameter as MultiScanQTEventArgs).Sequence;
 
-                                foreach (var o in (item.ThreadParameter as MultiScanEventArgs).MultiObj)
+                                foreach (var o in (item.ThreadParameter as MultiScanQTEventArgs).MultiObj)
                                 {
                                     ss.OriginalImages.Add(o.ImagePath);
                                     ss.OImages.Add(o.ImagePath);
@@ -564,6 +534,38 @@ namespace WelvaTia.Runtime
                 }
             }
 
+        }
+
+        /// <summary>
+        /// One thread per group (the pages of one double-printed sheet): Detecter reads them, joins
+        /// them to their student by exam number across groups and uploads; then the group is marked
+        /// complete and the thread gives up its slot.
+        /// </summary>
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions, System.Security.SecurityCritical]
+        void MulitScanDetecterThread(object ob)
+        {
+            MultiScanQTEventArgs e = ob as MultiScanQTEventArgs;
+            string folderName = _scoreType == ScoreType.TK ? "TongKao" : _scoreType == ScoreType.Intelligent ? "IntelligentScoring" : "NetScoring";
+            dir = Application.StartupPath + "\\" + folderName + "\\" + _folderName;
+            Directory.CreateDirectory(dir);
+            ScoreStudentExt sheet = new ScoreStudentExt() { Sequence = e.Sequence };
+            sheet.FImages.AddRange(e.MultiObj.Select(x => x.ImagePath));
+            try
+            {
+                Detecter(sheet);
+            }
+            finally
+            {
+                foreach (var obj in e.MultiObj)
+                {
+                    obj.Complete = true;
+                }
+                _scanScore.RemoveMultiScan(e.MultiObj);
+                lock (Locker)
+                {
+                    _threadHashList.Remove(Thread.CurrentThread.GetHashCode());
+                }
+            }
         }
 
         void HandingThread()

@@ -19,6 +19,7 @@ using System.Runtime.ExceptionServices;
 using WelvaTia.AnswerPaperDesigner;
 using BELRERIO.ScoringPaper.Utility;
 using WelvaTia.V3.Domain;
+using WelvaTia.V3.Service;
 using System.Net.Http.Headers;
 
 
@@ -30,7 +31,7 @@ namespace WelvaTia.Runtime
     /// uploaded. Every sheet that cannot be completed ends up as a row in DtExp and an entry in
     /// _failStudents, keyed by its scan sequence.
     /// </summary>
-    public class ImportScoreService : BaseScoreService, IDisposable
+    public class ImportScoreService : DetectBaseService, IDisposable
     {
         /// <summary>
         /// Each detection loop gives up once this many attempts have failed. At 1, a sheet is tried
@@ -43,37 +44,16 @@ namespace WelvaTia.Runtime
         /// running executable's settings.
         /// </summary>
         private System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Reflection.Assembly.GetEntryAssembly().Location);
-        ScoreType _scoreType;
-        int _sheetCount;
-        bool _isAdd;
-        private ILogService log;
-        /// <summary>
-        /// This is only a default. The constructor always overwrites it with the configured value.
-        /// </summary>
-        float _fillRate = 0.45F;
         ScanScore _scanScore = new ScanScore();        
-        string _jsonStr = "";
         string _paperName = "";
-        public bool IsUnauthorized { get; set; }
 
         public string PaperName
         {
             get { return _paperName; }
         }
 
-        public DetecterType DetecterType { get; set; }
-        public bool ErrorStop { get; set; }
-        public bool IsErrorAccure { get; set; }
-        public int ErrorSequence { get; set; }
         public DetecterErrorType ErrorType { get; set; }
         public bool ExpImagePrecessing { get; set; }
-        public int SheetCount
-        {
-            get
-            {
-                return _sheetCount;
-            }
-        }
         public ScanScore ScanScore
         {
             get
@@ -81,48 +61,12 @@ namespace WelvaTia.Runtime
                 return _scanScore;
             }
         }
-        string dir = "";
 
-        public string Dir
-        {
-            get { return dir; }
-        }
-
-        public bool IgnoreMiss { get; set; }
-
-        public DataTable DtResult { get; set; }
-        public DataTable DtExp { get; set; }
-        public DataTable DtMiss { get; set; }
-
-        /// <summary>
-        /// A marked option box at index i maps to options[i], so the first box gives A and the
-        /// tenth gives J. A question with more than ten boxes would index past the end.
-        /// </summary>
-        string[] options = new string[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J" };
-        /// <summary>
-        /// For true/false questions the first box maps to "1" and the second to "0".
-        /// </summary>
-        string[] judges = new string[] { "1", "0" };
-
-        /// <summary>
-        /// Guards the result tables and the shared student lists, which all the worker threads
-        /// write to.
-        /// </summary>
-        public readonly object Locker = new object();
         /// <summary>
         /// Students whose pages are still being collected. An entry leaves this list once it is
         /// matched, or is turned into per-sheet failures when processing finishes.
         /// </summary>
         List<ScoreStudentExt> _scoreStudents = new List<ScoreStudentExt>();
-        List<ScoreStudentExt> _failStudents = new List<ScoreStudentExt>();
-        List<ScoreStudentExt> _missStudents = new List<ScoreStudentExt>();
-        /// <summary>
-        /// Holds one hash code per running worker, including the miss/fail thread. Its count is
-        /// what throttles new sheets and what HoleDetectedComplete checks.
-        /// </summary>
-        List<int> _threadHashList = new List<int>();
-        int ThreadCount = Arguments.Global_Thread_Count;
-        List<ThreadObject> _threads = new List<ThreadObject>();
         /// <summary>
         /// Exam numbers already given to a student in this run. The first sheet set that claims a
         /// number is treated as the real student, and later sets with the same number are treated
@@ -132,10 +76,6 @@ namespace WelvaTia.Runtime
         public List<ScoreStudentExt> FailStudents
         {
             get { return _failStudents; }
-        }
-        public List<ScoreStudentExt> MissStudents
-        {
-            get { return _missStudents; }
         }
 
         /// <summary>
@@ -148,7 +88,7 @@ namespace WelvaTia.Runtime
         {
             // The configured value is parsed with the current culture, so a machine that uses a
             // decimal comma needs a setting such as "0,45".
-            string filledRate = config.AppSettings.Settings["filledRate"].Value ?? "0.45";
+            string filledRate = config.AppSettings.Settings["filledRate"]?.Value ?? "0.45";
             // The fill rate is passed to every DoDetect call as the threshold for a mark to count
             // as filled.
             _fillRate = float.Parse(filledRate);
@@ -286,9 +226,9 @@ namespace WelvaTia.Runtime
                             foreach (var item in _threads.Where(x => x.Thread.ThreadState == ThreadState.Running || x.Thread.ThreadState == ThreadState.WaitSleepJoin))
                             {
                                 ScoreStudentExt ss = new ScoreStudentExt();
-                                ss.Sequence = ((MultiScanEventArgs)item.ThreadParameter).Sequence;
-                                ss.OriginalImages.Add(((MultiScanEventArgs)item.ThreadParameter).MultiObj[0].ImagePath);
-                                ss.OImages.Add(((MultiScanEventArgs)item.ThreadParameter).MultiObj[0].ImagePath);
+                                ss.Sequence = ((ScanEventArgs)item.ThreadParameter).Sequence;
+                                ss.OriginalImages.Add(((ScanEventArgs)item.ThreadParameter).Obj.ImagePath);
+                                ss.OImages.Add(((ScanEventArgs)item.ThreadParameter).Obj.ImagePath);
                                 ss.ScoreStatus = StudentScoreStatus.OthreError;
                                 // Failures are keyed by Sequence. A sheet that already has a
                                 // failure entry is not added twice.
@@ -390,7 +330,6 @@ namespace WelvaTia.Runtime
             }
         }
 
-        public bool MissOrFailProcessComplete { get; set; }
 
         /// <summary>
         /// Runs the miss/fail pass on its own thread. The caller polls MissOrFailProcessComplete,
@@ -2838,7 +2777,7 @@ namespace WelvaTia.Runtime
         /// Marks the TK student as uploaded and stores the local image paths joined with "|" and
         /// the saved JSON path.
         /// </summary>
-        private void UpdateDBTK(string examNumber, string images, string json, string webImages)
+        protected override void UpdateDBTK(string examNumber, string images, string json, string webImages)
         {
             string sql = "update TK_Student set Isuploaded = '1',Images=@Images,Json=@Json,WebImages=@WebImages where ExamNumber=@ExamNumber";
             var paraments = new SQLiteParameter[] {
@@ -2850,7 +2789,7 @@ namespace WelvaTia.Runtime
             SqliteHelper.ExecuteNonQuery(sql, paraments);
         }
 
-        private void UpdateDB(string examNumber, string images, string json, string webImages)
+        protected override void UpdateDB(string examNumber, string images, string json, string webImages)
         {
             string sql = "update Student set Isuploaded = '1',Images=@Images,Json=@Json,WebImages=@WebImages  where ExamNumber=@ExamNumber";
             var paraments = new SQLiteParameter[] {
@@ -2860,17 +2799,6 @@ namespace WelvaTia.Runtime
                new SQLiteParameter("@ExamNumber", examNumber)
             };
             SqliteHelper.ExecuteNonQuery(sql, paraments);
-        }
-
-        /// <summary>
-        /// Copies the file to AnswerImagesExp under its own file name, taken from the last segment
-        /// after / or \, and overwrites any earlier copy with that name.
-        /// </summary>
-        private void CopyCannotDetectImgae(string filePath)
-        {
-            string[] temp = filePath.Replace("/", "\\").Split('\\');
-            Directory.CreateDirectory(Application.StartupPath + "/AnswerImagesExp/");
-            File.Copy(filePath, Application.StartupPath + "/AnswerImagesExp/" + temp[temp.Length - 1], true);
         }
 
         /// <summary>
@@ -3702,35 +3630,11 @@ namespace WelvaTia.Runtime
         }
 
         /// <summary>
-        /// Any choice or true/false question with an empty answer flags the whole student as
-        /// ScanMiss. This is always false when IgnoreMiss is set.
-        /// </summary>
-        private bool CheckIsScanMiss(ScoreStudentExt ss)
-        {
-            if (IgnoreMiss)
-            {
-                return false;
-            }
-            foreach (var one in ss.Questions)
-            {
-                if (one.QusetionType == 1 || one.QusetionType == 2 || one.QusetionType == 3)
-                {
-                    if (String.IsNullOrEmpty(one.Answer))
-                    {
-                        ss.ScoreStatus = StudentScoreStatus.ScanMiss;
-                        return true;
-                    }
-                }
-            }
-            return false;
-        }
-
-        /// <summary>
         /// Posts one TK paper, trying up to three times while the server rejects it. If every try
         /// is rejected, or the request throws, the JSON is written to TongKao/unupload/&lt;exam
         /// number&gt;.json. Success marks the student uploaded in the local database.
         /// </summary>
-        bool EntryStudentScoreTK(TKScoredPaperJson paper)
+        protected override bool EntryStudentScoreTK(TKScoredPaperJson paper)
         {
             bool rs = false;
             int i = 0;
@@ -3879,7 +3783,7 @@ namespace WelvaTia.Runtime
         /// the body. Saved files are named &lt;class&gt;_&lt;student number&gt;.json under the
         /// score type's folder.
         /// </summary>
-        bool EntryStudentScore(ScoredPaperJson paper)
+        protected override bool EntryStudentScore(ScoredPaperJson paper)
         {
             bool rs = false;
             int i = 0;
@@ -4236,7 +4140,7 @@ namespace WelvaTia.Runtime
         /// Uploads one file, trying up to three times. It returns null when every attempt fails,
         /// and only the first failure is logged.
         /// </summary>
-        private UploadResponse UploadImg(string path)
+        protected override UploadResponse UploadImg(string path)
         {
             UploadResponse resp = null;
             using (var content = new MultipartFormDataContent())
@@ -4375,170 +4279,6 @@ namespace WelvaTia.Runtime
             {
                 _succStudents[index].IsFinished = true;
             }
-        }
-
-        /// <summary>
-        /// Uploads only the first student in the group. Any failure, whether an image or the score,
-        /// turns every student in the group into a "分数上传失败" row. The group is always marked
-        /// finished at the end.
-        /// </summary>
-        void UploadDetectInfo(object obj)
-        {
-            StudentUploadGroup g = obj as StudentUploadGroup;
-            List<StudentForUpload> students = g.GetStudents();
-            StudentForUpload s = students[0];
-            foreach (var img in s.Images)
-            {
-                UploadResponse resp = UploadImg(img);
-                string url = "";
-                if (resp != null && resp.status == 200)
-                {
-                    url = resp.data.url;
-                }
-                else
-                {
-                    g.IsError = true;
-                    resp = null;
-                    break;
-                }
-                resp = null;
-                if (_scoreType == ScoreType.TK)
-                {
-                    s.TKScoreJson.paper_pic.Add(url);
-                }
-                else
-                {
-                    s.ScoreJson.exam_paper_pic.Add(url);
-                }
-            }
-            // Result rows, local copies and the database update all run under the lock once the
-            // score is accepted.
-            if (!g.IsError)
-            {
-                if (_scoreType == ScoreType.TK)
-                {
-                    if (EntryStudentScoreTK(s.TKScoreJson))
-                    {
-                        string uploadDir = dir + "\\uploaded";
-                        Directory.CreateDirectory(uploadDir);
-                        g.UploadComplete = true;
-                        lock (Locker)
-                        {
-                            DataRow newRow = DtResult.NewRow();
-                            newRow["扫描序号"] = s.Ss.Sequence;
-                            newRow["学生信息"] = s.Ss.StudentInfo;
-                            newRow["姓名"] = s.Ss.StudentName;
-                            if (s.Ss.Questions.Count == 0)
-                            {
-                                try
-                                {
-                                    foreach (var q in s.Ss.TKScoreJson.answer)
-                                    {
-                                        newRow["No." + q.number] = q.answer;
-                                    }
-                                }
-                                catch (Exception) { }
-                            }
-                            else
-                            {
-                                foreach (var q in s.Ss.Questions)
-                                {
-                                    try
-                                    {
-                                        newRow["No." + q.SystemNo] = String.IsNullOrEmpty(q.Answer) ? q.Score : q.Answer;
-                                    }
-                                    catch (Exception) { }
-                                }
-                            }
-                            DtResult.Rows.Add(newRow);
-                            s.Ss.ScoreStatus = StudentScoreStatus.Uploaded;
-                            Directory.CreateDirectory(uploadDir + "\\" + s.Ss.StudentInfo);
-                            for (int i = 1; i <= s.Images.Count; i++)
-                            {
-                                File.Copy(s.Images[i - 1], uploadDir + "\\" + s.Ss.StudentInfo + "\\" + i + ".png", true);
-                            }
-                            s.TKScoreJson.paper_pic.Clear();
-                            JsonService.SaveJsonFile(JsonService.CovertToJson(s.TKScoreJson), uploadDir + "\\" + s.Ss.StudentInfo + "\\" + s.Ss.DBStudentId + ".json");
-                            UpdateDBTK(s.Ss.StudentInfo, String.Join("|", s.Images), uploadDir + "\\" + s.Ss.StudentInfo + "\\" + s.Ss.DBStudentId + ".json", "");
-                        }
-                    }
-                    else
-                    {
-                        g.IsError = true;
-                    }
-                }
-                else
-                {
-                    if (EntryStudentScore(s.ScoreJson))
-                    {
-                        string uploadDir = dir + "\\uploaded";
-                        Directory.CreateDirectory(uploadDir);
-                        g.UploadComplete = true;
-                        lock (Locker)
-                        {
-                            DataRow newRow = DtResult.NewRow();
-                            newRow["扫描序号"] = s.Ss.Sequence;
-                            newRow["学生信息"] = s.Ss.StudentInfo;
-                            newRow["姓名"] = s.Ss.StudentName;
-                            newRow["班级"] = s.Ss.ClassNumber;
-                            newRow["学号"] = s.Ss.StudentNumber;
-                            foreach (var q in s.Ss.Questions)
-                            {
-                                try
-                                {
-                                    newRow["No." + q.SystemNo] = String.IsNullOrEmpty(q.Answer) ? q.Score : q.Answer;
-                                }
-                                catch (Exception) { }
-                            }
-                            DtResult.Rows.Add(newRow);
-                            s.Ss.ScoreStatus = StudentScoreStatus.Uploaded;
-                            Directory.CreateDirectory(uploadDir + "\\" + s.Ss.StudentInfo);
-                            for (int i = 1; i <= s.Images.Count; i++)
-                            {
-                                File.Copy(s.Images[i - 1], uploadDir + "\\" + s.Ss.StudentInfo + "\\" + i + ".png", true);
-                            }
-                            s.ScoreJson.exam_paper_pic.Clear();
-                            JsonService.SaveJsonFile(JsonService.CovertToJson(s.ScoreJson), uploadDir + "\\" + s.Ss.StudentInfo + "\\" + s.Ss.DBStudentId + ".json");
-                            UpdateDB(s.Ss.StudentInfo, String.Join("|", s.Images), uploadDir + "\\" + s.Ss.StudentInfo + "\\" + s.Ss.DBStudentId + ".json", "");
-                        }
-                    }
-                    else
-                    {
-                        g.IsError = true;
-                    }
-                }
-            }
-            if (g.IsError)
-            {
-                foreach (var item in students)
-                {
-                    if (_scoreType == ScoreType.TK)
-                    {
-                        item.Ss.TKScoreJson.paper_pic.Clear();
-                        item.Ss.ScoreStatus = StudentScoreStatus.ScoreFial;
-                    }
-                    else
-                    {
-                        item.Ss.ScoreJson.exam_paper_pic.Clear();
-                        item.Ss.ScoreStatus = StudentScoreStatus.ScoreFial;
-                    }
-                    DataRow newRow = DtExp.NewRow();
-                    newRow["扫描序号"] = item.Ss.Sequence;
-                    newRow["学生信息"] = item.Ss.StudentInfo;
-                    newRow["姓名"] = item.Ss.StudentName;
-                    if (_scoreType != ScoreType.TK)
-                    {
-                        newRow["班级"] = item.Ss.ClassNumber;
-                        newRow["学号"] = item.Ss.StudentNumber;
-                    }
-                    newRow["答卷页数"] = item.Ss.PageNos.Count;
-                    newRow["异常"] = "分数上传失败";
-                    newRow["是否匹配"] = "是";
-                    DtExp.Rows.Add(newRow);
-                    _failStudents.Add(item.Ss);
-                }
-            }
-            g.IsFinished = true;
         }
 
         /// <summary>

@@ -255,33 +255,12 @@ namespace WelvaTia.Runtime
 
     }
 
-    public class ScoreStudentExtQT : ScoreStudentQT
+    /// <summary>
+    /// The same student as ScoreStudentExt, whose members it has: the scan services create this
+    /// type, so the third-party screen and the service share one object per sheet.
+    /// </summary>
+    public class ScoreStudentExtQT : ScoreStudentExt
     {
-        public ScoreStudentExtQT()
-        {
-            Questions = new List<ScanedQuestionDetail>();
-            Images = new List<string>();
-        }
-
-        public List<ScanedQuestionDetail> Questions { get; set; }
-
-        public List<string> Images { get; set; }
-
-
-        /// <summary>
-        /// The copy carries only QuestionId, Answer and Score. The other detail fields are left at
-        /// their defaults in the new items.
-        /// </summary>
-        public List<ScanedQuestionDetail> QuestionsClone()
-        {
-            List<ScanedQuestionDetail> questions = new List<ScanedQuestionDetail>();
-            foreach (var item in this.Questions)
-            {
-                questions.Add(new ScanedQuestionDetail() { QuestionId = item.QuestionId, Answer = item.Answer, Score = item.Score });
-            }
-            return questions;
-        }
-
     }
 
     /// <summary>

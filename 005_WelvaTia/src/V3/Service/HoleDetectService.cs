@@ -27,14 +27,12 @@ namespace WelvaTia.V3.Service
    public class HoleDetectService:DetectBaseService
     {
         #region Fields
-        public readonly object Locker = new object();
 
         private ScanScore _scanScore = new ScanScore();
         public ScanScore ScanScore => _scanScore;
 
         private List<StudentUploadGroup> _succStudents = new List<StudentUploadGroup>();
        
-        private List<ScoreStudentExt> _failStudents = new List<ScoreStudentExt>();
         public List<ScoreStudentExt> FailStudents => _failStudents;
 
         private List<string> _existInfos = new List<string>();
@@ -231,7 +229,7 @@ namespace WelvaTia.V3.Service
                 // fixing and every page is marked complete so the scan is not awaited again.
                 if (!isScaned && couFail >= 1)
                 {
-                    ss = new ScoreStudentExt() { Sequence = multiScanQTEvent.Sequence};
+                    ss = new ScoreStudentExtQT() { Sequence = multiScanQTEvent.Sequence};
                     foreach (var o in multiObj)
                     {
                         ss.OriginalImages.Add(o.ImagePath);
@@ -297,7 +295,7 @@ namespace WelvaTia.V3.Service
                     // payload come from page 0, and later pages only append answers.
                     if (n == 0)
                     {
-                        ss = new ScoreStudentExt
+                        ss = new ScoreStudentExtQT
                         {
                             Sequence = multiScanQTEvent.Sequence,
                         };
@@ -558,7 +556,7 @@ namespace WelvaTia.V3.Service
                     {
                         if(ss==null)
                         {
-                            ss = new ScoreStudentExt
+                            ss = new ScoreStudentExtQT
                             {
                                 Sequence = multiScanQTEvent.Sequence,
                             };
@@ -635,6 +633,11 @@ namespace WelvaTia.V3.Service
                 }
 
             }
+            // A scan that got through all its pages also gives up its slot.
+            lock (Locker)
+            {
+                this._threadHashList.Remove(Thread.CurrentThread.GetHashCode());
+            }
         }
 
         /// <summary>
@@ -691,716 +694,6 @@ namespace WelvaTia.V3.Service
                 }
             }
         }
-        #region GenerateJson
-        private void GenerateMulitScoredJsonTK(ScanedSheetJsonQT scaned, TKScoredPaperJson scoredJson, List<ScanedQuestionDetail> questions)
-        {
-            if (scaned.Sheet.Objectives != null && scaned.Sheet.Objectives.Any())
-            {
-                foreach (var item in scaned.Sheet.Objectives)
-                {
-                    if (item.QusetionType == 1 || item.QusetionType == 2)
-                    {
-                        TKAnswer obj = new TKAnswer();
-                        obj.number = item.SystemNo;
-                        // Each marked option at index i maps to options[i], and multiple marks are
-                        // joined with commas. No mark gives an empty answer.
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += options[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + options[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                        }
-                        scoredJson.answer.Add(obj);
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.Answer = obj.answer;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.QuestionId = item.QuestionNo.ToString();
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        questions.Add(qo);
-                    }
-                    else if (item.QusetionType == 3)
-                    {
-                        TKAnswer obj = new TKAnswer();
-                        obj.number = item.SystemNo;
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.QuestionId = item.QuestionNo.ToString();
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            // True/false marks map through judges instead of options. The answer
-                            // is mirrored into the question detail as it is built.
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += judges[i];
-                                        qo.Answer += judges[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + judges[i];
-                                        qo.Answer += "," + judges[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                            qo.Answer = "";
-                        }
-                        scoredJson.answer.Add(obj);
-                        questions.Add(qo);
-                    }
-                }
-            }
-            if (scaned.Sheet.MultSubjectives != null && scaned.Sheet.MultSubjectives.Any())
-            {
-                foreach (var item in scaned.Sheet.MultSubjectives)
-                {
-                    // Only the first marked optional box of each group is reported, tagged with
-                    // the group's sequence.
-                    for (int i = 0; i < item.Optionals.Count; i++)
-                    {
-                        if (item.Optionals[i].M)
-                        {
-                            TKOptional opt = new TKOptional();
-                            opt.number = item.SystemNos[i];
-                            opt.sequence = item.Sequence.ToString();
-                            scoredJson.optional.Add(opt);
-                            break;
-                        }
-                    }
-                }
-               
-            }
-        }
-
-        private void GenerateMulitScoredJsonNet(ScanedSheetJsonQT scaned, ScoredPaperJson scoredJson, List<ScanedQuestionDetail> questions)
-        {
-            if (scaned.Sheet.Objectives != null && scaned.Sheet.Objectives.Any())
-            {
-                foreach (var item in scaned.Sheet.Objectives)
-                {
-                    if (item.QusetionType == 1 || item.QusetionType == 2)
-                    {
-                        Obj_Questions obj = new Obj_Questions();
-                        obj.number = item.SystemNo;
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += options[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + options[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                        }
-                        scoredJson.answer.obj_questions.Add(obj);
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.Answer = obj.answer;
-                        qo.QId = item.QuestionNo;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        questions.Add(qo);
-                    }
-                    else if (item.QusetionType == 3)
-                    {
-                        Obj_Questions obj = new Obj_Questions();
-                        obj.number = item.SystemNo;
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.QId = item.QuestionNo;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += judges[i];
-                                        qo.Answer += judges[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + judges[i];
-                                        qo.Answer += "," + judges[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                            qo.Answer = "";
-                        }
-                        scoredJson.answer.obj_questions.Add(obj);
-                        questions.Add(qo);
-                    }
-                }
-            }
-            if (scaned.Sheet.MultSubjectives != null && scaned.Sheet.MultSubjectives.Any())
-            {
-                foreach (var item in scaned.Sheet.MultSubjectives)
-                {
-                    for (int i = 0; i < item.Optionals.Count; i++)
-                    {
-                        if (item.Optionals[i].M)
-                        {
-                            Optional opt = new Optional();
-                            opt.number = item.SystemNos[i];
-                            opt.sequence = item.Sequence.ToString();
-                            scoredJson.optional.Add(opt);
-                            break;
-                        }
-                    }
-                }
-             
-            }
-        }
-
-        private void GenerateMulitScoredJsonIntelligent(ScanedSheetJsonQT scaned, ScoredPaperJson scoredJson, List<ScanedQuestionDetail> questions)
-        {
-            if (scaned.Sheet.Objectives != null && scaned.Sheet.Objectives.Any())
-            {
-                foreach (var item in scaned.Sheet.Objectives)
-                {
-                    if (item.QusetionType == 1 || item.QusetionType == 2)
-                    {
-                        Obj_Questions obj = new Obj_Questions();
-                        obj.number = item.SystemNo;
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += options[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + options[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                        }
-                        scoredJson.answer.obj_questions.Add(obj);
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.Answer = obj.answer;
-                        qo.QId = item.QuestionNo;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        questions.Add(qo);
-                    }
-                    else if (item.QusetionType == 3)
-                    {
-                        Obj_Questions obj = new Obj_Questions();
-                        obj.number = item.SystemNo;
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.QId = item.QuestionNo;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            for (var i = 0; i < item.OptionCoordinates.Count; i++)
-                            {
-                                if (item.OptionCoordinates[i].M)
-                                {
-                                    if (string.IsNullOrEmpty(obj.answer))
-                                    {
-                                        obj.answer += judges[i];
-                                        qo.Answer += judges[i];
-                                    }
-                                    else
-                                    {
-                                        obj.answer += "," + judges[i];
-                                        qo.Answer += "," + judges[i];
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            obj.answer = "";
-                            qo.Answer = "";
-                        }
-
-                        scoredJson.answer.obj_questions.Add(obj);
-                        questions.Add(qo);
-                    }
-                    else if (item.QusetionType == 10)
-                    {
-                        Obj_Questions obj = new Obj_Questions();
-                        obj.number = item.SystemNo;
-
-                        if (item.OptionCoordinates.Any(x => x.M))
-                        {
-                            if (_isAdd)
-                            {
-                                obj.answer = "true";
-                            }
-                            else
-                            {
-                                obj.answer = "false";
-                            }
-                        }
-                        else
-                        {
-                            if (this._isAdd)
-                            {
-                                obj.answer = "false";
-                            }
-                            else
-                            {
-                                obj.answer = "true";
-                            }
-                        }
-
-                        scoredJson.answer.obj_questions.Add(obj);
-                        ScanedQuestionDetail qo = new ScanedQuestionDetail();
-                        qo.Answer = obj.answer;
-                        qo.QId = item.QuestionNo;
-                        qo.SystemNo = item.SystemNo;
-                        qo.QusetionType = item.QusetionType;
-                        qo.OptionNum = item.OptionCoordinates.Count;
-                        qo.PaperNo = item.PaperNo;
-                        questions.Add(qo);
-                    }
-
-                }
-            }
-            if (scaned.Sheet.Subjectives != null && scaned.Sheet.Subjectives.Any())
-            {
-                foreach (var item in scaned.Sheet.Subjectives)
-                {
-                    bool flag = false;
-                    Sub_Questions score = new Sub_Questions();
-                    score.number = item.SystemNo.ToString();
-                    decimal num = 0;
-                    var detail = new ScanedQuestionDetail();
-                    detail.QuestionId = item.QuestionNo;
-                    detail.SystemNo = item.SystemNo;
-                    // A correct-only question gets either its full score or 0, depending only on
-                    // whether a correct box is marked.
-                    if (item.QusetionType == 4 && item.IsCorrectOnly)
-                    {
-                        if (item.CorrectCoordinates.Any(x => x.M))
-                        {
-                            num = (decimal)item.Score;
-                        }                     
-                    }
-
-                    else if (item.ScoreCoordinates.Any(x => x.M))
-                    {
-                        decimal i = 0;
-                        decimal j = 0;
-                        decimal k = 0;
-                        int cou_i = 0;
-                        int cou_j = 0;
-                        int cou_k = 0;
-                       
-                        // When the full score is at most 10, or the sheet has a box worth 11,
-                        // every marked box of 1 or more competes for a single whole-number value
-                        // and boxes below 1 add a fraction. For example, with a full score of 8,
-                        // marks on 6 and 0.5 give 6.5.
-                        if (item.ScoreCoordinates.Any(x => x.Score == 11) || item.Score <= 10)
-                        {
-                            decimal score2 = (decimal)item.Score;
-                            // In this branch flag is set only for a full score holding ".5" or
-                            // above 20 and not a multiple of 10. For example, 7.5 sets it and 8
-                            // does not.
-                            if (score2.ToString().Contains(".5") || (item.Score > 20 && (decimal)item.Score % 10 != 0))
-                            {
-                                flag = true;
-                            }
-                               
-                            if (flag)
-                            {
-                                // If the full-score box is marked, its score stands unless the
-                                // summed boxes were marked more heavily. RedCount is the mark
-                                // strength compared here.
-                                var m = item.ScoreCoordinates.FirstOrDefault(x => x.Score == item.Score && x.M);
-                                if (m != null)
-                                {
-                                    num = (decimal)item.Score;
-                                    cou_k = m.RedCount;
-
-                                }
-                            }
-                            foreach (var p in item.ScoreCoordinates.Where(x => x.M))
-                            {
-                                if (p.Score >= 1)
-                                {
-                                    // Only the first marked box sets cou_j. A later box replaces j
-                                    // when its RedCount is above that first count, so the
-                                    // strongest later mark wins over the first one.
-                                    if (j > 0)
-                                    {
-                                        if (cou_j < p.RedCount)
-                                        {
-                                            j = p.Score;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        j = p.Score;
-                                        cou_j = p.RedCount;
-                                    }
-                                }
-                                else
-                                {
-                                    i = p.Score;
-                                }
-                            }
-
-
-                            // When a full-score mark was found, the summed value overrides it only
-                            // if its leading part has a higher RedCount. Otherwise num keeps the
-                            // full score set above.
-                            if (cou_k > 0)
-                            {
-                                if (cou_j > cou_k)
-                                {
-                                    num = j + i;
-                                }
-                            }
-                            else
-                            {
-                                num = j + i;
-                            }
-
-                        }
-                        else
-                        {
-                            // For larger full scores, marks are split into tens (10 or more),
-                            // units (1 to 9) and a fraction (below 1), then summed. For example,
-                            // with a full score of 25, marks on 20, 3 and 0.5 give 23.5.
-                            decimal score2 = (decimal)item.Score;
-                            // Here flag means a box worth exactly the full score may exist. For
-                            // example, a full score of 15 sets flag because 15 % 10 is 5; a full
-                            // score of 20 does not, since it can be written as tens plus units.
-                            if (score2.ToString().Contains(".5") || (item.Score > 10 && (decimal)item.Score % 10 != 0))
-                            {
-                                flag = true;
-                            }
-                               
-                            if (flag)
-                            {
-                                var m = item.ScoreCoordinates.FirstOrDefault(x => x.Score == item.Score && x.M);
-                                if (m != null)
-                                {
-                                    num = (decimal)item.Score;
-                                    cou_k = m.RedCount;
-
-                                }
-                            }
-
-                            foreach (var p in item.ScoreCoordinates.Where(x => x.M))
-                            {
-                                if (p.Score >= 10)
-                                {
-                                    if (i > 0)
-                                    {
-                                        if (cou_i < p.RedCount)
-                                        {
-                                            i = p.Score;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        i = p.Score;
-                                        cou_i = p.RedCount;
-                                    }
-                                    
-                                }
-                                else if (p.Score < 10 && p.Score >= 1)
-                                {
-                                    if (j > 0)
-                                    {
-                                        if (cou_j < p.RedCount)
-                                        {
-                                            j = p.Score;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        j = p.Score;
-                                        cou_j = p.RedCount;
-                                    }
-
-                                }
-                                else
-                                {
-                                    k = p.Score;
-                                }
-                            }
-
-                            if (cou_k > 0)
-                            {
-                                if (cou_i > cou_k)
-                                {
-                                    num = i + j + k;
-                                }
-                            }
-                            else
-                            {
-                                num = i + j + k;
-                            }
-                        }
-                    }
-                    // The result is capped at the question's full score. For example, marks 10 and
-                    // 9 on an 8-point question record 8.
-                    if (item.Score < num)
-                    {
-                        num = item.Score;
-                    }
-                    // num is recorded as text both in the upload payload and in the question
-                    // detail used for the result table.
-                    score.score = num.ToString();
-                    scoredJson.answer.sub_questions.Add(score);
-                    detail.Score = num.ToString();
-                    questions.Add(detail);
-                }
-            }
-            if (scaned.Sheet.MultSubjectives != null && scaned.Sheet.MultSubjectives.Any())
-            {
-                foreach (var item in scaned.Sheet.MultSubjectives)
-                {
-                    string q = "";
-                    #region Handing Optionals
-                    // Only the first marked optional counts. Its system number becomes the
-                    // question scored below.
-                    for (int i = 0; i < item.Optionals.Count; i++)
-                    {
-                        if (item.Optionals[i].M)
-                        {
-                            Optional opt = new Optional();
-                            opt.number = item.SystemNos[i];
-                            opt.sequence = item.Sequence.ToString();
-                            scoredJson.optional.Add(opt);
-                            q = opt.number;
-                            break;
-                        }
-                    }
-                    #endregion
-                    #region Handing Score
-                    // Scores are read only for the optional question actually chosen. An unmarked
-                    // choice produces no sub-question entry at all.
-                    if (q != "")
-                    {
-                        bool flag = false;
-                        Sub_Questions score = new Sub_Questions();
-                        score.number = q;
-                        decimal num = 0;
-                        var detail = new ScanedQuestionDetail();
-                        detail.SystemNo = q;
-                        if (item.ScoreCoordinates.Any(x => x.M))
-                        {
-                            decimal i = 0;
-                            decimal j = 0;
-                            decimal k = 0;
-                            int cou_i = 0;
-                            int cou_j = 0;
-                            int cou_k = 0;
-                            // This mirrors the subjective scoring above for the chosen optional
-                            // question, using the same tens/units/fraction split and the same
-                            // full-score cap.
-                            if (item.ScoreCoordinates.Any(x => x.Score == 11) || item.Score <= 10)
-                            {
-                                decimal score2 = (decimal)item.Score;
-                                if (score2.ToString().Contains(".5") || (item.Score > 20 && (decimal)item.Score % 10 != 0))
-                                {
-                                    flag = true;
-                                }
-                                   
-                                if (flag)
-                                {
-                                    var m = item.ScoreCoordinates.FirstOrDefault(x => x.Score == item.Score && x.M);
-                                    if (m != null)
-                                    {
-                                        num = (decimal)item.Score;
-                                        cou_k = m.RedCount;
-
-                                    }
-                                }
-                                foreach (var p in item.ScoreCoordinates.Where(x => x.M))
-                                {
-                                    if (p.Score >= 1)
-                                    {
-                                        if (j > 0)
-                                        {
-                                            if (cou_j < p.RedCount)
-                                            {
-                                                j = p.Score;
-                                            }
-                                            
-                                        }
-                                        else
-                                        {
-                                            j = p.Score;
-                                            cou_j = p.RedCount;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        i = p.Score;
-                                    }
-                                }
-
-                                if (cou_k > 0)
-                                {
-                                    if (cou_j > cou_k)
-                                    {
-                                        num = j + i;
-                                    }
-                                }
-                                else
-                                {
-                                    num = j + i;
-                                }
-
-
-                            }
-                            else
-                            {
-                                decimal score2 = (decimal)item.Score;
-                                if (score2.ToString().Contains(".5") || (item.Score > 10 && (decimal)item.Score % 10 != 0))
-                                {
-                                    flag = true;
-                                }
-                                   
-                                if (flag)
-                                {
-                                    var m = item.ScoreCoordinates.FirstOrDefault(x => x.Score == item.Score && x.M);
-                                    if (m != null)
-                                    {
-                                        num = (decimal)item.Score;
-                                        cou_k = m.RedCount;
-
-                                    }
-                                }
-
-                                foreach (var p in item.ScoreCoordinates.Where(x => x.M))
-                                {
-                                    if (p.Score >= 10)
-                                    {
-                                        if (i > 0)
-                                        {
-                                            if (cou_i < p.RedCount)
-                                            {
-                                                i = p.Score;
-                                            }
-                                            
-                                        }
-                                        else
-                                        {
-                                            i = p.Score;
-                                            cou_i = p.RedCount;
-                                        }
-                                    }
-                                    else if (p.Score < 10 && p.Score >= 1)
-                                    {
-                                        if (j > 0)
-                                        {
-                                            if (cou_j < p.RedCount)
-                                            {
-                                                j = p.Score;
-                                            }
-
-                                        }
-                                        else
-                                        {
-                                            j = p.Score;
-                                            cou_j = p.RedCount;
-                                        }
-
-                                    }
-                                    else
-                                    {
-                                        k = p.Score;
-                                    }
-                                }
-
-                                if (cou_k > 0)
-                                {
-                                    if (cou_i > cou_k)
-                                    {
-                                        num = i + j + k;
-                                    }
-                                }
-                                else
-                                {
-                                    num = i + j + k;
-                                }
-                            }
-                        }
-                        if (item.Score < num)
-                        {
-                            num = item.Score;
-                        }
-                        score.score = num.ToString();
-                        scoredJson.answer.sub_questions.Add(score);
-                        detail.Score = num.ToString();
-                        questions.Add(detail);
-                    }
-                    #endregion
-
-                }
-
-            }
-
-        }
-        #endregion
         #endregion
 
         #region HoleUpload
@@ -1442,6 +735,7 @@ namespace WelvaTia.V3.Service
             {
                 sfu.Images.Add(_dir + "\\" + o.ScanedJson.OutputFilePath);
             }
+            StudentUploadGroup created = null;
             lock (Locker)
             {
                 //如果之前未添加过学生
@@ -1450,6 +744,7 @@ namespace WelvaTia.V3.Service
                     StudentUploadGroup sug = new StudentUploadGroup();
                     sug.ZipSequence = 0;
                     _succStudents.Add(sug);
+                    created = sug;
                 }
                 // A group being zipped or already zipped is closed to new students, so its zip and
                 // score list stay consistent.
@@ -1459,8 +754,14 @@ namespace WelvaTia.V3.Service
                     StudentUploadGroup sug = new StudentUploadGroup();
                     sug.ZipSequence = _succStudents.Count;
                     _succStudents.Add(sug);
+                    created = sug;
                 }
                 _succStudents[_succStudents.Count - 1].AddStudent(sfu);
+            }
+            // The thread that opened a group waits for it to fill (or idle) and starts its upload.
+            if (created != null)
+            {
+                Sg_GroupCreated(created, EventArgs.Empty);
             }
         }
 
@@ -1521,7 +822,7 @@ namespace WelvaTia.V3.Service
         /// This copies a group's images into a numbered folder, zips it, uploads the zip, then
         /// posts all scores with the zip's URL. Any failure marks the whole group as failed.
         /// </summary>
-        private void UploadDetectInfo(object obj)
+        private new void UploadDetectInfo(object obj)
         {
             StudentUploadGroup sug = obj as StudentUploadGroup;
             sug.IsZipping = true;
@@ -1708,14 +1009,17 @@ namespace WelvaTia.V3.Service
                     this._failStudents.Add(s.Ss);
                 }
             }
-          
+            lock (Locker)
+            {
+                this._threadHashList.Remove(Thread.CurrentThread.GetHashCode());
+            }
         }
 
         /// <summary>
         /// This uploads one file with at most three attempts. Only the first failure is logged, and
         /// the result is null when every attempt fails.
         /// </summary>
-        private UploadResponse UploadImg(string path)
+        protected override UploadResponse UploadImg(string path)
         {
             UploadResponse response = null;
             using (var formData = new System.Net.Http.MultipartFormDataContent())
@@ -1989,7 +1293,7 @@ namespace WelvaTia.V3.Service
         }
 
 
-        private void UpdateDBTK(string examNumber, string images, string json, string webImages)
+        protected override void UpdateDBTK(string examNumber, string images, string json, string webImages)
         {
             lock (Locker)
             {
@@ -2006,7 +1310,7 @@ namespace WelvaTia.V3.Service
             }
         }
 
-        private void UpdateDB(string examNumber,string images,string json,string webImages)
+        protected override void UpdateDB(string examNumber,string images,string json,string webImages)
         {
             lock (Locker)
             {
@@ -2162,11 +1466,11 @@ namespace WelvaTia.V3.Service
                             foreach (var item in result1)
                             {
 
-                                ScoreStudentExt ss = new ScoreStudentExt();
+                                ScoreStudentExt ss = new ScoreStudentExtQT();
                                 // This casts the parameter to MultiScanEventArgs, while detection
                                 // threads are started with MultiScanQTEventArgs.
-                                ss.Sequence = ((MultiScanEventArgs)item.ThreadParameter).Sequence;
-                                ss.OriginalImages.Add(((MultiScanEventArgs)item.ThreadParameter).MultiObj[0].ImagePath);
+                                ss.Sequence = ((MultiScanQTEventArgs)item.ThreadParameter).Sequence;
+                                ss.OriginalImages.Add(((MultiScanQTEventArgs)item.ThreadParameter).MultiObj[0].ImagePath);
                                 ss.ScoreStatus = StudentScoreStatus.OthreError;
                                 if (!_failStudents.Any(s => s.Sequence == ss.Sequence))
                                 {
@@ -2218,7 +1522,7 @@ namespace WelvaTia.V3.Service
                             {
                                 if (ds.Tables[0].Rows[0][0] != DBNull.Value)
                                 {
-                                    ScoreStudentExt temp_ss = new ScoreStudentExt();
+                                    ScoreStudentExt temp_ss = new ScoreStudentExtQT();
                                     temp_ss.ScoreStatus = StudentScoreStatus.InfoRepeateUpload;
 
                                     string jsonPath = ds.Tables[0].Rows[0][1].ToString();
@@ -2356,7 +1660,7 @@ namespace WelvaTia.V3.Service
                 this._threadHashList.Remove(badObject.Thread.GetHashCode());
                   
 
-                ScoreStudentExt ss = new ScoreStudentExt();
+                ScoreStudentExt ss = new ScoreStudentExtQT();
                 ss.Sequence = tp.Sequence;
                 ss.OriginalImages.Add(tp.MultiObj[0].ImagePath);
                 string errorMessage = "图片无法加载：Path:" + tp.MultiObj[0].ImagePath;
@@ -2653,7 +1957,7 @@ namespace WelvaTia.V3.Service
         /// <summary>
 		/// 上传单个学生的
 		/// </summary>
-		private bool EntryStudentScoreTK(TKScoredPaperJson paper)
+		protected override bool EntryStudentScoreTK(TKScoredPaperJson paper)
         {
             bool flag = false;
             int cou = 0;
@@ -2802,7 +2106,7 @@ namespace WelvaTia.V3.Service
         /// This posts with at most three attempts. Failures are saved under the Net or Intelligent
         /// unupload folder as &lt;class_no&gt;_&lt;student_no&gt;.json.
         /// </summary>
-        private bool EntryStudentScore(ScoredPaperJson paper)
+        protected override bool EntryStudentScore(ScoredPaperJson paper)
         {
             bool flag = false;
             int cou = 0;
@@ -3088,7 +2392,7 @@ namespace WelvaTia.V3.Service
                 {
                     if (n == 0)
                     {
-                        ss = new ScoreStudentExt
+                        ss = new ScoreStudentExtQT
                         {
                             Sequence = o.Sequence,
                         };
