@@ -706,7 +706,7 @@ namespace WelvaTia.V3.Service
 
             StudentForUpload sfu = new StudentForUpload();
             sfu.DBStudentId = ss.DBStudentId;
-            sfu.ExamNumber = ss.StudentNumber;
+            sfu.ExamNumber = ss.StudentInfo;
             sfu.SId = ss.StudentId;
             if (this._scoreType == ScoreType.TK)
             {
