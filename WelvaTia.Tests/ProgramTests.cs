@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
+using WelvaTia.Heplers;
 using WelvaTia.IntelligentScoring;
 using WelvaTia.NetScoring;
 using WelvaTia.OtherSys;
@@ -22,6 +24,7 @@ namespace WelvaTia.Tests
         public void EachLaunchModeOpensItsScreen(string mode, Type screen)
         {
             ProgramProcess.Start();
+            SqliteHelper.DbPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".db");
             using (Form form = Program.CreateScreen(new[] { mode, "1001", "token", "S01", "0", "questions.json" }))
             {
                 Assert.Equal(screen, form?.GetType());
