@@ -1,7 +1,10 @@
+using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using WelvaTia.Heplers;
+using WelvaTia.Runtime;
 using Xunit;
 
 namespace WelvaTia.Tests
@@ -15,14 +18,59 @@ namespace WelvaTia.Tests
             using (UiDriver ui = new UiDriver())
             using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", PlatformStandIn.ExamId))
             {
-                form.Show();
-                UiDriver.RunUntil(() => form.Controls.Find("lbl第二中学", true).Any(x => x.Text.Contains("学生合计")));
+                Open(form);
 
                 Assert.Equal("期中统考数学", form.Controls.Find("lblPaperName", true).Single().Text);
                 Assert.Equal("(学生合计3人)", form.Controls.Find("lbl第一中学", true).Single().Text);
                 Assert.Equal(6, SqliteHelper.ExecuteDataset("select * from TK_Student").Tables[0].Rows.Count);
                 Assert.Empty(ui.Messages);
             }
+        }
+
+        [Fact]
+        public void ImportOneSchoolScoresItsSheetsAndShowsTheNewCount()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
+            {
+                Open(form);
+                ui.OnFolder(Samples("1001"));
+                ui.OnMessage("有异常卷", DialogResult.No);
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("异常卷")) && Close(f));
+                ui.OnMessage("退出", DialogResult.Yes);
+                ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第一中学", true).Single().Text.Contains("成功匹配"), 60, ui);
+
+                Assert.Equal("(学生合计3人，成功匹配试卷2份)", form.Controls.Find("lbl第一中学", true).Single().Text);
+                Assert.True(File.Exists(Path.Combine(platform.StoreFolder, "scores", "v1_1001_101.json")));
+            }
+        }
+
+        /// <summary>Shows the screen and waits until its school rows can be used.</summary>
+        static void Open(Form form)
+        {
+            form.Show();
+            UiDriver.RunUntil(() => form.Controls.Find("btn第二中学", true).Any(x => x.CanSelect));
+        }
+
+        /// <summary>Closes the window after the driver's tick, so its closing questions can be answered.</summary>
+        static bool Close(Form form)
+        {
+            form.BeginInvoke((Action)form.Close);
+            return true;
+        }
+
+        /// <summary>A copy of the seed's sample scans for an exam.</summary>
+        public static string Samples(string exam)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "samples", exam)))
+            {
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            }
+            return dir;
         }
     }
 }

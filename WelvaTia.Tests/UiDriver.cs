@@ -60,14 +60,15 @@ namespace WelvaTia.Tests
         }
 
         /// <summary>Runs the UI thread's messages until the condition holds.</summary>
-        public static void RunUntil(Func<bool> condition, int seconds = 120)
+        public static void RunUntil(Func<bool> condition, int seconds = 120, UiDriver seen = null)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
                 if (DateTime.Now > end)
                 {
-                    throw new TimeoutException("the screen did not get there in " + seconds + " s");
+                    throw new TimeoutException("the screen did not get there in " + seconds + " s; messages: " + string.Join(" | ", seen?.Messages ?? new List<string>())
+                        + "; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + (x.Modal ? "(modal)" : ""))));
                 }
                 Application.DoEvents();
                 Thread.Sleep(20);
