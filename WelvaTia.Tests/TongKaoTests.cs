@@ -47,6 +47,34 @@ namespace WelvaTia.Tests
             }
         }
 
+        /// <summary>
+        /// 选择导入 asks for a ticked school first; then the ticked school's two-page,
+        /// double-printed sheets go through the scan service (PrintType 0, two pages).
+        /// </summary>
+        [Fact]
+        public void ImportTheTickedSchoolsNeedsOneTicked()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1002))
+            {
+                Open(form);
+                Button selectImport = (Button)form.Controls.Find("btnSelectImport", true).Single();
+                selectImport.PerformClick();
+                UiDriver.RunUntil(() => ui.Messages.Count == 1);
+                Assert.Equal("请选择要导入的学校!", ui.Messages[0]);
+
+                ((CheckBox)form.Controls.Find("chkSchool第二中学", true).Single()).Checked = true;
+                ui.OnFolder(Samples("1002"));
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("阅卷完成")) && Close(f));
+                selectImport.PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第二中学", true).Single().Text.Contains("成功匹配"), 120, ui);
+
+                Assert.Equal("(学生合计3人，成功匹配试卷2份)", form.Controls.Find("lbl第二中学", true).Single().Text);
+                Assert.Equal("(学生合计3人)", form.Controls.Find("lbl第一中学", true).Single().Text);
+            }
+        }
+
         /// <summary>Shows the screen and waits until its school rows can be used.</summary>
         static void Open(Form form)
         {

@@ -10,8 +10,8 @@ namespace WelvaTia.Tests
     /// <summary>
     /// Answers the program's modal windows the way an operator would: a timer on the test's UI
     /// thread looks at the open forms and hands each visible modal one to the first waiting answer
-    /// that takes it. Message boxes that no answer takes are recorded and closed with their first
-    /// button.
+    /// that takes it. Message boxes that no answer takes are recorded and answered with their
+    /// first button.
     /// </summary>
     public sealed class UiDriver : IDisposable
     {
@@ -86,7 +86,8 @@ namespace WelvaTia.Tests
                 }
                 else if (IsMessageBox(form))
                 {
-                    Close(form, ((Button[])Field(form, "buttons")).First(x => x != null).DialogResult);
+                    Messages.Add(MessageText(form));
+                    ((Button[])Field(form, "buttons")).First(x => x != null).PerformClick();
                 }
             }
         }
