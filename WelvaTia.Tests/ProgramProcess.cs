@@ -13,9 +13,9 @@ namespace WelvaTia.Tests
 {
     /// <summary>
     /// Makes the test domain look like the program's own process: the program's code reads its
-    /// settings through the entry assembly and keeps its files beside it (Application.StartupPath),
-    /// which the test host leaves unset. Executing this assembly once makes it the entry
-    /// assembly, with the program's App.config as its config and the test output as its folder.
+    /// settings through the entry assembly, which the test host leaves unset. Executing this
+    /// assembly once makes it the entry assembly, with the program's App.config as its config.
+    /// (Under Mono, Application.StartupPath stays the test host's folder.)
     /// </summary>
     public static class ProgramProcess
     {
