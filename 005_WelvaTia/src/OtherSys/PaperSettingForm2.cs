@@ -33,8 +33,8 @@ namespace WelvaTia.OtherSys
         List<string> _questionNumbers = new List<string>();
         PlatformHttpClient _client = AppWebClient.Client;
         UploadHttpClient _uploadClient = AppWebClient.UploadClient;
-        string _dir = Application.StartupPath + "\\ImagesDetect\\";
-        string _dirCut = Application.StartupPath + "\\ImagesDetectCut\\";
+        string _dir = Path.Combine(Application.StartupPath, "ImagesDetect") + Path.DirectorySeparatorChar;
+        string _dirCut = Path.Combine(Application.StartupPath, "ImagesDetectCut") + Path.DirectorySeparatorChar;
 
         Detecter _de = new Detecter("", true);
 
