@@ -217,8 +217,11 @@ namespace WelvaTia.OtherSys
                 _tvNodes.Add(nd);
             }
             this.tvitems.ShowLines = true;
-            this.tvitems.DrawMode = TreeViewDrawMode.OwnerDrawAll;
-            this.tvitems.DrawNode += new DrawTreeNodeEventHandler(tvitems_DrawNode);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) // Mono draws an owner-drawn tree without its check boxes
+            {
+                this.tvitems.DrawMode = TreeViewDrawMode.OwnerDrawAll;
+                this.tvitems.DrawNode += new DrawTreeNodeEventHandler(tvitems_DrawNode);
+            }
             this.tvitems.ExpandAll();
         }
 
@@ -1386,6 +1389,10 @@ namespace WelvaTia.OtherSys
 
         private void panelRecognitionBar_MouseDown(object sender, MouseEventArgs e)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) // user32 is not there on Mono
+            {
+                return;
+            }
             ReleaseCapture();
             SendMessage(panelRecognition.Handle, WM_SYSCOMMAND, SC_MOVE + HTCAPTION, 0);
         }
