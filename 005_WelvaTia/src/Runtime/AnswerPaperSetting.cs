@@ -606,6 +606,12 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                             if (area.IsCodeMode)
                             {
                                 paper.IsCodeMode = area.IsCodeMode;
+                                sheet.CodeModeStartPoint = new ScanPoint { X = area.StartPoint[0].X, Y = area.StartPoint[0].Y };
+                                sheet.CodeModeEndPoint = new ScanPoint { X = area.EndPoint[0].X, Y = area.EndPoint[0].Y };
+                            }
+                            else
+                            {
+                                sheet.StudentInfo = area.ResultItemPoints;
                             }
                             break;
                         case SectionType.Choose:
@@ -717,6 +723,7 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                             break;
 
                         case SectionType.Absent:
+                            paper.Absent = area.ResultItemPoints[0][0];
                             break;
                     }
 
