@@ -75,6 +75,56 @@ namespace WelvaTia.Tests
             }
         }
 
+        /// <summary>
+        /// The exception view: a sheet whose number is not on the roster is shown, matched to
+        /// the student found by 搜索学生, and uploaded by 完成处理.
+        /// </summary>
+        [Fact]
+        public void ExceptionViewMatchesAnUnknownSheetAndUploadsIt()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
+            {
+                Open(form);
+                string matched = Path.Combine(platform.StoreFolder, "scores", "v1_1001_103.json");
+                ui.OnFolder(Samples("1001"));
+                ui.OnMessage("有异常卷", DialogResult.Yes);
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("有异常卷")) && ui.Run(f, () =>
+                {
+                    DataGridView errors = Find<DataGridView>(f, "dgvError");
+                    Assert.Equal("0199", errors.Rows[0].Cells["学生信息"].Value);
+                    errors.CurrentCell = errors.Rows[0].Cells[0];
+                    UiDriver.Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, 0));
+                    Assert.NotNull(Find<PictureBox>(f, "picScan").Image);
+
+                    Find<TextBox>(f, "txtSearch").Text = "李娜";
+                    UiDriver.Raise(Find<Button>(f, "btnSearch"), "OnClick", EventArgs.Empty);
+                    RadioButton student = f.Controls.Find("panelExpStudent", true).Single().Controls.Cast<Control>()
+                        .SelectMany(x => x.Controls.OfType<RadioButton>()).Single();
+                    student.Checked = true;
+                    UiDriver.Raise(student, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                    Assert.Equal("是", errors.Rows[0].Cells["是否匹配"].Value);
+
+                    ui.OnMessage("请确认异常卷是否处理完成", DialogResult.Yes);
+                    UiDriver.Raise(Find<Button>(f, "btnExpDone"), "OnClick", EventArgs.Empty);
+                    UiDriver.RunUntil(() => Find<Label>(f, "lblScanStatus").Text == "已阅3份，异常0份");
+                    f.Close();
+                }));
+                ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第一中学", true).Single().Text.Contains("成功匹配"), 60, ui);
+                ui.ThrowIfFailed();
+
+                Assert.Equal("(学生合计3人，成功匹配试卷3份)", form.Controls.Find("lbl第一中学", true).Single().Text);
+                Assert.Contains("\"exam_number\":\"0103\"", File.ReadAllText(matched));
+            }
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
         /// <summary>Shows the screen and waits until its school rows can be used.</summary>
         static void Open(Form form)
         {

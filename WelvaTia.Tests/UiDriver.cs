@@ -17,6 +17,7 @@ namespace WelvaTia.Tests
     {
         readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
         readonly List<Func<Form, bool>> _answers = new List<Func<Form, bool>>();
+        Exception _failure;
 
         /// <summary>The text of every message box shown, in order.</summary>
         public List<string> Messages { get; } = new List<string>();
@@ -57,6 +58,42 @@ namespace WelvaTia.Tests
         public void Answer(Func<Form, bool> answer)
         {
             _answers.Add(answer);
+        }
+
+        /// <summary>
+        /// Runs the operator's steps on a window after the driver's tick, so that the windows
+        /// they open are answered too; a failure is kept for ThrowIfFailed.
+        /// </summary>
+        public bool Run(Form form, Action steps)
+        {
+            form.BeginInvoke((Action)(() =>
+            {
+                try
+                {
+                    steps();
+                }
+                catch (Exception e)
+                {
+                    _failure = e;
+                    form.Dispose();
+                }
+            }));
+            return true;
+        }
+
+        public void ThrowIfFailed()
+        {
+            if (_failure != null)
+            {
+                throw new Exception("the operator's steps failed; messages: " + string.Join(" | ", Messages), _failure);
+            }
+        }
+
+        /// <summary>Raises a control's event as the user's input would (OnClick, OnCellClick, ...).</summary>
+        public static void Raise(Control control, string onEvent, EventArgs args)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { args.GetType() }, null)
+                .Invoke(control, new object[] { args });
         }
 
         /// <summary>Runs the UI thread's messages until the condition holds.</summary>

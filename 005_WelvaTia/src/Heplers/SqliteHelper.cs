@@ -15,7 +15,7 @@ namespace WelvaTia.Heplers
 
         private const string Schema =
             "CREATE TABLE IF NOT EXISTS Student (StudentId INTEGER, StudentNo TEXT, StudentName TEXT, ExamNumber TEXT, ClassNo TEXT, ClassId INTEGER, SId INTEGER, import TEXT, InServer TEXT, Isuploaded TEXT, PaperCount INTEGER, Images TEXT, Json TEXT, WebImages TEXT);" +
-            "CREATE TABLE IF NOT EXISTS TK_Student (StudentId INTEGER, SchoolCode TEXT, SchoolName TEXT, ExamNumber TEXT, StudentName TEXT, SId INTEGER, import TEXT, InServer TEXT, Isuploaded TEXT, PaperCount INTEGER, Images TEXT, Json TEXT, WebImages TEXT);" +
+            "CREATE TABLE IF NOT EXISTS TK_Student (StudentId INTEGER, SchoolCode TEXT, SchoolName TEXT, ExamNumber TEXT, StudentName TEXT, ClassNo TEXT, StudentNo TEXT, SId INTEGER, import TEXT, InServer TEXT, Isuploaded TEXT, PaperCount INTEGER, Images TEXT, Json TEXT, WebImages TEXT);" +
             "CREATE TABLE IF NOT EXISTS StudentScore (Id INTEGER PRIMARY KEY);" +
             "CREATE TABLE IF NOT EXISTS StudentAnswerPaper (Id INTEGER PRIMARY KEY);" +
             "CREATE TABLE IF NOT EXISTS AnswerPaper (Id INTEGER PRIMARY KEY);" +

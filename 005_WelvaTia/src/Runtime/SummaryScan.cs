@@ -1880,6 +1880,14 @@ namespace WelvaTia.Runtime
 		}
 		
 		/// <summary>
+		/// The roster table of this score type: TK_Student for TK, Student otherwise.
+		/// </summary>
+		private string StudentTable
+		{
+			get { return this._scoreType == ScoreType.TK ? "TK_Student" : "Student"; }
+		}
+		
+		/// <summary>
 		/// Rebuilds the middle panel's list of students not yet uploaded whose name or exam number
 		/// contains the search term, limited to rows with import = '1'. Single quotes in the term
 		/// are doubled so it stays inside the SQL string literal. Each student gets a radio button
@@ -1891,7 +1899,7 @@ namespace WelvaTia.Runtime
 			this.panelExpStudent.Controls.Clear();
 			Font font = new Font("宋体", 10f, FontStyle.Regular, GraphicsUnit.Point, 134);
 			string keyword = this.txtSearch.Text.Trim().Replace("'", "''");
-			string cmdText = string.Format("select * from Student where (Isuploaded <> '1' or Isuploaded is null) and (StudentName like '%{0}%' or ExamNumber like '%{0}%') and import='1'", keyword);
+			string cmdText = string.Format("select * from " + this.StudentTable + " where (Isuploaded <> '1' or Isuploaded is null) and (StudentName like '%{0}%' or ExamNumber like '%{0}%') and import='1'", keyword);
 			DataSet ds = SqliteHelper.ExecuteDataset(cmdText, null);
 			if (ds.Tables[0].Rows.Count > 0)
 			{
@@ -2733,7 +2741,7 @@ namespace WelvaTia.Runtime
 		private int GetStudentPageCounts(int studentId)
 		{
 			int num = 0;
-			string cmdText = "select * from Student where StudentId=" + studentId;
+			string cmdText = "select * from " + this.StudentTable + " where StudentId=" + studentId;
 			DataRow dataRow = SqliteHelper.ExecuteDataRow(cmdText, null);
 			if (dataRow != null)
 			{
@@ -2748,7 +2756,7 @@ namespace WelvaTia.Runtime
 		/// </summary>
 		private int UpdateStudentPageCounts(int studentId, int pageCount)
 		{
-			string cmdText = "update Student set PaperCount=" + pageCount + " where StudentId=" + studentId;
+			string cmdText = "update " + this.StudentTable + " set PaperCount=" + pageCount + " where StudentId=" + studentId;
 			return SqliteHelper.ExecuteNonQuery(cmdText, null);
 		}
 		
@@ -2758,7 +2766,7 @@ namespace WelvaTia.Runtime
 		private int CheckStudentIsupload(int studentId)
 		{
 			int num = 0;
-			string cmdText = "select * from Student where StudentId=" + studentId;
+			string cmdText = "select * from " + this.StudentTable + " where StudentId=" + studentId;
 			DataRow dataRow = SqliteHelper.ExecuteDataRow(cmdText, null);
 			if (dataRow != null)
 			{
@@ -2859,7 +2867,7 @@ namespace WelvaTia.Runtime
 				if (!(string.IsNullOrEmpty(path) || this.imagPath == path))
 				{
 					this.imagPath = path;
-					this.img = Image.FromFile(path);
+					this.img = Image.FromFile(path.Replace('\\', '/'));
 					this.picScan.Image = null;
 					this.picScan.Refresh();
 					double num = (double)this.img.Width / (double)this.picScan.Width;
@@ -3329,7 +3337,7 @@ namespace WelvaTia.Runtime
 		/// </summary>
 		private void LoadAnswerImagesInfo2(string studentInfo)
 		{
-			string cmdText = "select Images from Student where ExamNumber='" + studentInfo.Replace("'", "''") + "'";
+			string cmdText = "select Images from " + this.StudentTable + " where ExamNumber='" + studentInfo.Replace("'", "''") + "'";
 			DataSet dataSet = SqliteHelper.ExecuteDataset(cmdText, null);
 			if (dataSet.Tables[0].Rows.Count > 0 && dataSet.Tables[0].Rows[0][0] != DBNull.Value)
 			{
@@ -3435,7 +3443,7 @@ namespace WelvaTia.Runtime
 				if (!(string.IsNullOrEmpty(path) || this.imagPath == path))
 				{
 					this.imagPath = path;
-					this.img = Image.FromFile(path);
+					this.img = Image.FromFile(path.Replace('\\', '/'));
 					this.picScan.Image = null;
 					this.picScan.Refresh();
 					double num2 = (double)this.img.Width / (double)this.picScan.Width;
@@ -3587,7 +3595,7 @@ namespace WelvaTia.Runtime
 				}
 				foreach (string path in scoreStudentExt.OImages)
 				{
-					Image image = Image.FromFile(path);
+					Image image = Image.FromFile(path.Replace('\\', '/'));
 					Bitmap bitmap = new Bitmap(image);
 					Bitmap bitmap2 = null;
 					try
@@ -3682,7 +3690,7 @@ namespace WelvaTia.Runtime
 		/// </summary>
 		private void RefreshFixImage(string path)
 		{
-			this.img = Image.FromFile(path);
+			this.img = Image.FromFile(path.Replace('\\', '/'));
 			this.picScan.Image = null;
 			this.picScan.Refresh();
 			double num = (double)this.img.Width / (double)this.picScan.Width;
