@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using WelvaTia.Heplers;
 using WelvaTia.Runtime;
 using Xunit;
@@ -108,7 +112,7 @@ namespace WelvaTia.Tests
 
                     ui.OnMessage("请确认异常卷是否处理完成", DialogResult.Yes);
                     UiDriver.Raise(Find<Button>(f, "btnExpDone"), "OnClick", EventArgs.Empty);
-                    UiDriver.RunUntil(() => Find<Label>(f, "lblScanStatus").Text == "已阅3份，异常0份");
+                    UiDriver.RunUntil(() => !Busy(f));
                     f.Close();
                 }));
                 ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
@@ -118,6 +122,87 @@ namespace WelvaTia.Tests
                 Assert.Equal("(学生合计3人，成功匹配试卷3份)", form.Controls.Find("lbl第一中学", true).Single().Text);
                 Assert.Contains("\"exam_number\":\"0103\"", File.ReadAllText(matched));
             }
+        }
+
+        /// <summary>
+        /// 上下颠倒 turns an upside-down sheet and 修图 paints back a corner mark of a sheet that could not be read;
+        /// 完成处理 detects both repaired sheets again and uploads them.
+        /// </summary>
+        [Fact]
+        public void TurnedAndRepairedSheetsAreDetectedAgain()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
+            {
+                Open(form);
+                JObject template = JObject.Parse(File.ReadAllText(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "toa_1page.json")));
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(folder);
+                SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0101", new[] { "A" }, angle: 180);
+                string damaged = SheetDrawer.Draw(template, Path.Combine(folder, "2.jpg"), 1, "0102", new[] { "B" });
+                using (Bitmap scan = new Bitmap(new MemoryStream(File.ReadAllBytes(damaged))))
+                {
+                    using (Graphics g = Graphics.FromImage(scan))
+                    {
+                        g.FillRectangle(Brushes.White, 26, 26, 28, 28);
+                    }
+                    scan.Save(damaged, ImageFormat.Jpeg);
+                }
+                ui.OnFolder(folder);
+                ui.OnMessage("有异常卷", DialogResult.Yes);
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("有异常卷")) && ui.Run(f, () =>
+                {
+                    DataGridView errors = Find<DataGridView>(f, "dgvError");
+                    Assert.Equal(2, errors.Rows.Cast<DataGridViewRow>().Count(x => !x.IsNewRow));
+                    Select(errors, "1");
+                    UiDriver.Raise(Find<Button>(f, "btnXZ"), "OnClick", EventArgs.Empty);
+
+                    Select(errors, "2");
+                    // The top left corner mark, wiped off the scan, is painted back.
+                    ui.Answer(p => p is ExpPaint && ui.Run(p, () =>
+                    {
+                        PictureBox picture = All(p).OfType<PictureBox>().Single();
+                        UiDriver.Raise(picture, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 36, 36, 0));
+                        foreach (Point to in new[] { new Point(44, 36), new Point(44, 40), new Point(36, 40), new Point(36, 44), new Point(44, 44) })
+                        {
+                            UiDriver.Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+                        }
+                        UiDriver.Raise(All(p).OfType<Button>().Single(x => x.Text == "保存"), "OnClick", EventArgs.Empty);
+                    }));
+                    UiDriver.Raise(Find<Button>(f, "btnImage"), "OnClick", EventArgs.Empty);
+
+                    ui.OnMessage("请确认异常卷是否处理完成", DialogResult.Yes);
+                    UiDriver.Raise(Find<Button>(f, "btnExpDone"), "OnClick", EventArgs.Empty);
+                    UiDriver.RunUntil(() => !Busy(f));
+                    Assert.Equal("", string.Join(";", errors.Rows.Cast<DataGridViewRow>().Where(x => !x.IsNewRow).Select(x => string.Join(",", x.Cells.Cast<DataGridViewCell>().Select(c => c.Value)))));
+                    f.Close();
+                }));
+                ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第一中学", true).Single().Text.Contains("成功匹配"), 60, ui);
+                ui.ThrowIfFailed();
+
+                Assert.Contains("\"answer\":\"A\"", File.ReadAllText(Path.Combine(platform.StoreFolder, "scores", "v1_1001_101.json")));
+                Assert.Contains("\"answer\":\"B\"", File.ReadAllText(Path.Combine(platform.StoreFolder, "scores", "v1_1001_102.json")));
+            }
+        }
+
+        /// <summary>Whether the scoring window is still detecting or uploading.</summary>
+        static bool Busy(Form scan)
+        {
+            return (bool)typeof(SummaryScan).GetField("_isProcessing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scan);
+        }
+
+        static void Select(DataGridView errors, string sequence)
+        {
+            DataGridViewRow row = errors.Rows.Cast<DataGridViewRow>().Single(x => !x.IsNewRow && x.Cells[0].Value.ToString() == sequence);
+            errors.CurrentCell = row.Cells[0];
+            UiDriver.Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, row.Index));
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
         }
 
         static T Find<T>(Form form, string name) where T : Control

@@ -102,6 +102,7 @@ namespace WelvaTia.Tests
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
+                seen?.ThrowIfFailed();
                 if (DateTime.Now > end)
                 {
                     throw new TimeoutException("the screen did not get there in " + seconds + " s; messages: " + string.Join(" | ", seen?.Messages ?? new List<string>())

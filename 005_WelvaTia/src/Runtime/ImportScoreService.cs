@@ -2150,7 +2150,7 @@ namespace WelvaTia.Runtime
                 // o is removed from _failStudents even when the student is still incomplete. The
                 // re-recognised page then waits in _scoreStudents.
                 _failStudents.Remove(o);
-                foreach (var item in DtExp.Select("扫描序号=" + ss.Sequence + " and 是否匹配='不能匹配'"))
+                foreach (var item in DtExp.Select("扫描序号=" + o.Sequence + " and 是否匹配='不能匹配'"))
                 {
                     DtExp.Rows.Remove(item);
                 }

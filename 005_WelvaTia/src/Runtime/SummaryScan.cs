@@ -299,7 +299,7 @@ namespace WelvaTia.Runtime
 		/// Folder under the application start-up path where btnXZ_Click writes rotated copies under
 		/// new GUID names.
 		/// </summary>
-		private string _dirFixed = Application.StartupPath + "\\ImagesFixed\\";
+		private string _dirFixed = Path.Combine(Application.StartupPath, "ImagesFixed") + Path.DirectorySeparatorChar;
 
 		/// <summary>
 		/// Without doublePrint, a non-empty importFolder picks the import service. With
