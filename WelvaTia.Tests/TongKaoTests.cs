@@ -187,6 +187,111 @@ namespace WelvaTia.Tests
             }
         }
 
+        /// <summary>
+        /// The two-page exam: 切换答卷 shows the unknown sheet's second page; 说明 opens the instructions; a result row opens its student's pages in
+        /// ImagesView; closing clears the run from the roster.
+        /// </summary>
+        [Fact]
+        public void ExceptionViewShowsPagesHelpAndResultImages()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1002, "S02"))
+            {
+                Open(form);
+                JObject template = JObject.Parse(File.ReadAllText(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "toa_2pages.json")));
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(folder);
+                SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0201", new[] { "A" });
+                SheetDrawer.Draw(template, Path.Combine(folder, "2.jpg"), 2, "", null, new[] { 5 }, red: false);
+                SheetDrawer.Draw(template, Path.Combine(folder, "3.jpg"), 1, "0299", new[] { "B" });
+                SheetDrawer.Draw(template, Path.Combine(folder, "4.jpg"), 2, "", null, new[] { 1 }, red: false);
+                bool helped = false;
+                int viewed = 0;
+                ui.OnFolder(folder);
+                ui.OnMessage("有异常卷", DialogResult.Yes);
+                ui.Answer(f => f is InstructionForm && (helped = true) && Close(f));
+                string pages = "";
+                ui.Answer(f => f is ImagesView && ui.Run(f, () =>
+                {
+                    viewed = All(f).OfType<PictureBox>().Count(x => x.Image != null);
+                    pages = string.Join(",", All(f).OfType<Label>().Select(x => x.Text));
+                    f.Close();
+                }));
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("有异常卷")) && ui.Run(f, () =>
+                {
+                    DataGridView errors = Find<DataGridView>(f, "dgvError");
+                    PictureBox picture = Find<PictureBox>(f, "picScan");
+                    Select(errors, errors.Rows[0].Cells[0].Value.ToString());
+                    int first = Dark(picture.Image);
+                    UiDriver.Raise(Find<Button>(f, "btnSwitch"), "OnClick", EventArgs.Empty);
+                    int second = Dark(picture.Image);
+                    Assert.True(second < first / 2, first + " / " + second);
+                    UiDriver.Raise(Find<LinkLabel>(f, "linkLabel"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                    Assert.True(helped);
+
+                    UiDriver.Raise(Find<Button>(f, "btnBack"), "OnClick", EventArgs.Empty);
+                    UiDriver.Raise(Find<DataGridView>(f, "dgvResult"), "OnCellDoubleClick", new DataGridViewCellEventArgs(1, 0));
+                    Assert.Equal("1,1/2", viewed + "," + pages);
+                    f.Close();
+                }));
+                ((Button)form.Controls.Find("btn第二中学", true).Single()).PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第二中学", true).Single().Text.Contains("成功匹配"), 60, ui);
+                ui.ThrowIfFailed();
+
+                Assert.Empty(SqliteHelper.ExecuteDataset("select * from TK_Student where Images is not null or Isuploaded is not null").Tables[0].Rows);
+            }
+        }
+
+        /// <summary>Alt+F, confirmed, stops a run before all its sheets are read.</summary>
+        [Fact]
+        public void AltFStopsTheRun()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
+            {
+                Open(form);
+                string folder = Samples("1001");
+                for (int i = 4; i <= 40; i++)
+                {
+                    File.Copy(Path.Combine(folder, "2.jpg"), Path.Combine(folder, i + ".jpg"));
+                }
+                int read = 0;
+                ui.OnFolder(folder);
+                ui.OnMessage("是否要强制停止阅卷", DialogResult.Yes);
+                ui.Answer(f => f is SummaryScan && Busy(f) && ui.Run(f, () =>
+                {
+                    Message key = new Message();
+                    typeof(SummaryScan).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(f, new object[] { key, Keys.Alt | Keys.F });
+                    UiDriver.RunUntil(() => !Busy(f));
+                    read = System.Text.RegularExpressions.Regex.Matches(Find<Label>(f, "lblScanStatus").Text, "[0-9]+").Cast<System.Text.RegularExpressions.Match>().Sum(x => int.Parse(x.Value));
+                    f.Close();
+                }));
+                ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
+                ui.ThrowIfFailed();
+
+                Assert.Contains("是否要强制停止阅卷？", ui.Messages);
+                Assert.InRange(read, 0, 39);
+            }
+        }
+
+        /// <summary>The count of dark pixels, every fourth one each way.</summary>
+        static int Dark(Image image)
+        {
+            Bitmap bitmap = (Bitmap)image;
+            int dark = 0;
+            for (int x = 0; x < bitmap.Width; x += 4)
+            {
+                for (int y = 0; y < bitmap.Height; y += 4)
+                {
+                    dark += bitmap.GetPixel(x, y).GetBrightness() < 0.5f ? 1 : 0;
+                }
+            }
+            return dark;
+        }
+
         /// <summary>Whether the scoring window is still detecting or uploading.</summary>
         static bool Busy(Form scan)
         {

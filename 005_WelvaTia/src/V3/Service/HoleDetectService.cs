@@ -918,7 +918,7 @@ namespace WelvaTia.V3.Service
                                         // The local record stores the image paths and the saved
                                         // JSON path. WebImages is empty because the images went up
                                         // as one zip.
-                                        this.UpdateDBTK(s.Ss.StudentInfo, string.Join("|", s.Ss.Images), _dir + "/" + s.Ss.DBStudentId + ".json", "");                                        
+                                        this.UpdateDBTK(s.Ss.StudentInfo, string.Join("|", s.Images), _dir + "/" + s.Ss.DBStudentId + ".json", "");                                        
                                     }
                                 }
                             }
@@ -964,7 +964,7 @@ namespace WelvaTia.V3.Service
                                         DtResult.Rows.Add(sdr);
                                         s.Ss.ScoreStatus = StudentScoreStatus.Uploaded;
                                         JsonService.SaveJsonFile(JsonService.CovertToJson(s.Ss.ScoreJson), _dir + "/" + s.Ss.DBStudentId + ".json");
-                                        this.UpdateDB(s.Ss.StudentInfo, string.Join("|", s.Ss.Images), _dir + "/" + s.Ss.DBStudentId + ".json", "");
+                                        this.UpdateDB(s.Ss.StudentInfo, string.Join("|", s.Images), _dir + "/" + s.Ss.DBStudentId + ".json", "");
                                     }
                                 }
                             }
