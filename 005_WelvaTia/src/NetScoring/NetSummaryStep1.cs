@@ -1055,6 +1055,7 @@ namespace WelvaTia.NetScoring
         private void SaveStudentForDetect()
         {
             RemoveStudentInfo();
+            _studentResponse = _localStudentResponse.DeepClone();
             _studentResponse.data.list = _studentResponse.data.list.Where(o => Global_Class_No.Contains(o.class_id)).ToList();
             _studentResponse.data.count = _studentResponse.data.list.Count();
             try
