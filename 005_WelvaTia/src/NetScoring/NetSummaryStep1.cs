@@ -1460,6 +1460,7 @@ namespace WelvaTia.NetScoring
                     {
                         ((CheckBox)chkParent[0]).Checked = false;
                     }
+                    this.childAction = chkAllClass.Checked;
                     chkAllClass.Checked = false;
                 }
                 // childAction is cleared on both paths. If the parent box was already unchecked,
@@ -1518,6 +1519,7 @@ namespace WelvaTia.NetScoring
                     {
                         ((CheckBox)chkParent[0]).Checked = false;
                     }
+                    this.childAction = chkAllClass.Checked;
                     chkAllClass.Checked = false;
                 }
                 this.childAction = false;
