@@ -325,6 +325,11 @@ namespace WelvaTia.OtherSys
 			_dtExp.Columns.Add(new DataColumn("答卷页数"));
 			_dtExp.Columns.Add(new DataColumn("异常"));
 			_dtExp.Columns.Add(new DataColumn("是否匹配"));
+			foreach (DataTable table in new[] { _dtResult, _dtMiss, _dtExp })
+			{
+				table.Columns.Add(new DataColumn("班级"));
+				table.Columns.Add(new DataColumn("学号"));
+			}
 		}
 
 		/// <summary>
