@@ -161,7 +161,7 @@ namespace WelvaTia.OtherSys
 		/// Output folder for pages rotated by btnXZ. Each saved page gets a new GUID name, so
 		/// earlier outputs are never overwritten.
 		/// </summary>
-		private string _dirFixed = Application.StartupPath + "\\ImagesFixed\\";
+		private string _dirFixed = Path.Combine(Application.StartupPath, "ImagesFixed") + Path.DirectorySeparatorChar;
 
 		/// <summary>
 		/// BuildDataTables replaces these three tables, and the service receives them by reference
@@ -1511,7 +1511,7 @@ namespace WelvaTia.OtherSys
 					return;
 				}
 				imagPath = imageFile;
-				img = Image.FromFile(imageFile);
+				img = Image.FromFile(imageFile.Replace('\\', Path.DirectorySeparatorChar));
 				picScan.Image = null;
 				picScan.Refresh();
 				// The height keeps the image's aspect ratio at the box width: a 2480 by 3508 image
@@ -1939,7 +1939,7 @@ namespace WelvaTia.OtherSys
 					return;
 				}
 				imagPath = imageFile;
-				img = Image.FromFile(imageFile);
+				img = Image.FromFile(imageFile.Replace('\\', Path.DirectorySeparatorChar));
 				picScan.Image = null;
 				picScan.Refresh();
 				double scale = (double)img.Width / (double)picScan.Width;
@@ -2052,7 +2052,7 @@ namespace WelvaTia.OtherSys
 				}
 				foreach (string imageFile in scoreStudentExtQT.OImages)
 				{
-					Image image = Image.FromFile(imageFile);
+					Image image = Image.FromFile(imageFile.Replace('\\', Path.DirectorySeparatorChar));
 					Bitmap source = new Bitmap(image);
 					Bitmap bitmap = null;
 					try
@@ -2132,7 +2132,7 @@ namespace WelvaTia.OtherSys
 		/// </summary>
 		private void RefreshFixImage(string path)
 		{
-			img = Image.FromFile(path);
+			img = Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
 			picScan.Image = null;
 			picScan.Refresh();
 			double scale = (double)img.Width / (double)picScan.Width;
