@@ -229,7 +229,7 @@ namespace WelvaTia.V3.Service
                 // fixing and every page is marked complete so the scan is not awaited again.
                 if (!isScaned && couFail >= 1)
                 {
-                    ss = new ScoreStudentExtQT() { Sequence = multiScanQTEvent.Sequence};
+                    ss = new ScoreStudentExtQT() { Sequence = multiScanQTEvent.Sequence, OImages = multiObj.Select(o => o.ImagePath).ToList() };
                     foreach (var o in multiObj)
                     {
                         ss.OriginalImages.Add(o.ImagePath);
@@ -298,6 +298,7 @@ namespace WelvaTia.V3.Service
                         ss = new ScoreStudentExtQT
                         {
                             Sequence = multiScanQTEvent.Sequence,
+                            OImages = multiObj.Select(o => o.ImagePath).ToList(),
                         };
                         // An absent sheet drops its student number, so CheckStudent returns at
                         // once and the student is never looked up.
@@ -1838,6 +1839,19 @@ namespace WelvaTia.V3.Service
 
 
           
+                // A sheet the screen turned or reordered (FImages) is detected again from those
+                // images, in place of its old exception rows.
+                foreach (var o in _failStudents.Where(x => x.FImages.Count > 0))
+                {
+                    o.FixedImages = o.FImages;
+                    lock (Locker)
+                    {
+                        foreach (var m in DtExp.Select("扫描序号=" + o.Sequence))
+                        {
+                            DtExp.Rows.Remove(m);
+                        }
+                    }
+                }
                 // Students with fixed images supplied are re-detected and re-uploaded from those
                 // images.
                 var reDecteResult = _failStudents.Where(x=>x.FixedImages.Count>0).ToList();
