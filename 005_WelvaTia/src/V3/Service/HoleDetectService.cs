@@ -653,7 +653,7 @@ namespace WelvaTia.V3.Service
             switch (this._scoreType)
             {
                 case ScoreType.TK:
-                    detectSql = "select * from TK_Student where ExamNumber=@ExamNumber";
+                    detectSql = "select * from TK_Student where ExamNumber=@ExamNumber and import='1'";
                     break;
                 case ScoreType.Intelligent:
                 case ScoreType.Net:
