@@ -459,7 +459,7 @@ namespace WelvaTia.OtherSys
 							{
 								scanFiles.Add(new ScanFile
 								{
-									Id = int.Parse(fileName.ToLower().Replace(".jpg", "").Replace("_", "").Replace("图像1", "")
+									Id = int.Parse(fileName.ToLower().Replace(".jpg", "").Replace("_", "")
 										.Replace("图像", "")),
 									FileName = fileName
 								});
