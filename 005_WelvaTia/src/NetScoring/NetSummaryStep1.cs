@@ -1055,6 +1055,7 @@ namespace WelvaTia.NetScoring
         private void SaveStudentForDetect()
         {
             RemoveStudentInfo();
+            _studentResponse = _localStudentResponse.DeepClone();
             _studentResponse.data.list = _studentResponse.data.list.Where(o => Global_Class_No.Contains(o.class_id)).ToList();
             _studentResponse.data.count = _studentResponse.data.list.Count();
             try
@@ -1459,6 +1460,7 @@ namespace WelvaTia.NetScoring
                     {
                         ((CheckBox)chkParent[0]).Checked = false;
                     }
+                    this.childAction = chkAllClass.Checked;
                     chkAllClass.Checked = false;
                 }
                 // childAction is cleared on both paths. If the parent box was already unchecked,
@@ -1517,6 +1519,7 @@ namespace WelvaTia.NetScoring
                     {
                         ((CheckBox)chkParent[0]).Checked = false;
                     }
+                    this.childAction = chkAllClass.Checked;
                     chkAllClass.Checked = false;
                 }
                 this.childAction = false;
