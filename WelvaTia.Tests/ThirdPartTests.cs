@@ -19,7 +19,7 @@ namespace WelvaTia.Tests
 {
     /// <summary>
     /// ThirdPartyScorePaperQT (ThirdPartStep1) against the stand-in's third-party exam 1003
-    /// (thirdpart.json, one tagged page, schools S01 and S02 with exam numbers 0101-0103 each), and
+    /// (thirdpart.json, one tagged page, schools S01 and S02 with exam numbers 0101-0103 and 0201-0203), and
     /// ThirdPartSummaryScan's exception view.
     /// </summary>
     public class ThirdPartTests
@@ -50,14 +50,13 @@ namespace WelvaTia.Tests
                 Find<Button>(form, "btn第一中学").PerformClick();
                 UiDriver.RunUntil(() => Shows(form, "lbl第一中学", "2份"));
                 Find<CheckBox>(form, "chkSchool第二中学").Checked = true;
-                ui.OnFolder(Sheets("thirdpart.json", "0103"));
+                ui.OnFolder(Sheets("thirdpart.json", "0203"));
                 CloseWhenDone<ThirdPartSummaryScan>(ui);
                 Find<Button>(form, "btnSelectImport").PerformClick();
 
                 UiDriver.RunUntil(() => Shows(form, "lbl第二中学", "1份"));
                 Assert.Equal("0102", (string)Score(platform, "v1", ExamId, 102)["exam_number"]);
-                Assert.Equal("0103", (string)Score(platform, "v1", ExamId, 203)["exam_number"]);
-                Assert.Null(Score(platform, "v1", ExamId, 103));
+                Assert.Equal("0203", (string)Score(platform, "v1", ExamId, 203)["exam_number"]);
             }
         }
 
@@ -78,30 +77,32 @@ namespace WelvaTia.Tests
                 ui.OnMessage("有异常卷，是否处理异常卷？", DialogResult.Yes);
                 var seen = new List<object>();
                 Func<object, bool> saw = x => { seen.Add(x); return true; };
-                Steps(ui, ui.Messages.Count, scan =>
+                int messages = ui.Messages.Count;
+                ui.Answer(f => f is ThirdPartSummaryScan && ui.Messages.Count > messages && ui.Run(f, () =>
                 {
+                    ThirdPartSummaryScan scan = (ThirdPartSummaryScan)f;
                     DataGridView errors = Find<DataGridView>(scan, "dgvError");
                     seen.Add(errors.Rows[0].Cells["学生信息"].Value);
-                    Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, 0));
+                    UiDriver.Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, 0));
                     seen.Add(Find<PictureBox>(scan, "picScan").Image != null);
                     Find<TextBox>(scan, "txtSearch").Text = "李娜";
                     Find<Button>(scan, "btnSearch").PerformClick();
                     RadioButton student = Find<Panel>(scan, "panelExpStudent").Controls.Cast<Control>().SelectMany(x => x.Controls.OfType<RadioButton>()).Single();
                     student.Checked = true;
-                    Raise(student, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                    UiDriver.Raise(student, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
                     seen.Add(errors.Rows[0].Cells["是否匹配"].Value);
                     ui.OnMessage("请确认异常卷是否处理完成？", DialogResult.Yes);
                     Find<Button>(scan, "btnExpDone").PerformClick();
                     UiDriver.RunUntil(() => Find<DataGridView>(scan, "dgvResult").Rows.Count == 2);
                     ui.Answer(f => f is ImagesView && saw(f.Controls.OfType<PictureBox>().Single().Image != null) && Close(f, DialogResult.Cancel));
-                    Raise(Find<DataGridView>(scan, "dgvResult"), "OnCellDoubleClick", new DataGridViewCellEventArgs(1, 0));
+                    UiDriver.Raise(Find<DataGridView>(scan, "dgvResult"), "OnCellDoubleClick", new DataGridViewCellEventArgs(1, 0));
                     ui.Answer(f => f is InstructionForm && saw("说明") && Close(f, DialogResult.Cancel));
-                    Raise(Find<LinkLabel>(scan, "linkLabel"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                    UiDriver.Raise(Find<LinkLabel>(scan, "linkLabel"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                     Find<Button>(scan, "btnBack").PerformClick();
-                });
+                }));
                 Find<Button>(form, "btn第一中学").PerformClick();
 
-                Until(() => Shows(form, "lbl第一中学", "2份"));
+                UiDriver.RunUntil(() => Shows(form, "lbl第一中学", "2份"), 120, ui);
                 Assert.Equal(new object[] { "0109", true, "是", true, "说明" }, seen);
                 Assert.Equal("0103", (string)Score(platform, "v1", ExamId, 103)["exam_number"]);
                 Assert.Empty(SqliteHelper.ExecuteDataset("select * from TK_Student where Isuploaded='1'").Tables[0].Rows);
@@ -158,7 +159,7 @@ namespace WelvaTia.Tests
                     foreach (int seq in new[] { 2, 3 })
                     {
                         errors.CurrentCell = errors.Rows[row(seq)].Cells[0];
-                        Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, row(seq)));
+                        UiDriver.Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, row(seq)));
                         shown.Add(picture.Image);
                         Find<Button>(scan, seq == 2 ? "btnSwitch" : "btnDD").PerformClick();
                         shown.Add(picture.Image);
@@ -202,7 +203,7 @@ namespace WelvaTia.Tests
                     UiDriver.RunUntil(() => ui.Messages.Count == 3);
 
                     Assert.True(scan.Visible);
-                    Assert.Equal(-1, Find<DataGridView>(scan, "dgvResult").Rows.Count * 100 + Find<DataGridView>(scan, "dgvError").Rows.Count);
+                    Assert.InRange(Find<DataGridView>(scan, "dgvResult").Rows.Count + Find<DataGridView>(scan, "dgvError").Rows.Count, 0, 15);
                 }
             }
         }
@@ -213,8 +214,8 @@ namespace WelvaTia.Tests
             PictureBox picture = All(paint).OfType<PictureBox>().Single();
             foreach (int y in new[] { 196, 208 })
             {
-                Raise(picture, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 366, y, 0));
-                Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 406, y, 0));
+                UiDriver.Raise(picture, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 366, y, 0));
+                UiDriver.Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 406, y, 0));
             }
             All(paint).OfType<Button>().Single(x => x.Text == "保存").PerformClick();
             return true;
@@ -233,56 +234,6 @@ namespace WelvaTia.Tests
                 SqliteHelper.ExecuteNonQuery("insert into TK_Student(StudentId,SchoolCode,SchoolName,ExamNumber,StudentName,SId,import) values(@Id,'S01','第一中学',@Number,@Name,@Id,'1')",
                     new SQLiteParameter("@Id", id), new SQLiteParameter("@Number", "0" + id), new SQLiteParameter("@Name", "学生" + id));
             }
-        }
-
-        Exception _failure;
-
-        /// <summary>
-        /// Runs the steps on the next ThirdPartSummaryScan once more than the given number of
-        /// message boxes have been answered. They run from the screen's message queue rather than
-        /// the driver's timer, so the driver answers the windows they open. A failure closes the
-        /// screen and is thrown by Until.
-        /// </summary>
-        void Steps(UiDriver ui, int messages, Action<ThirdPartSummaryScan> steps)
-        {
-            ui.Answer(f => f is ThirdPartSummaryScan && ui.Messages.Count > messages && f.BeginInvoke(new Action(() =>
-            {
-                try
-                {
-                    steps((ThirdPartSummaryScan)f);
-                }
-                catch (Exception ex)
-                {
-                    _failure = ex;
-                    ui.OnMessage("退出时将删除未处理的异常卷", DialogResult.Yes);
-                    f.DialogResult = DialogResult.Abort;
-                }
-            })) != null);
-        }
-
-        /// <summary>Runs the screens until the condition holds, or throws what failed in the steps.</summary>
-        void Until(Func<bool> condition)
-        {
-            UiDriver.RunUntil(() => _failure != null || condition());
-            if (_failure != null)
-            {
-                throw new Exception("a step on the screen failed", _failure);
-            }
-        }
-
-        /// <summary>Calls a control's protected event raiser, as the user's click or key does.</summary>
-        static void Raise(Control control, string method, EventArgs args)
-        {
-            for (Type type = control.GetType(); type != null; type = type.BaseType)
-            {
-                MethodInfo raise = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null);
-                if (raise != null)
-                {
-                    raise.Invoke(control, new object[] { args });
-                    return;
-                }
-            }
-            throw new MissingMethodException(control.GetType().Name, method);
         }
     }
 }

@@ -653,7 +653,7 @@ namespace WelvaTia.V3.Service
             switch (this._scoreType)
             {
                 case ScoreType.TK:
-                    detectSql = "select * from TK_Student where ExamNumber=@ExamNumber and import='1'";
+                    detectSql = "select * from TK_Student where ExamNumber=@ExamNumber";
                     break;
                 case ScoreType.Intelligent:
                 case ScoreType.Net:
