@@ -188,7 +188,7 @@ namespace WelvaTia.Tests
         }
 
         /// <summary>
-        /// The two-page exam: 切换答卷 shows the unknown sheet's second page; 说明 opens the instructions; a result row opens its student's pages in
+        /// The two-page exam: 切换答卷 shows the unknown sheet's second page, and so does 正反颠倒 (its pages reversed); 说明 opens the instructions; a result row opens its student's pages in
         /// ImagesView; closing clears the run from the roster.
         /// </summary>
         [Fact]
@@ -226,7 +226,10 @@ namespace WelvaTia.Tests
                     int first = Dark(picture.Image);
                     UiDriver.Raise(Find<Button>(f, "btnSwitch"), "OnClick", EventArgs.Empty);
                     int second = Dark(picture.Image);
-                    Assert.True(second < first / 2, first + " / " + second);
+                    Select(errors, errors.Rows[0].Cells[0].Value.ToString());
+                    UiDriver.Raise(Find<Button>(f, "btnDD"), "OnClick", EventArgs.Empty);
+                    int reversed = Dark(picture.Image);
+                    Assert.True(second < first / 2 && reversed < first / 2, first + " / " + second + " / " + reversed);
                     UiDriver.Raise(Find<LinkLabel>(f, "linkLabel"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                     Assert.True(helped);
 
