@@ -260,7 +260,7 @@ namespace WelvaTia.Tests
                 {
                     File.Copy(Path.Combine(folder, "2.jpg"), Path.Combine(folder, i + ".jpg"));
                 }
-                int read = 0;
+                int read = -1;
                 ui.OnFolder(folder);
                 ui.OnMessage("是否要强制停止阅卷", DialogResult.Yes);
                 ui.Answer(f => f is SummaryScan && Busy(f) && ui.Run(f, () =>
@@ -273,7 +273,7 @@ namespace WelvaTia.Tests
                     f.Close();
                 }));
                 ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
-                ui.ThrowIfFailed();
+                UiDriver.RunUntil(() => read >= 0, 120, ui);
 
                 Assert.Contains("是否要强制停止阅卷？", ui.Messages);
                 Assert.InRange(read, 0, 39);
