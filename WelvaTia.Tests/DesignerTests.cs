@@ -21,7 +21,7 @@ namespace WelvaTia.Tests
     public class DesignerTests : IDisposable
     {
         const string TOA = "ThirdPartyMakePaperQT";
-        static readonly string Questions = Path.Combine(Repo(), "stubs", "Platform", "questions.json");
+        static readonly string Questions = PlatformStandIn.SeedFile("questions.json");
         readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
         public void Dispose()
@@ -328,16 +328,6 @@ namespace WelvaTia.Tests
         static object Field(object target, string name, Type type = null)
         {
             return (type ?? target.GetType()).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(target);
-        }
-
-        static string Repo()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "WelvaTia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
         }
     }
 }

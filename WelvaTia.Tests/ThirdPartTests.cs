@@ -14,6 +14,7 @@ using WelvaTia.Heplers;
 using WelvaTia.OtherSys;
 using Xunit;
 using static WelvaTia.Tests.TobTests;
+using static WelvaTia.Tests.UiDriver;
 
 namespace WelvaTia.Tests
 {
@@ -219,11 +220,6 @@ namespace WelvaTia.Tests
             }
             All(paint).OfType<Button>().Single(x => x.Text == "保存").PerformClick();
             return true;
-        }
-
-        static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
         }
 
         /// <summary>Students of exam 1003's school S01, as ThirdPartStep1 stores them and marks them imported.</summary>

@@ -9,6 +9,7 @@ using WelvaTia.Heplers;
 using WelvaTia.OtherSys;
 using WelvaTia.Runtime;
 using Xunit;
+using static WelvaTia.Tests.UiDriver;
 
 namespace WelvaTia.Tests
 {
@@ -130,11 +131,6 @@ namespace WelvaTia.Tests
             }
         }
 
-        internal static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         /// <summary>Whether the screen has the control and its text holds the words.</summary>
         internal static bool Shows(Form form, string name, string words)
         {
@@ -158,15 +154,7 @@ namespace WelvaTia.Tests
         /// <summary>Whether the modal form is a FolderBrowserDialog's window.</summary>
         internal static bool IsFolderPicker(Form form)
         {
-            for (Type type = form.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo owner = type.GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (owner != null)
-                {
-                    return owner.GetValue(form) is FolderBrowserDialog;
-                }
-            }
-            return false;
+            return UiDriver.Field(form, "owner") is FolderBrowserDialog;
         }
 
         internal static bool Close(Form form, DialogResult result)

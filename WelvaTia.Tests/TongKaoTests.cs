@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using WelvaTia.Heplers;
 using WelvaTia.Runtime;
 using Xunit;
+using static WelvaTia.Tests.UiDriver;
 
 namespace WelvaTia.Tests
 {
@@ -136,7 +137,7 @@ namespace WelvaTia.Tests
             using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
             {
                 Open(form);
-                JObject template = JObject.Parse(File.ReadAllText(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "toa_1page.json")));
+                JObject template = JObject.Parse(File.ReadAllText(PlatformStandIn.SeedFile("toa_1page.json")));
                 string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(folder);
                 SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0101", new[] { "A" }, angle: 180);
@@ -199,7 +200,7 @@ namespace WelvaTia.Tests
             using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1002, "S02"))
             {
                 Open(form);
-                JObject template = JObject.Parse(File.ReadAllText(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "toa_2pages.json")));
+                JObject template = JObject.Parse(File.ReadAllText(PlatformStandIn.SeedFile("toa_2pages.json")));
                 string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(folder);
                 SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0201", new[] { "A" });
@@ -308,16 +309,6 @@ namespace WelvaTia.Tests
             UiDriver.Raise(errors, "OnCellClick", new DataGridViewCellEventArgs(0, row.Index));
         }
 
-        static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-        }
-
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         /// <summary>Shows the screen and waits until its school rows can be used.</summary>
         static void Open(Form form)
         {
@@ -337,7 +328,7 @@ namespace WelvaTia.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Path.Combine(PlatformStandIn.Repository, "stubs", "Platform", "samples", exam)))
+            foreach (string file in Directory.GetFiles(PlatformStandIn.SeedFile(Path.Combine("samples", exam))))
             {
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             }

@@ -96,6 +96,18 @@ namespace WelvaTia.Tests
                 .Invoke(control, new object[] { args });
         }
 
+        /// <summary>The form's one control of that name, at any depth.</summary>
+        public static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>The parent's controls at every depth.</summary>
+        public static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        }
+
         /// <summary>Runs the UI thread's messages until the condition holds.</summary>
         public static void RunUntil(Func<bool> condition, int seconds = 120, UiDriver seen = null)
         {
@@ -150,7 +162,7 @@ namespace WelvaTia.Tests
             return true;
         }
 
-        static object Field(object target, string name)
+        internal static object Field(object target, string name)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
