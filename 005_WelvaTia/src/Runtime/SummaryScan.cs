@@ -2867,7 +2867,7 @@ namespace WelvaTia.Runtime
 				if (!(string.IsNullOrEmpty(path) || this.imagPath == path))
 				{
 					this.imagPath = path;
-					this.img = Image.FromFile(path.Replace('\\', '/'));
+					this.img = Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
 					this.picScan.Image = null;
 					this.picScan.Refresh();
 					double num = (double)this.img.Width / (double)this.picScan.Width;
@@ -3443,7 +3443,7 @@ namespace WelvaTia.Runtime
 				if (!(string.IsNullOrEmpty(path) || this.imagPath == path))
 				{
 					this.imagPath = path;
-					this.img = Image.FromFile(path.Replace('\\', '/'));
+					this.img = Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
 					this.picScan.Image = null;
 					this.picScan.Refresh();
 					double num2 = (double)this.img.Width / (double)this.picScan.Width;
@@ -3595,7 +3595,7 @@ namespace WelvaTia.Runtime
 				}
 				foreach (string path in scoreStudentExt.OImages)
 				{
-					Image image = Image.FromFile(path.Replace('\\', '/'));
+					Image image = Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
 					Bitmap bitmap = new Bitmap(image);
 					Bitmap bitmap2 = null;
 					try
@@ -3690,7 +3690,7 @@ namespace WelvaTia.Runtime
 		/// </summary>
 		private void RefreshFixImage(string path)
 		{
-			this.img = Image.FromFile(path.Replace('\\', '/'));
+			this.img = Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
 			this.picScan.Image = null;
 			this.picScan.Refresh();
 			double num = (double)this.img.Width / (double)this.picScan.Width;
