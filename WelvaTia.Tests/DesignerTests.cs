@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using WelvaTia.OtherSys;
 using WelvaTia.Runtime;
+using WelvaTia.WebClient;
 using Xunit;
 
 namespace WelvaTia.Tests
@@ -193,7 +194,7 @@ namespace WelvaTia.Tests
                 Assert.Equal("保存完成！", ui.Messages.Last());
                 Assert.NotEmpty((string)JObject.Parse(File.ReadAllText(Path.Combine(platform.StoreFolder, record)))["question_structure"]);
 
-                string template = Get((string)JObject.Parse(Get(platform.BaseUrl + detail))["data"]["detect_json"]);
+                string template = AppWebClient.DownloadClient.GetStringAsync((string)JObject.Parse(AppWebClient.Client.GetStringAsync(detail).Result)["data"]["detect_json"]).Result;
                 var printed = SheetDrawer.Template(1, 7, 1, absent: true, codeMode: code);
                 string scan = SheetDrawer.Draw(printed, Path.Combine(_dir, "filled.jpg"), 1, "2705", new[] { "A", "C", "B", "BD", "", "A", "B" }, absent: true, angle: 1);
                 var read = JObject.Parse(new PeldeVik.Detecter(template).DoDetect(scan, _dir, false, 0.45f));
@@ -201,23 +202,6 @@ namespace WelvaTia.Tests
                 Assert.True((bool)read["Absent"]);
                 Assert.Equal(new[] { "1000", "0010", "0100", "0101", "0000", "10", "01" },
                     read["Sheet"]["Objectives"].Select(q => string.Concat(q["OptionCoordinates"].Select(b => (bool)b["M"] ? 1 : 0))));
-            }
-        }
-
-        /// <summary>
-        /// A GET with the seed's token on a connection of its own: Mono's pooled connections to
-        /// the stand-in may stall after the program's requests.
-        /// </summary>
-        static string Get(string url)
-        {
-            var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
-            request.Headers["token"] = PlatformStandIn.Token;
-            request.KeepAlive = false;
-            request.ConnectionGroupName = Guid.NewGuid().ToString();
-            using (var response = request.GetResponse())
-            using (var reader = new StreamReader(response.GetResponseStream()))
-            {
-                return reader.ReadToEnd();
             }
         }
 
