@@ -126,6 +126,57 @@ namespace WelvaTia.Tests
         }
 
         /// <summary>
+        /// The two-page exam: an exception pair matched by the scanner branch is uploaded by
+        /// 完成处理 under the matched student's id and exam number, and closing the window goes
+        /// back to the school rows with their counts reloaded.
+        /// </summary>
+        [Fact]
+        public void ExceptionViewMatchesAnUnknownPagePairAndUploadsIt()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1002))
+            {
+                Open(form);
+                JObject template = JObject.Parse(File.ReadAllText(PlatformStandIn.SeedFile("toa_2pages.json")));
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(folder);
+                SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0102", new[] { "A" });
+                SheetDrawer.Draw(template, Path.Combine(folder, "2.jpg"), 2, "", null, new[] { 5 }, red: false);
+                SheetDrawer.Draw(template, Path.Combine(folder, "3.jpg"), 1, "0199", new[] { "B" });
+                SheetDrawer.Draw(template, Path.Combine(folder, "4.jpg"), 2, "", null, new[] { 1 }, red: false);
+                string matched = "";
+                ui.OnFolder(folder);
+                ui.OnMessage("有异常卷", DialogResult.Yes);
+                ui.Answer(f => f is SummaryScan && ui.Messages.Any(x => x.Contains("有异常卷")) && ui.Run(f, () =>
+                {
+                    DataGridView errors = Find<DataGridView>(f, "dgvError");
+                    Select(errors, errors.Rows[0].Cells[0].Value.ToString());
+                    Find<TextBox>(f, "txtSearch").Text = "0101";
+                    UiDriver.Raise(Find<Button>(f, "btnSearch"), "OnClick", EventArgs.Empty);
+                    RadioButton student = f.Controls.Find("panelExpStudent", true).Single().Controls.Cast<Control>()
+                        .SelectMany(x => x.Controls.OfType<RadioButton>()).Single();
+                    student.Checked = true;
+                    UiDriver.Raise(student, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                    matched = student.Text;
+
+                    ui.OnMessage("请确认异常卷是否处理完成", DialogResult.Yes);
+                    UiDriver.Raise(Find<Button>(f, "btnExpDone"), "OnClick", EventArgs.Empty);
+                    UiDriver.RunUntil(() => !Busy(f));
+                    f.Close();
+                }));
+                ((Button)form.Controls.Find("btn第一中学", true).Single()).PerformClick();
+                UiDriver.RunUntil(() => form.Controls.Find("lbl第一中学", true).Single().Text.Contains("成功匹配"), 120, ui);
+                ui.ThrowIfFailed();
+
+                Assert.EndsWith("已匹配", matched);
+                Assert.Equal("(学生合计3人，成功匹配试卷2份)", form.Controls.Find("lbl第一中学", true).Single().Text);
+                JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(platform.StoreFolder, "scores", "v1_1002_101.json")));
+                Assert.Equal("101,0101", stored["student_id"] + "," + stored["exam_number"]);
+            }
+        }
+
+        /// <summary>
         /// 上下颠倒 turns an upside-down sheet and 修图 paints back a corner mark of a sheet that could not be read;
         /// 完成处理 detects both repaired sheets again and uploads them.
         /// </summary>

@@ -315,6 +315,8 @@ namespace WelvaTia.V3.Service
                         if (this._scoreType == ScoreType.TK)
                         {
                             ss.TKScoreJson = new TKScoredPaperJson();
+                            // SummaryScan's match writes the student fields of ScoreJson on every scanner sheet.
+                            ss.ScoreJson = new ScoredPaperJson();
                             ss.TKScoreJson.is_lack = ss.IsAbsent ? 1 : 0;
                             ss.TKScoreJson.student_id = ss.StudentId;
                             ss.TKScoreJson.exam_id = Arguments.Global_Test;
@@ -1934,6 +1936,7 @@ namespace WelvaTia.V3.Service
             if (this._scoreType == ScoreType.TK)
             {
                 ss.TKScoreJson.student_id = ss.StudentId;
+                ss.TKScoreJson.exam_number = ss.StudentInfo;
                 if (ss.IsAbsent)
                 {
                     ss.TKScoreJson.is_lack = 1;
@@ -2423,6 +2426,8 @@ namespace WelvaTia.V3.Service
                         if (this._scoreType == ScoreType.TK)
                         {
                             ss.TKScoreJson = new TKScoredPaperJson();
+                            // SummaryScan's match writes the student fields of ScoreJson on every scanner sheet.
+                            ss.ScoreJson = new ScoredPaperJson();
                             ss.TKScoreJson.is_lack = ss.IsAbsent ? 1 : 0;
                             ss.TKScoreJson.student_id = ss.StudentId;
                             ss.TKScoreJson.exam_id = Arguments.Global_Test;
