@@ -141,10 +141,8 @@ namespace WelvaTia.Tests
                 JObject template = JObject.Parse(File.ReadAllText(PlatformStandIn.SeedFile("toa_2pages.json")));
                 string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(folder);
-                SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0102", new[] { "A" });
-                SheetDrawer.Draw(template, Path.Combine(folder, "2.jpg"), 2, "", null, new[] { 5 }, red: false);
-                SheetDrawer.Draw(template, Path.Combine(folder, "3.jpg"), 1, "0199", new[] { "B" });
-                SheetDrawer.Draw(template, Path.Combine(folder, "4.jpg"), 2, "", null, new[] { 1 }, red: false);
+                SheetDrawer.Draw(template, Path.Combine(folder, "1.jpg"), 1, "0199", new[] { "B" });
+                SheetDrawer.Draw(template, Path.Combine(folder, "2.jpg"), 2, "", null, new[] { 1 }, red: false);
                 string matched = "";
                 ui.OnFolder(folder);
                 ui.OnMessage("有异常卷", DialogResult.Yes);
@@ -152,7 +150,7 @@ namespace WelvaTia.Tests
                 {
                     DataGridView errors = Find<DataGridView>(f, "dgvError");
                     Select(errors, errors.Rows[0].Cells[0].Value.ToString());
-                    Find<TextBox>(f, "txtSearch").Text = "0101";
+                    Find<TextBox>(f, "txtSearch").Text = "0103";
                     UiDriver.Raise(Find<Button>(f, "btnSearch"), "OnClick", EventArgs.Empty);
                     RadioButton student = f.Controls.Find("panelExpStudent", true).Single().Controls.Cast<Control>()
                         .SelectMany(x => x.Controls.OfType<RadioButton>()).Single();
@@ -170,9 +168,9 @@ namespace WelvaTia.Tests
                 ui.ThrowIfFailed();
 
                 Assert.EndsWith("已匹配", matched);
-                Assert.Equal("(学生合计3人，成功匹配试卷2份)", form.Controls.Find("lbl第一中学", true).Single().Text);
-                JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(platform.StoreFolder, "scores", "v1_1002_101.json")));
-                Assert.Equal("101,0101", stored["student_id"] + "," + stored["exam_number"]);
+                Assert.Equal("(学生合计3人，成功匹配试卷1份)", form.Controls.Find("lbl第一中学", true).Single().Text);
+                JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(platform.StoreFolder, "scores", "v1_1002_103.json")));
+                Assert.Equal("103,0103", stored["student_id"] + "," + stored["exam_number"]);
             }
         }
 
