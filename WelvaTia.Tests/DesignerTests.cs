@@ -10,6 +10,7 @@ using WelvaTia.OtherSys;
 using WelvaTia.Runtime;
 using WelvaTia.WebClient;
 using Xunit;
+using static WelvaTia.Tests.UiDriver;
 
 namespace WelvaTia.Tests
 {
@@ -40,7 +41,7 @@ namespace WelvaTia.Tests
             using (var ui = new UiDriver())
             using (Form form = Open(platform, TOA))
             {
-                var tree = Get<TreeView>(form, "tvitems");
+                var tree = Find<TreeView>(form, "tvitems");
                 Assert.Equal(new[] { "一.选择题 15分", "二.判断题 6分", "三.解答题 24分" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(new[] { "题目8  (12分)", "9A  (12分)(选做题)", "9B  (12分)(选做题)" }, tree.Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(5, tree.Nodes[0].Nodes.Count);
@@ -56,17 +57,17 @@ namespace WelvaTia.Tests
             using (Form form = Open(platform, TOA))
             {
                 LoadSheet(form, ui, Print(false));
-                Assert.Equal(new Size(SheetDrawer.Width, SheetDrawer.Height), Get<Image>(form, "_img").Size);
-                Assert.False(Get<Button>(form, "btnTag").Enabled);
+                Assert.Equal(new Size(SheetDrawer.Width, SheetDrawer.Height), ((Image)Field(form, "_img")).Size);
+                Assert.False(Find<Button>(form, "btnTag").Enabled);
 
                 ui.OnMessage("请确认当前页答卷是否设置完成", DialogResult.Yes);
                 LoadSheet(form, ui, Print(true));
-                Assert.Equal(2, Get<int>(form, "_paperCount"));
-                Assert.True(Get<Button>(form, "btnTag").Enabled);
+                Assert.Equal(2, (int)Field(form, "_paperCount"));
+                Assert.True(Find<Button>(form, "btnTag").Enabled);
                 ui.OnMessage("当前页没有进行过设置", DialogResult.Yes);
                 Click(form, "tsmPre");
-                Assert.Equal(1, Get<int>(form, "_currentPaperNo"));
-                Assert.Equal(new Size(SheetDrawer.Width, SheetDrawer.Height), Get<Image>(form, "_img").Size);
+                Assert.Equal(1, (int)Field(form, "_currentPaperNo"));
+                Assert.Equal(new Size(SheetDrawer.Width, SheetDrawer.Height), ((Image)Field(form, "_img")).Size);
                 Assert.Equal(new[] { "请确认当前页答卷是否设置完成？", "当前页没有进行过设置，如果返回上一页，当前页将被删除！\n是否返回上一页？" }, ui.Messages);
             }
         }
@@ -85,7 +86,7 @@ namespace WelvaTia.Tests
                 {
                     Assert.InRange(cut.Width, 88, 92);
                 }
-                var tag = Get<List<TagInfo>>(form, "_tagInfos").Single();
+                var tag = ((List<TagInfo>)Field(form, "_tagInfos")).Single();
                 Assert.InRange(tag.startX, 329, 332);
                 Assert.Empty(ui.Messages);
             }
@@ -126,12 +127,12 @@ namespace WelvaTia.Tests
                 Check(form, 0);
                 Click(form, "tsmStartScreen");
                 Drag(form, ChooseArea);
-                Assert.True(Get<Panel>(form, "panelRecognition").Visible);
-                Assert.Equal(new[] { 4m, 5m }, new[] { Get<NumericUpDown>(form, "nudRowCount").Value, Get<NumericUpDown>(form, "nudColumnCount").Value });
-                Mouse(Get<Panel>(form, "panelRecognitionBar"), "OnMouseDown", 5, 5, 1); // grabbing the panel's bar
+                Assert.True(Find<Panel>(form, "panelRecognition").Visible);
+                Assert.Equal(new[] { 4m, 5m }, new[] { Find<NumericUpDown>(form, "nudRowCount").Value, Find<NumericUpDown>(form, "nudColumnCount").Value });
+                Mouse(Find<Panel>(form, "panelRecognitionBar"), "OnMouseDown", 5, 5, 1); // grabbing the panel's bar
                 ui.OnMessage("横竖排设置错误", DialogResult.OK);
                 Click(form, "btnRecognition");
-                Get<RadioButton>(form, "chkH").Checked = true;
+                Find<RadioButton>(form, "chkH").Checked = true;
                 Click(form, "btnRecognition");
                 Click(form, "btnSucc");
 
@@ -139,7 +140,7 @@ namespace WelvaTia.Tests
                 Assert.Equal(new[] { 1, 2, 3, 4, 5 }, area.ItemQuestions.Select(q => q.ItemQuestionNo));
                 Assert.Equal(new[] { 4, 4, 4, 4, 4 }, area.ResultItemPoints.Select(q => q.Count));
                 Assert.InRange(area.ResultItemPoints[3][1].P.Y, 220 + 3 * 24 - 1, 220 + 3 * 24 + 1);
-                Assert.False(Get<Panel>(form, "panelRecognition").Visible);
+                Assert.False(Find<Panel>(form, "panelRecognition").Visible);
                 Assert.Equal(new[] { "横竖排设置错误。" }, ui.Messages);
             }
         }
@@ -159,7 +160,7 @@ namespace WelvaTia.Tests
                 {
                     Click(form, "btnStuInfo");
                     Drag(form, new Rectangle(146, 26, 238, 98));
-                    Get<CheckBox>(form, "chkCode").Checked = true;
+                    Find<CheckBox>(form, "chkCode").Checked = true;
                     Click(form, "btnSucc");
                 }
                 else
@@ -170,7 +171,7 @@ namespace WelvaTia.Tests
                 Click(form, "btnAbsent");
                 Drag(form, AbsentArea);
                 Cut(form, 0, ChooseArea);
-                Get<RadioButton>(form, "chkH").Checked = true;
+                Find<RadioButton>(form, "chkH").Checked = true;
                 Click(form, "btnRecognition");
                 Click(form, "btnSucc");
                 Cut(form, 1, new Rectangle(54, 334, 58, 48));
@@ -181,7 +182,7 @@ namespace WelvaTia.Tests
                     Cut(form, 2, new Rectangle(24, 470 + 50 * i, 200, 40), i);
                     if (i > 0)
                     {
-                        Get<TextBox>(form, "txtNumberArrother").Text = ""; // 9A and 9B share the number 9
+                        Find<TextBox>(form, "txtNumberArrother").Text = ""; // 9A and 9B share the number 9
                     }
                     ui.OnMessage("确定要关联", DialogResult.OK);
                     ui.OnMessage("是否继续进行当前题目划题", DialogResult.No);
@@ -212,8 +213,8 @@ namespace WelvaTia.Tests
         {
             Click(form, "btnStuInfo");
             Drag(form, StudentArea);
-            Get<RadioButton>(form, "chkV").Checked = true;
-            Get<NumericUpDown>(form, "nudColumnCount").Value = SheetDrawer.Digits;
+            Find<RadioButton>(form, "chkV").Checked = true;
+            Find<NumericUpDown>(form, "nudColumnCount").Value = SheetDrawer.Digits;
             Click(form, "btnRecognition");
             Click(form, "btnSucc");
         }
@@ -228,7 +229,7 @@ namespace WelvaTia.Tests
 
         static void Check(Form form, int section, int index = -1)
         {
-            foreach (TreeNode top in Get<TreeView>(form, "tvitems").Nodes)
+            foreach (TreeNode top in Find<TreeView>(form, "tvitems").Nodes)
             {
                 foreach (TreeNode node in top.Nodes)
                 {
@@ -239,7 +240,7 @@ namespace WelvaTia.Tests
 
         static AnswerPaperSetting.QuestionArea[] Areas(Form form)
         {
-            return Get<List<AnswerPaperSetting.QuestionArea>>(form, "_resultQAList").ToArray();
+            return ((List<AnswerPaperSetting.QuestionArea>)Field(form, "_resultQAList")).ToArray();
         }
 
         static Form Open(PlatformStandIn platform, string mode)
@@ -267,8 +268,8 @@ namespace WelvaTia.Tests
                 {
                     return false;
                 }
-                ((ComboBox)Field(dialog, "fileNameComboBox", typeof(FileDialog))).Text = file;
-                ((Button)Field(dialog, "openSaveButton", typeof(FileDialog))).PerformClick();
+                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = file;
+                ((Button)Field(dialog, "openSaveButton")).PerformClick();
                 return true;
             });
             Click(form, "tsmLoadPic");
@@ -277,8 +278,8 @@ namespace WelvaTia.Tests
         /// <summary>Drags over an area given in the sheet's pixels.</summary>
         static void Drag(Form form, Rectangle area)
         {
-            var picture = Get<PictureBox>(form, "PicAnswerPaper");
-            double rate = (double)Get<Image>(form, "_img").Height / picture.Height;
+            var picture = Find<PictureBox>(form, "PicAnswerPaper");
+            double rate = (double)((Image)Field(form, "_img")).Height / picture.Height;
             Mouse(picture, "OnMouseDown", area.Left, area.Top, rate);
             Mouse(picture, "OnMouseMove", area.Right, area.Bottom, rate);
             Mouse(picture, "OnMouseUp", area.Right, area.Bottom, rate);
@@ -301,17 +302,6 @@ namespace WelvaTia.Tests
             {
                 ((Button)item).PerformClick();
             }
-        }
-
-        static T Get<T>(Form form, string name)
-        {
-            return (T)Field(form, name);
-        }
-
-        /// <summary>A private field that the target's own type (or the given type) declares, else null.</summary>
-        static object Field(object target, string name, Type type = null)
-        {
-            return (type ?? target.GetType()).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(target);
         }
     }
 }

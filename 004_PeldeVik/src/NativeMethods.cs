@@ -1,7 +1,7 @@
 /*
- * Module1 functions that the first commit calls but does not hold: the C runtime and Win32 calls,
- * imported as free and memmove are, and the natively compiled C++ (std, JsonCpp, OpenCV, CxImage,
- * tesseract and the K12 destructors), declared as delete is. They are declarations only: nothing
+ * Module1's external functions, which its code calls and no source here holds: the C runtime and
+ * Win32 calls, imported as free and memmove are, and the natively compiled C++ (std, JsonCpp,
+ * OpenCV, CxImage, tesseract and the K12 destructors), declared as delete is. They are declarations only: nothing
  * here is implemented, and the managed Detecter does not reach them.
  */
 using System.Runtime.CompilerServices;

@@ -33,10 +33,10 @@ namespace WelvaTia
             picImage.MouseMove += picImage_MouseMove;
             Panel panelImage = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
             panelImage.Controls.Add(picImage);
-            Button btnPrev = new Button { Text = "上一页", Width = 80 };
-            Button btnNext = new Button { Text = "下一页", Width = 80 };
-            Button btnSave = new Button { Text = "保存", Width = 80 };
-            Button btnCancel = new Button { Text = "取消", Width = 80, DialogResult = DialogResult.Cancel };
+            Button btnPrev = new Button { Text = "上一页", AutoSize = true, Width = 80 };
+            Button btnNext = new Button { Text = "下一页", AutoSize = true, Width = 80 };
+            Button btnSave = new Button { Text = "保存", AutoSize = true, Width = 80 };
+            Button btnCancel = new Button { Text = "取消", AutoSize = true, Width = 80, DialogResult = DialogResult.Cancel };
             lblPage = new Label { AutoSize = true, Margin = new Padding(10, 8, 10, 0) };
             btnPrev.Click += (s, e) => ShowPage(_index - 1);
             btnNext.Click += (s, e) => ShowPage(_index + 1);

@@ -22,8 +22,8 @@ namespace WelvaTia
         public ImagesView()
         {
             picImage = new PictureBox { Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom, BackColor = Color.White };
-            btnPrev = new Button { Text = "上一张", Width = 90 };
-            btnNext = new Button { Text = "下一张", Width = 90 };
+            btnPrev = new Button { Text = "上一张", AutoSize = true, Width = 90 };
+            btnNext = new Button { Text = "下一张", AutoSize = true, Width = 90 };
             lblPage = new Label { AutoSize = true, Margin = new Padding(10, 8, 10, 0) };
             btnPrev.Click += (s, e) => Show(_index - 1);
             btnNext.Click += (s, e) => Show(_index + 1);

@@ -6,10 +6,9 @@
 //
 //   dotnet run --project stubs/Platform -- --urls http://127.0.0.1:5080 --seed stubs/Platform/seed.json --store /tmp/platform
 //
-// --token <value> adds a valid token to the seed's "tokens". A request to the root with the API path
-// (and query) in the k12url header is answered as that path (route mode). A request without a valid
-// token (Authorization: Bearer, token or k12token header) gets HTTP 401 Unauthorized, which the
-// client's services take for an expired login.
+// A request to the root with the API path (and query) in the k12url header is answered as that path
+// (route mode). A request without one of the seed's "tokens" (Authorization: Bearer, token or
+// k12token header) gets HTTP 401 Unauthorized, which the client's services take for an expired login.
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -26,7 +25,7 @@ builder.Services.ConfigureHttpJsonOptions(o =>
 });
 var app = builder.Build();
 var platform = new Platform(app.Configuration["seed"] ?? throw new ArgumentException("--seed <file> is required"),
-    app.Configuration["store"] ?? throw new ArgumentException("--store <folder> is required"), app.Configuration["token"]);
+    app.Configuration["store"] ?? throw new ArgumentException("--store <folder> is required"));
 
 app.Use((ctx, next) =>
 {
@@ -158,7 +157,7 @@ class Platform
     readonly Seed _seed;
     public HashSet<string> Tokens { get; }
 
-    public Platform(string seedFile, string store, string token)
+    public Platform(string seedFile, string store)
     {
         _store = Path.GetFullPath(store);
         Directory.CreateDirectory(Path.Combine(_store, "files"));
@@ -166,10 +165,6 @@ class Platform
         Directory.CreateDirectory(Path.Combine(_store, "papers"));
         _seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedFile));
         Tokens = new HashSet<string>(_seed.tokens);
-        if (!string.IsNullOrEmpty(token))
-        {
-            Tokens.Add(token);
-        }
         // The seed's files are served from the store like uploaded ones, under their own names.
         foreach (ExamBase e in _seed.exams.Concat<ExamBase>(_seed.papers))
         {

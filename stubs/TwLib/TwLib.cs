@@ -19,10 +19,7 @@ namespace TwLib.Froms
     {
         public WinFormsWindowMessageHook(Form window)
         {
-            Window = window;
         }
-
-        public Form Window { get; }
     }
 }
 

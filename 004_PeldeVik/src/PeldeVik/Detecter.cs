@@ -1,10 +1,9 @@
 /*
  * Holds up to three native objects and frees them through Dispose, which releases them only when
  * disposing is true and then suppresses finalization.
- */
-/*
- * The reading half is managed code written from the callers' contract (the native K12 detector is
- * not in the first commit). Conventions that the designer, the scoring services and tests rely on:
+ *
+ * The reading half is managed code, written from what its callers need of a detector. Conventions
+ * that the designer and the scoring services rely on:
  * - Printed marks: four solid black squares near the page corners (a dark blob, about square, at
  *   least 70% filled, the nearest one to each image corner, of like sizes, spanning over half of
  *   the page each way).

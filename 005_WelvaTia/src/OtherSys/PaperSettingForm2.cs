@@ -217,7 +217,8 @@ namespace WelvaTia.OtherSys
                 _tvNodes.Add(nd);
             }
             this.tvitems.ShowLines = true;
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT) // Mono draws an owner-drawn tree without its check boxes
+            // Mono draws an owner-drawn tree without its check boxes
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 this.tvitems.DrawMode = TreeViewDrawMode.OwnerDrawAll;
                 this.tvitems.DrawNode += new DrawTreeNodeEventHandler(tvitems_DrawNode);
@@ -1389,7 +1390,8 @@ namespace WelvaTia.OtherSys
 
         private void panelRecognitionBar_MouseDown(object sender, MouseEventArgs e)
         {
-            if (Environment.OSVersion.Platform != PlatformID.Win32NT) // user32 is not there on Mono
+            // user32 is not there on Mono
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
             {
                 return;
             }

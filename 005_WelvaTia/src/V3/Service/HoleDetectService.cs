@@ -1470,8 +1470,6 @@ namespace WelvaTia.V3.Service
                             {
 
                                 ScoreStudentExt ss = new ScoreStudentExtQT();
-                                // This casts the parameter to MultiScanEventArgs, while detection
-                                // threads are started with MultiScanQTEventArgs.
                                 ss.Sequence = ((MultiScanQTEventArgs)item.ThreadParameter).Sequence;
                                 ss.OriginalImages.Add(((MultiScanQTEventArgs)item.ThreadParameter).MultiObj[0].ImagePath);
                                 ss.ScoreStatus = StudentScoreStatus.OthreError;
