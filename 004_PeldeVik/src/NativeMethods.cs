@@ -1,8 +1,8 @@
 /*
  * Module1's external functions, which its code calls and no source here holds: the C runtime and
  * Win32 calls, imported as free and memmove are, and the natively compiled C++ (std, JsonCpp,
- * OpenCV, CxImage, tesseract and the K12 destructors), declared as delete is. They are declarations only: nothing
- * here is implemented, and the managed Detecter does not reach them.
+ * OpenCV, CxImage, tesseract and the K12 destructors), declared as delete is. They are declarations
+ * only: nothing here is implemented, and the managed Detecter does not reach them.
  */
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
