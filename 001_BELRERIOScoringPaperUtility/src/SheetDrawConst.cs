@@ -564,10 +564,10 @@ namespace BELRERIO.ScoringPaper.Utility
         public const float A4NetC1FirstPageEndY1 = 278f;
 
         public const float A4NetC1PageStartX1 = A4NetStartX;
-        public const float A4NetC1PageStartY1 = A4NetStartY;//126
+        public const float A4NetC1PageStartY1 = 12f;
         public const float A4NetC1PageEndX1 = 202.3f;
         /// <summary>
-        /// Adds A4NetHeight to A4NetStartY (126), giving 392. The double-sided variant below starts
+        /// Adds A4NetHeight to the start Y (12), giving 278. The double-sided variant below starts
         /// at 12 and ends at 278.
         /// </summary>
         public const float A4NetC1PageEndY1 = A4NetC1PageStartY1 + A4NetHeight;
