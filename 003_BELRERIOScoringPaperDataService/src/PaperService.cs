@@ -25,9 +25,11 @@ namespace BELRERIO.ScoringPaper.Data.Service
             // returning false.
             try
             {
-                StreamWriter sw = new StreamWriter(directoryPath + "\\" + paper.Name + ".xml", false);
-                sw.WriteLine(xmlString);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(directoryPath + "\\" + paper.Name + ".xml", false))
+                {
+                    sw.WriteLine(xmlString);
+                    sw.Close();
+                }
             }
             catch (Exception)
             {
@@ -49,9 +51,11 @@ namespace BELRERIO.ScoringPaper.Data.Service
             string xmlString = XmlUtil.Serializer(typeof(PaperData), paper);
             try
             {
-                StreamWriter sw = new StreamWriter(directoryPath + "\\answer_sheet_xml.xml", false);
-                sw.WriteLine(xmlString);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(directoryPath + "\\answer_sheet_xml.xml", false))
+                {
+                    sw.WriteLine(xmlString);
+                    sw.Close();
+                }
             }
             catch (Exception)
             {
@@ -70,9 +74,12 @@ namespace BELRERIO.ScoringPaper.Data.Service
             PaperData paper = null;
             if (File.Exists(paperPath))
             {
-                StreamReader sr = new StreamReader(paperPath, false);
-                string xmlString = sr.ReadToEnd().ToString();
-                sr.Close();
+                string xmlString;
+                using (StreamReader sr = new StreamReader(paperPath, false))
+                {
+                    xmlString = sr.ReadToEnd().ToString();
+                    sr.Close();
+                }
 
                 // Everything after the first closing PaperData tag is dropped, so trailing text
                 // after the root element does not reach the deserializer. If the tag is absent,
