@@ -1278,13 +1278,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// dzx and dzy both return the negation of dzw(self, other), so they agree for every pair; dzz
+    /// dzx returns the negation of dzw(other, self) and dzy the negation of dzw(self, other); dzz
     /// instead calls dzw with the operands swapped.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool dzx(Json.Value* self, Json.Value* other)
     {
-        return !dzw(self, other);
+        return !dzw(other, self);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
