@@ -42,6 +42,7 @@ namespace WelvaTia.IntelligentScoring
         /// </summary>
         private PlatformHttpClient _client = AppWebClient.Client;
         private DownloadHttpClient _downloadClient = AppWebClient.DownloadClient;
+        private readonly object _routeLock = new object();
         private string _downloadUrl = AppWebClient.DownloadUrl;
         /// <summary>
         /// Working copy of the student list. SaveStudentForDetect filters it to the selected
@@ -299,8 +300,11 @@ namespace WelvaTia.IntelligentScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", api);
-                response = _client.GetAsync(condition).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", api);
+                    response = _client.GetAsync(condition).Result;
+                }
             }
             else
             {
@@ -426,9 +430,16 @@ namespace WelvaTia.IntelligentScoring
         private void InitEndLoadScanStatistic(IAsyncResult iar)
         {
             var async = (DataAsync)iar.AsyncState;
-            // EndInvoke completes the call and would rethrow any exception from GetScanStatistic
-            // on this worker thread.
-            async.EndInvoke(iar);
+            // EndInvoke completes the call; any exception from GetScanStatistic that it rethrows
+            // on this worker thread is logged.
+            try
+            {
+                async.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
 
         private void BeginLoadScanStatistic()
@@ -483,6 +494,14 @@ namespace WelvaTia.IntelligentScoring
                 else
                 {
                     chkAllClass_CheckedChanged(null, null);
+                    foreach (var classNo in Arguments.Global_Class_No.ToList())
+                    {
+                        var ctrl = this.panelContainClass.Controls.Find("chkClass" + classNo, true);
+                        if (ctrl.Length == 1)
+                        {
+                            ((CheckBox)ctrl[0]).Checked = false;
+                        }
+                    }
                 }
                 if (p == null)
                 {
@@ -500,7 +519,14 @@ namespace WelvaTia.IntelligentScoring
                 }
             }));
             var async = (DataAsync)iar.AsyncState;
-            async.EndInvoke(iar);
+            try
+            {
+                async.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
 
         /// <summary>
@@ -514,8 +540,11 @@ namespace WelvaTia.IntelligentScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", api);
-                response = _client.GetAsync(condition).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", api);
+                    response = _client.GetAsync(condition).Result;
+                }
             }
             else
             {
@@ -556,11 +585,12 @@ namespace WelvaTia.IntelligentScoring
 
         /// <summary>
         /// Copies one remote file to Application.StartupPath\download\filename; a non-success
-        /// response writes nothing and leaves _downLoadStatus as it was.
+        /// response throws before anything is written, and DoDownLoad then sets the status to false.
         /// </summary>
         private void DownloadPaper(string reqUrl, string filename)
         {
             var response = _downloadClient.GetAsync(reqUrl).Result;
+            response.EnsureSuccessStatusCode();
             var stream = response.IsSuccessStatusCode == true ? response.Content.ReadAsStreamAsync().Result : null;
             if (stream != null)
             {
@@ -572,19 +602,25 @@ namespace WelvaTia.IntelligentScoring
                 if (File.Exists(dirPath + "\\" + filename))
                     File.Delete(dirPath + "\\" + filename);
                 FileStream writer = File.OpenWrite(dirPath + "\\" + filename);
-                int bytesRead = 0;
-                byte[] buffer = new byte[2048];
-                // Reads in 2048-byte chunks until the stream's reported Length has been copied,
-                // e.g. 5000 bytes take reads of 2048, 2048 and 904.
-                long length = stream.Length;
-                while (length > 0)
+                try
                 {
-                    bytesRead = stream.Read(buffer, 0, buffer.Length);
-                    writer.Write(buffer, 0, bytesRead);
-                    length -= bytesRead;
+                    int bytesRead = 0;
+                    byte[] buffer = new byte[2048];
+                    // Reads in 2048-byte chunks until the stream's reported Length has been
+                    // copied, e.g. 5000 bytes take reads of 2048, 2048 and 904.
+                    long length = stream.Length;
+                    while (length > 0)
+                    {
+                        bytesRead = stream.Read(buffer, 0, buffer.Length);
+                        writer.Write(buffer, 0, bytesRead);
+                        length -= bytesRead;
+                    }
                 }
-                stream.Close();
-                writer.Close();
+                finally
+                {
+                    stream.Close();
+                    writer.Close();
+                }
                 // Marks success only after both streams are closed, so the file is complete before
                 // the next step opens it.
                 _downLoadStatus = true;
@@ -708,7 +744,14 @@ namespace WelvaTia.IntelligentScoring
                 this.panelContain.Visible = true;
             }));
             var async = (DataAsync)iar.AsyncState;
-            async.EndInvoke(iar);
+            try
+            {
+                async.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
 
         /// <summary>
@@ -920,12 +963,28 @@ namespace WelvaTia.IntelligentScoring
                 }
             }));
             var async = (DataAsync)iar.AsyncState;
-            async.EndInvoke(iar);
+            try
+            {
+                async.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }));
+                return;
+            }
             // The folder is picked only after the local tables are ready, so SummaryScan sees
             // import flags for the chosen classes only.
             FolderBrowserDialog ofd=new FolderBrowserDialog();
             this.Invoke(new Action(() =>
             {
+                if (_paperJsonQT == null)
+                {
+                    MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     #region 测试答卷
@@ -953,6 +1012,7 @@ namespace WelvaTia.IntelligentScoring
                         // chkUpdate.Checked is passed as it stands.
                         SummaryScan instance = new SummaryScan(ofd.SelectedPath, Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJsonQT),_actionSheetCount ,questionNos, systemNos, ScoreType.StandardScore, 1, _paperJsonQT.PrintType == 0 ? true : false, (_paperJsonQT.PottedLine==0), _isAdd,chkUpdate.Checked);
                         instance.ShowDialog(this);
+                        instance.Dispose();
                         UtilityFunction.GCCollection();
                         
                         // Restores the full list after the dialog, undoing the class filter that
@@ -989,14 +1049,15 @@ namespace WelvaTia.IntelligentScoring
 
             try
             {
-                // A failure while marking students is only logged; the folder picker or scan
-                // dialog still opens afterwards.
+                // A failure while marking students is logged and rethrown, so the import stops
+                // with a message.
                 SaveImportStudent(_studentResponse);
             }
             catch (Exception ex)
             {
                 var log = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
                 this.log.SystemErrorLog(log);
+                throw;
             }
         }
 
@@ -2081,7 +2142,18 @@ namespace WelvaTia.IntelligentScoring
                 }
             }));
             var async = (DataAsync)iar.AsyncState;
-            async.EndInvoke(iar);
+            try
+            {
+                async.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }));
+                return;
+            }
             // This callback runs on the worker thread, so InvokeRequired is true and the scan
             // dialog opens on the UI thread.
             if (this.InvokeRequired)
@@ -2089,6 +2161,11 @@ namespace WelvaTia.IntelligentScoring
                 this.Invoke(new Action(() =>
                 {
                     #region 测试答卷
+                    if (_paperJsonQT == null)
+                    {
+                        MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        return;
+                    }
                     // Counts scan dialogs opened during this form's life; the new value goes to
                     // SummaryScan in place of the import path's fixed 1.
                     _scanTime++;
@@ -2106,6 +2183,7 @@ namespace WelvaTia.IntelligentScoring
                     var ofd = "";
                     SummaryScan instance = new SummaryScan(ofd, Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJsonQT),_actionSheetCount ,questionNos, systemNos, ScoreType.StandardScore, _scanTime, _paperJsonQT.PrintType == 0 ? true : false, (_paperJsonQT.PottedLine == 0), _isAdd,chkUpdate.Checked);
                     instance.ShowDialog(this);
+                    instance.Dispose();
                     UtilityFunction.GCCollection();
 
                     // Restores the full student list and then, as after import, reloads match
@@ -2130,8 +2208,11 @@ namespace WelvaTia.IntelligentScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", api);
-                response = _client.GetAsync(condition).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", api);
+                    response = _client.GetAsync(condition).Result;
+                }
             }
             else
             {
