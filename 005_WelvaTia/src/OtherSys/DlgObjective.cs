@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace WelvaTia.OtherSys
@@ -206,9 +207,10 @@ namespace WelvaTia.OtherSys
 
             if (no == 0)
             {
-                MessageBox.Show("请输入大于0的整数！", "提示", MessageBoxButtons.OK);
+                txtAutoStartNo.BackColor = Color.MistyRose;
                 return;
             }
+            txtAutoStartNo.BackColor = SystemColors.Window;
         }
 
         private void chkH_CheckedChanged(object sender, EventArgs e)
