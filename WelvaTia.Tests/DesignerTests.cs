@@ -73,6 +73,27 @@ namespace WelvaTia.Tests
         }
 
         [Fact]
+        public void ASheetThatCannotBeCorrectedLeavesNoPageBehind()
+        {
+            using (var platform = new PlatformStandIn())
+            using (var ui = new UiDriver())
+            using (Form form = Open(platform, TOA))
+            {
+                LoadSheet(form, ui, Print(false));
+                string unreadable = Path.Combine(_dir, "unreadable.jpg");
+                File.WriteAllText(unreadable, "no image");
+                ui.OnMessage("请确认当前页答卷是否设置完成", DialogResult.Yes);
+                ui.OnMessage("答卷校正错误", DialogResult.OK);
+                LoadSheet(form, ui, unreadable);
+
+                ui.OnMessage("请确认当前页答卷是否设置完成", DialogResult.Yes);
+                LoadSheet(form, ui, Print(true));
+                Assert.Single((List<string>)Field(form, "_imagePaths"));
+                Assert.Equal(2, (int)Field(form, "_paperCount"));
+            }
+        }
+
+        [Fact]
         public void TheTagIsCutBesideTheProgram()
         {
             using (var platform = new PlatformStandIn())

@@ -248,6 +248,7 @@ namespace WelvaTia.OtherSys
             dlg.CheckFileExists = true;
             if (dlg.ShowDialog() == DialogResult.OK)
             {
+                string prevFileName = _strFileName;
                 _strFileName = dlg.FileName;
                 try
                 {
@@ -271,6 +272,7 @@ namespace WelvaTia.OtherSys
                 }
                 catch (Exception )
                 {
+                    _strFileName = prevFileName;
                     _rows = 0;
                     _cols = 0;
                     _isWarped = 0;
@@ -280,13 +282,15 @@ namespace WelvaTia.OtherSys
                 _paperCount++;
                 _currentPaperNo = _paperCount;
 
+                if (_img != null) _img.Dispose();
                 _img = Image.FromFile(_strFileName);
                 if (Path.GetExtension(_strFileName).ToLower() == ".tif")
                 {
                     System.Drawing.Imaging.FrameDimension objDimension = new System.Drawing.Imaging.FrameDimension((Guid)_img.FrameDimensionsList.GetValue(0));
                     _img.SelectActiveFrame(objDimension, 0);
                     string jpgPath = Path.GetFileNameWithoutExtension(_strFileName) + ".jpg";
-                    _img.Save(jpgPath, System.Drawing.Imaging.ImageFormat.Gif);
+                    _img.Save(jpgPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    _img.Dispose();
                     _img = Image.FromFile(jpgPath);
                 }
 
@@ -379,6 +383,8 @@ namespace WelvaTia.OtherSys
                 _isStartScreen = false;
                 this._dt.startDraw = false;
                 this._isAdditionalStartScree = false;
+                this._isTagCutting = false;
+                this._isAbsentCuttiong = false;
                 this._dt = null;
                 PicAnswerPaper.Cursor = Cursors.Default;
             }
@@ -827,6 +833,8 @@ namespace WelvaTia.OtherSys
                         if (!flag)
                         {
                             _isTagCutting = false;
+                            _isAdditionalStartScree = false;
+                            _isAbsentCuttiong = false;
                             _isStartScreen = false;
                             this._dt.startDraw = false;
                             this._dt = null;
@@ -952,6 +960,9 @@ namespace WelvaTia.OtherSys
                 if (e.Button == MouseButtons.Right)
                 {
                     _isStartScreen = false;
+                    _isAdditionalStartScree = false;
+                    _isTagCutting = false;
+                    _isAbsentCuttiong = false;
                     this._dt.startDraw = false;
                     this._dt = null;
                     _startPoint = new Point();
@@ -1363,7 +1374,14 @@ namespace WelvaTia.OtherSys
                     {
                         if (nd.Checked)
                         {
-                            items.Add((ItemQuestion)nd.Tag);
+                            if (nd.Tag is ItemQuestion)
+                            {
+                                items.Add((ItemQuestion)nd.Tag);
+                            }
+                            else if (nd.Tag is QuestionArea)
+                            {
+                                items.AddRange(((QuestionArea)nd.Tag).ItemQuestions);
+                            }
                         }
                     }
                 }
@@ -1535,13 +1553,15 @@ namespace WelvaTia.OtherSys
         private void SwitchPaper()
         {
             _strFileName = _imagePaths[_currentPaperNo - 1];
+            if (_img != null) _img.Dispose();
             _img = Image.FromFile(_strFileName);
             if (Path.GetExtension(_strFileName).ToLower() == ".tif")
             {
                 System.Drawing.Imaging.FrameDimension objDimension = new System.Drawing.Imaging.FrameDimension((Guid)_img.FrameDimensionsList.GetValue(0));
                 _img.SelectActiveFrame(objDimension, 0);
                 string jpgPath = Path.GetFileNameWithoutExtension(_strFileName) + ".jpg";
-                _img.Save(jpgPath, System.Drawing.Imaging.ImageFormat.Gif);
+                _img.Save(jpgPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                _img.Dispose();
                 _img = Image.FromFile(jpgPath);
             }
             PicAnswerPaper.Height = this.panelPicture.Height;
@@ -1677,7 +1697,8 @@ namespace WelvaTia.OtherSys
                                 }
                                 foreach (string number in numbers2)
                                 {
-                                    QuestionArea delqaGroup = _resultQAList.FirstOrDefault(o => o.QuestionNo == number && delqa.QuestionType == SectionType.Solution && delqa.IsGroup);
+                                    QuestionArea delqaGroup = _resultQAList.FirstOrDefault(o => o.QuestionNo == number && o.SectionOrder == delqa.SectionOrder && o.QuestionType == SectionType.Solution && o.IsGroup);
+                                    if (delqaGroup == null) continue;
                                     delqaGroup.StartPoint.Clear();
                                     delqaGroup.EndPoint.Clear();
                                     delqaGroup.GroupQuestionNos.Clear();
@@ -1752,6 +1773,7 @@ namespace WelvaTia.OtherSys
             this.tsmClear.Enabled = false;
             this.tsmNext.Enabled = false;
             this.tsmPre.Enabled = false;
+            if (_img != null) _img.Dispose();
             _img = null;
             _bmp = null;
             _dt = null;
@@ -2012,7 +2034,7 @@ namespace WelvaTia.OtherSys
                             postParam += "\",\"positions\":" + JsonService.CovertToJson(cutPostions);
                             postParam += ",\"paper_data\":" + reqJson;
                             postParam += ",\"paper_pic\":\"" + imageUrls;
-                            postParam += ",\"title_pic\":\"" + tagImageUrls;
+                            postParam += "\",\"title_pic\":\"" + tagImageUrls;
                             postParam += "\",\"question_structure\":\"" + origJsonUploadUrl;
                             postParam += "\",\"detect_json\":\"" + jsonUploadUrl + "\"}";
                         }
@@ -2020,9 +2042,9 @@ namespace WelvaTia.OtherSys
                         {
                             postParam = "{\"exam_paper_id\":\"" + Global_Test ?? "";
                             postParam += "\",\"positions\":" + JsonService.CovertToJson(cutPostions);
-                            postParam += "\",\"paper_data\":" + reqJson;
+                            postParam += ",\"paper_data\":" + reqJson;
                             postParam += ",\"paper_pic\":\"" + imageUrls;
-                            postParam += ",\"title_pic\":\"" + tagImageUrls;
+                            postParam += "\",\"title_pic\":\"" + tagImageUrls;
                             postParam += "\",\"question_mode\":\"1";
                             postParam += "\",\"question_structure\":\"" + origJsonUploadUrl;
                             postParam += "\",\"addition_paper_count\":\"0";
