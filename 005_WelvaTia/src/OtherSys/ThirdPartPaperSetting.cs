@@ -268,9 +268,9 @@ namespace WelvaTia.OtherSys
                                         foreach (ItemQuestion childItem in item.ItemQuestions)
                                         {
                                             BELRERIO.ScoringPaper.Data.PaperJson.ChildScore child = new BELRERIO.ScoringPaper.Data.PaperJson.ChildScore();
-                                            child.number = item.ItemQuestions[0].QuestionNo;
-                                            child.score = item.ItemQuestions[0].QuestionScore.ToString();
-                                            child.uuid = item.ItemQuestions[0].Uuid;
+                                            child.number = childItem.QuestionNo;
+                                            child.score = childItem.QuestionScore.ToString();
+                                            child.uuid = childItem.Uuid;
                                             option.child.Add(child);
                                         }
 
@@ -567,7 +567,7 @@ namespace WelvaTia.OtherSys
                             // A single-choice optional area is placed only when its first item
                             // question has scan data. The mark cell is the first cell of the first
                             // scanned row, and that cell's page decides the sheet.
-                            if (item.IsOptional && !item.IsMultOptional&&item.ItemQuestions[0].ScanedItemQuestions!=null)
+                            if (item.IsOptional && !item.IsMultOptional&&item.ItemQuestions[0].ScanedItemQuestions!=null&&item.ItemQuestions[0].ScanedItemQuestions.Count > 0)
                             {
                                 int n = item.ItemQuestions[0].ScanedItemQuestions[0][0].PageNo;
                                 ThirdSheetSubjective subItem = new ThirdSheetSubjective();
