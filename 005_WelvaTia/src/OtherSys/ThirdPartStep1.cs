@@ -41,6 +41,7 @@ namespace WelvaTia.OtherSys
         /// header before sending to the base address, so requests must not overlap on it.
         /// </summary>
         private PlatformHttpClient _client = AppWebClient.Client;
+        private readonly object _routeLock = new object();
         /// <summary>
         /// Separate client for the absolute URLs returned by the exam record (title images and
         /// detect_json).
@@ -174,8 +175,11 @@ namespace WelvaTia.OtherSys
             // otherwise the path is appended to the base address directly.
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
@@ -355,19 +359,25 @@ namespace WelvaTia.OtherSys
                 }
 
                 FileStream outPut = System.IO.File.OpenWrite(_dirCut + "\\" + i + "_cut.jpg");
-                int size = 0;
-                byte[] bytes = new byte[2048];
-                // Copies in 2048-byte chunks until the stream's reported length is consumed; a
-                // 5000-byte image is read as 2048, 2048 and 904 bytes.
-                long length = stream.Length;
-                while (length > 0)
+                try
                 {
-                    size = stream.Read(bytes, 0, bytes.Length);
-                    outPut.Write(bytes, 0, size);
-                    length -= size;
+                    int size = 0;
+                    byte[] bytes = new byte[2048];
+                    // Copies in 2048-byte chunks until the stream's reported length is consumed; a
+                    // 5000-byte image is read as 2048, 2048 and 904 bytes.
+                    long length = stream.Length;
+                    while (length > 0)
+                    {
+                        size = stream.Read(bytes, 0, bytes.Length);
+                        outPut.Write(bytes, 0, size);
+                        length -= size;
+                    }
                 }
-                stream.Close();
-                outPut.Close();
+                finally
+                {
+                    stream.Close();
+                    outPut.Close();
+                }
             }
             return true;
         }
@@ -394,19 +404,25 @@ namespace WelvaTia.OtherSys
             if (System.IO.File.Exists(strPath + "\\" + filename))
                 System.IO.File.Delete(strPath + "\\" + filename);
             FileStream outPut = System.IO.File.OpenWrite(strPath + "\\" + filename);
-            int size = 0;
-            byte[] bytes = new byte[2048];
-            // Same chunked copy as the title images: 2048 bytes at a time until the reported
-            // length reaches zero.
-            long length = stream.Length;
-            while (length > 0)
+            try
             {
-                size = stream.Read(bytes, 0, bytes.Length);
-                outPut.Write(bytes, 0, size);
-                length -= size;
+                int size = 0;
+                byte[] bytes = new byte[2048];
+                // Same chunked copy as the title images: 2048 bytes at a time until the reported
+                // length reaches zero.
+                long length = stream.Length;
+                while (length > 0)
+                {
+                    size = stream.Read(bytes, 0, bytes.Length);
+                    outPut.Write(bytes, 0, size);
+                    length -= size;
+                }
             }
-            stream.Close();
-            outPut.Close();
+            finally
+            {
+                stream.Close();
+                outPut.Close();
+            }
 
             // The only place the download is marked successful, after the template file is fully
             // written and closed.
@@ -745,8 +761,15 @@ namespace WelvaTia.OtherSys
 
             DataAsync caller = (DataAsync)iar.AsyncState;
             // EndInvoke rethrows anything LoadStudent let escape, such as a SaveStudent failure,
-            // on this pool thread.
-            caller.EndInvoke(iar);
+            // on this pool thread, where it is logged.
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                log.SystemErrorLog(string.Format("获取学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
             ClearFiles();
         }
 
@@ -799,7 +822,7 @@ namespace WelvaTia.OtherSys
         private void InitDownLoadedPaperData()
         {
             // The JSON file written by DownloadPaper is parsed here; on failure a message box is
-            // shown and `_paperJson` keeps its previous value, which is null on first load.
+            // shown and the exception is rethrown, so LoadStudent logs it and builds no rows.
             try
             {
                 _paperJson = JsonService.LoadFormJsonFile<PaperForDetectQT>(Application.StartupPath + "/download/detect_json.json");
@@ -807,7 +830,7 @@ namespace WelvaTia.OtherSys
             catch (Exception)
             {
                 MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
+                throw;
             }
             // When the template has no top-level MouldSize, the first sheet's size is used; an
             // empty or missing sheet list throws inside the try and leaves it null.
@@ -979,9 +1002,20 @@ namespace WelvaTia.OtherSys
             }
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            // SaveStudentForDetect logs its own exceptions, so the folder prompt appears even if
-            // the marking failed.
-            caller.EndInvoke(iar);
+            // SaveStudentForDetect rethrows after logging, so a failed marking stops here with a
+            // message.
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -1156,7 +1190,18 @@ namespace WelvaTia.OtherSys
             DataAsync caller = (DataAsync)iar.AsyncState;
             // Any exception left in the save step would rethrow here, before the scanner window
             // opens.
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -1182,6 +1227,7 @@ namespace WelvaTia.OtherSys
                     // as the import window.
                     var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                     window.ShowDialog(this);
+                    window.Dispose();
                     
                     UtilityFunction.GCCollection();
 
@@ -1207,6 +1253,7 @@ namespace WelvaTia.OtherSys
 
                 var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                 window.ShowDialog(this);                
+                window.Dispose();
                 UtilityFunction.GCCollection();
 
                 _studentResponse = _localStudentResponse.DeepClone();
@@ -1233,7 +1280,7 @@ namespace WelvaTia.OtherSys
 
             var school = new TKSchool();
             // FirstOrDefault gives null when the code is not in the list; SaveImportStudent then
-            // throws, the exception is logged and `_oneSchoolCodeLoaded` is not updated.
+            // throws, the exception is logged and rethrown and `_oneSchoolCodeLoaded` is cleared.
             school = _studentResponse.data.school.FirstOrDefault(o => o.school_code == Arguments.TK_School_Code);
             try
             {
@@ -1246,6 +1293,8 @@ namespace WelvaTia.OtherSys
             {
                 var errorMsg = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
                 log.SystemErrorLog(errorMsg);
+                _oneSchoolCodeLoaded = "";
+                throw;
             }
         }
 
@@ -1391,9 +1440,16 @@ namespace WelvaTia.OtherSys
 
         private void InitEndLoadScanStatistic(IAsyncResult iar)
         {
-            // Only completes the call; GetScanStatistic updates the rows itself.
+            // Completes the call and logs any exception; GetScanStatistic updates the rows itself.
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
 
         /// <summary>
@@ -1488,7 +1544,14 @@ namespace WelvaTia.OtherSys
             }
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
 
         /// <summary>
@@ -1502,8 +1565,11 @@ namespace WelvaTia.OtherSys
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
@@ -1575,6 +1641,7 @@ namespace WelvaTia.OtherSys
             {
                 var errorMsg = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
                 log.SystemErrorLog(errorMsg);
+                throw;
             }
         }
 
@@ -1653,7 +1720,18 @@ namespace WelvaTia.OtherSys
             }));
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -1677,6 +1755,7 @@ namespace WelvaTia.OtherSys
                     // where import windows receive `_scanTime`.
                     var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                     window.ShowDialog(this);                   
+                    window.Dispose();
                     UtilityFunction.GCCollection();
 
                     _studentResponse = _localStudentResponse.DeepClone();
@@ -1701,6 +1780,7 @@ namespace WelvaTia.OtherSys
 
                 var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                 window.ShowDialog(this);               
+                window.Dispose();
                 UtilityFunction.GCCollection();
 
                 _studentResponse = _localStudentResponse.DeepClone();
@@ -1783,7 +1863,18 @@ namespace WelvaTia.OtherSys
             }));
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -1967,6 +2058,7 @@ namespace WelvaTia.OtherSys
             {
                 var errorMsg = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
                 log.SystemErrorLog(errorMsg);
+                throw;
             }
         }
 
@@ -2061,7 +2153,18 @@ namespace WelvaTia.OtherSys
             }
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -2231,7 +2334,18 @@ namespace WelvaTia.OtherSys
             }
 
             DataAsync caller = (DataAsync)iar.AsyncState;
-            caller.EndInvoke(iar);
+            try
+            {
+                caller.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
             if (this.InvokeRequired)
             {
@@ -2253,6 +2367,7 @@ namespace WelvaTia.OtherSys
 
                     var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                     window.ShowDialog(this);
+                    window.Dispose();
                     
                     UtilityFunction.GCCollection();
 
@@ -2278,6 +2393,7 @@ namespace WelvaTia.OtherSys
 
                 var window = new ThirdPartSummaryScanDetect(Arguments.Global_Paper_Name, JsonService.CovertToJson(_paperJson), _paperJson.Sheets.Count, quNos, sysNos, 1, true, chkUpdate.Checked);
                 window.ShowDialog(this);
+                window.Dispose();
                 
                 UtilityFunction.GCCollection();
 
@@ -2427,8 +2543,11 @@ namespace WelvaTia.OtherSys
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
