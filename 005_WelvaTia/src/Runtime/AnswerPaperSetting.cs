@@ -943,8 +943,12 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                 {
                     // Both images are independent clones of the value, so the caller keeps
                     // ownership of the image it passes in.
+                    var oldFinishingImg = finishingImg;
+                    var oldOrginalImg = orginalImg;
                     finishingImg = (Image)value.Clone();
                     orginalImg = (Image)value.Clone();
+                    if (oldFinishingImg != null) oldFinishingImg.Dispose();
+                    if (oldOrginalImg != null) oldOrginalImg.Dispose();
                 }
             }
             public DrawTools(System.Drawing.Graphics g, Color c, System.Drawing.Image img)
@@ -1017,11 +1021,10 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                                 temp.Y = e.Y;
                             }
                             newgraphics.DrawRectangle(p, temp.X, temp.Y, width, height);
-                            // The recorded start is the drag origin, not the normalized corner
-                            // drawn above. DrawShape redraws from that origin, so a rectangle
-                            // dragged up or left comes back in a different place.
+                            // The recorded start is the normalized corner drawn above, so
+                            // DrawShape redraws the rectangle in the same place.
                             ds.Type = "Rect";
-                            ds.StartPointF = startPointF;
+                            ds.StartPointF = temp;
                             ds.Width = width;
                             ds.Heigth = height;
                             break;
@@ -1047,15 +1050,21 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                             {
                                 temp1.Y = e.Y;
                             }
-                            newgraphics.FillRectangle(new SolidBrush(drawColor), temp1.X, temp1.Y, width1, height1);
+                            using (var brush = new SolidBrush(drawColor))
+                            {
+                                newgraphics.FillRectangle(brush, temp1.X, temp1.Y, width1, height1);
+                            }
                             ds.Type = "FillRect";
-                            ds.StartPointF = startPointF;
+                            ds.StartPointF = temp1;
                             ds.Width = width1;
                             ds.Heigth = height1;
                             break;
                         case "FillCircle":
-                            newgraphics.FillEllipse(new SolidBrush(drawColor), startPointF.X, startPointF.Y, e.X - startPointF.X
-                                    , e.Y - startPointF.Y);
+                            using (var brush = new SolidBrush(drawColor))
+                            {
+                                newgraphics.FillEllipse(brush, startPointF.X, startPointF.Y, e.X - startPointF.X
+                                        , e.Y - startPointF.Y);
+                            }
                             ds.Type = "FillCircle";
                             ds.StartPointF = startPointF;
                             ds.Width = e.X - startPointF.X;
@@ -1094,12 +1103,18 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                                     , d.Width, d.Heigth);
                             break;
                         case "FillRect":
-                            newgraphics.FillRectangle(new SolidBrush(drawColor), d.StartPointF.X, d.StartPointF.Y, d.Width,
-                                       d.Heigth);
+                            using (var brush = new SolidBrush(drawColor))
+                            {
+                                newgraphics.FillRectangle(brush, d.StartPointF.X, d.StartPointF.Y, d.Width,
+                                           d.Heigth);
+                            }
                             break;
                         case "FillCircle":
-                            newgraphics.FillEllipse(new SolidBrush(drawColor), d.StartPointF.X, d.StartPointF.Y
-                                    , d.Width, d.Heigth);
+                            using (var brush = new SolidBrush(drawColor))
+                            {
+                                newgraphics.FillEllipse(brush, d.StartPointF.X, d.StartPointF.Y
+                                        , d.Width, d.Heigth);
+                            }
                             break;
                     }
                 }
@@ -1140,7 +1155,10 @@ area.DisplayQuestionNo.Split('*').ToList().Where(x => !string.IsNullOrEmpty(x)).
                     // Paints a 20x20 white square whose top-left corner is at the cursor, straight
                     // into finishingImg. It is not recorded as a shape, so replaying DrawShapes
                     // does not restore it.
-                    newgraphics.FillRectangle(new SolidBrush(Color.White), e.X, e.Y, 20, 20);
+                    using (var brush = new SolidBrush(Color.White))
+                    {
+                        newgraphics.FillRectangle(brush, e.X, e.Y, 20, 20);
+                    }
                     newgraphics.Dispose();
                     DrawTools_Graphics.DrawImage(finishingImg, 0, 0);
                 }
