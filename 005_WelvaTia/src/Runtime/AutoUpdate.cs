@@ -99,6 +99,10 @@ namespace WelvaTia.Runtime
         /// <param name="downloadUrl"></param>
         public void Download(string downloadUrl)
         {
+            if (webClient != null)
+            {
+                webClient.Dispose();
+            }
             webClient = new WebClient();
             webClient.DownloadProgressChanged += (sender, e) =>  //更新进度条
             {
@@ -144,6 +148,10 @@ namespace WelvaTia.Runtime
         /// <param name="updateUrl"></param>
         public void QueryNewestVersion(string updateUrl)
         {
+            if (webClient != null)
+            {
+                webClient.Dispose();
+            }
             webClient = new WebClient();
             webClient.Encoding = System.Text.Encoding.UTF8;
             webClient.DownloadStringCompleted += (sender, e) =>
