@@ -150,6 +150,11 @@ namespace WelvaTia.Runtime
                 if (isFlag)
                 {
                     ScanObj.Complete = true;
+                    if (i == item.FixedImages.Count - 1 && detecter != null)
+                    {
+                        detecter.Dispose();
+                        detecter = null;
+                    }
                 }
                 else
                 {
@@ -180,7 +185,10 @@ namespace WelvaTia.Runtime
                                 // Only a student that has not yet matched is taken. This lets a
                                 // repeated number fall through to a later unmatched record, or
                                 // create a new one, instead of reusing a finished student.
-                                templeStu = (ScoreStudentExt)_scoreStudents.FirstOrDefault(x => x.StudentInfo == ScanObj.ScanedJson.StudentNumber && !x.Matched);
+                                lock (Locker)
+                                {
+                                    templeStu = (ScoreStudentExt)_scoreStudents.FirstOrDefault(x => x.StudentInfo == ScanObj.ScanedJson.StudentNumber && !x.Matched);
+                                }
                                 isStuNum = true;
                             }
 
@@ -383,7 +391,11 @@ namespace WelvaTia.Runtime
                         else
                         {
                             //扫描学生已匹配成功，存在相同学号学生不一致的情况
-                            ScoreStudent ss = _scoreStudents.FirstOrDefault(x => x.Sequence == item.Sequence && x.ScoreStatus == StudentScoreStatus.InfoRepeate);
+                            ScoreStudent ss;
+                            lock (Locker)
+                            {
+                                ss = _scoreStudents.FirstOrDefault(x => x.Sequence == item.Sequence && x.ScoreStatus == StudentScoreStatus.InfoRepeate);
+                            }
                             bool isNew = false;
                             if (ss == null)
                             {
@@ -405,6 +417,11 @@ namespace WelvaTia.Runtime
                                 }
                             }
                             ScanObj.Complete = true;
+                            if (i == item.FixedImages.Count - 1 && detecter != null)
+                            {
+                                detecter.Dispose();
+                                detecter = null;
+                            }
                             continue;
                         }
 
@@ -479,11 +496,14 @@ namespace WelvaTia.Runtime
                             // item is removed from the failure list, which means an earlier failed
                             // attempt on this scan is no longer counted. Leftover 'cannot match'
                             // exception rows for this sequence are also deleted.
-                            _failStudents.Remove(item);
-                            //去除掉不匹配信息
-                            foreach (DataRow dr in DtExp.Select("扫描序号=" + templeStu.Sequence + " and 是否匹配='不能匹配'"))
+                            lock (Locker)
                             {
-                                DtExp.Rows.Remove(dr);
+                                _failStudents.Remove(item);
+                                //去除掉不匹配信息
+                                foreach (DataRow dr in DtExp.Select("扫描序号=" + templeStu.Sequence + " and 是否匹配='不能匹配'"))
+                                {
+                                    DtExp.Rows.Remove(dr);
+                                }
                             }
                             if (detecter != null)
                             {
@@ -609,14 +629,22 @@ namespace WelvaTia.Runtime
                                                     {
                                                         foreach (var an in templeStu.TKScoreJson.answer)
                                                         {
-                                                            dr["No." + an.number] = an.answer;
+                                                            try
+                                                            {
+                                                                dr["No." + an.number] = an.answer;
+                                                            }
+                                                            catch (Exception) { }
                                                         }
                                                     }
                                                     else
                                                     {
                                                         foreach (var an in templeStu.ScoreJson.answer.obj_questions)
                                                         {
-                                                            dr["No." + an.number] = an.answer;
+                                                            try
+                                                            {
+                                                                dr["No." + an.number] = an.answer;
+                                                            }
+                                                            catch (Exception) { }
                                                         }
                                                     }
                                                 }
@@ -701,10 +729,15 @@ namespace WelvaTia.Runtime
                                 }
                             }
                             // When page 0 alone completes a match (a single-sheet exam), the
-                            // remaining images are not read. That also skips the last-image
-                            // cleanup below.
+                            // remaining images are not read. The last-image cleanup below is
+                            // skipped, so the detecter is released here.
                             if (i == 0)
                             {
+                                if (detecter != null)
+                                {
+                                    detecter.Dispose();
+                                    detecter = null;
+                                }
                                 break;
                             }
                         }
@@ -713,15 +746,18 @@ namespace WelvaTia.Runtime
                             ScanObj.Complete = true;
                         }
                         // The last image releases the detecter and clears this scan's failure
-                        // entries. If an uploaded student was set to null above,
-                        // templeStu.Sequence throws here, and the catch does the same cleanup.
+                        // entries. If an uploaded student was set to null above, the item's
+                        // sequence is used instead.
                         if (i == item.FixedImages.Count - 1)
                         {
-                            _failStudents.Remove(item);
-                            //去除掉不匹配信息
-                            foreach (DataRow dr in DtExp.Select("扫描序号=" + templeStu.Sequence + " and 是否匹配='不能匹配'"))
+                            lock (Locker)
                             {
-                                DtExp.Rows.Remove(dr);
+                                _failStudents.Remove(item);
+                                //去除掉不匹配信息
+                                foreach (DataRow dr in DtExp.Select("扫描序号=" + (templeStu != null ? templeStu.Sequence : item.Sequence) + " and 是否匹配='不能匹配'"))
+                                {
+                                    DtExp.Rows.Remove(dr);
+                                }
                             }
                             if (detecter != null)
                             {
