@@ -36,9 +36,12 @@ namespace WelvaTia.Runtime
             ScoreStudentExt loadScanedImage = null;
             // Exception rows left by an earlier pass over this sequence are cleared first, so a
             // reprocessed sheet does not appear twice in the exception table.
-            foreach (DataRow row in DtExp.Select("扫描序号=" + o.Sequence))
+            lock (Locker)
             {
-                DtExp.Rows.Remove(row);
+                foreach (DataRow row in DtExp.Select("扫描序号=" + o.Sequence))
+                {
+                    DtExp.Rows.Remove(row);
+                }
             }
             // FImages holds the page images in scan order. Index i is the page position on the
             // sheet (0 is the front), and later branches depend on that index.
@@ -51,7 +54,7 @@ namespace WelvaTia.Runtime
                 bool detectSuccess = false;
                 int count = 0;
                 // With the limit at count >= 1 each page gets exactly one detection attempt.
-                // Raising the limit at line 49 turns this into a real retry loop; every failure
+                // Raising that limit turns this into a real retry loop; every failure
                 // path bumps count and sleeps before the next try.
                 while (!detectSuccess)
                 {
@@ -155,6 +158,11 @@ namespace WelvaTia.Runtime
                     // Complete is set on the local scan object only. The object is never added to
                     // any student, so the page adds nothing to PageNos.
                     ScanObj.Complete = true;
+                    if (i == o.FImages.Count - 1 && detecter != null)
+                    {
+                        detecter.Dispose();
+                        detecter = null;
+                    }
                     continue;
                 }
                 //识别之后还是不成功
@@ -212,7 +220,10 @@ namespace WelvaTia.Runtime
                             // The first unmatched student with the same StudentInfo is taken. A
                             // student already marked Matched is skipped, which lets a second sheet
                             // with the same number go down the duplicate path.
-                            loadScanedImage = (ScoreStudentExt)_scoreStudents.FirstOrDefault(x => x.StudentInfo == ScanObj.ScanedJson.StudentNumber && !x.Matched);
+                            lock (Locker)
+                            {
+                                loadScanedImage = (ScoreStudentExt)_scoreStudents.FirstOrDefault(x => x.StudentInfo == ScanObj.ScanedJson.StudentNumber && !x.Matched);
+                            }
                             isAdd = true;
                         }
 
@@ -331,8 +342,8 @@ namespace WelvaTia.Runtime
                         {
                             bool flag = false;
                             // The lookup is repeated under the lock because another thread may
-                            // have added an unmatched record for the same number since the check
-                            // at line 178. If so, this page is merged into that record instead of
+                            // have added an unmatched record for the same number since the front-page
+                            // lookup. If so, this page is merged into that record instead of
                             // adding a second one.
                             if (!string.IsNullOrEmpty(ScanObj.ScanedJson.StudentNumber) && _scoreStudents.Any(x => x.StudentInfo == ScanObj.ScanedJson.StudentNumber && !x.Matched))
                             {
@@ -435,7 +446,11 @@ namespace WelvaTia.Runtime
                         // The student is already matched, so this sheet is a duplicate. It is
                         // filed under a single InfoRepeate record per scan sequence, and later
                         // pages of the same sheet add onto that record.
-                        ScoreStudent loadScanedImage2 = _scoreStudents.FirstOrDefault(x => x.Sequence == o.Sequence && x.ScoreStatus == StudentScoreStatus.InfoRepeate);
+                        ScoreStudent loadScanedImage2;
+                        lock (Locker)
+                        {
+                            loadScanedImage2 = _scoreStudents.FirstOrDefault(x => x.Sequence == o.Sequence && x.ScoreStatus == StudentScoreStatus.InfoRepeate);
+                        }
                         bool notExits = false;
                         if (loadScanedImage2 == null)
                         {
@@ -464,6 +479,11 @@ namespace WelvaTia.Runtime
                         ScanObj.Complete = true;
                         // Duplicate pages never reach scoring or upload. They stay in
                         // _scoreStudents as InfoRepeate entries.
+                        if (i == o.FImages.Count - 1 && detecter != null)
+                        {
+                            detecter.Dispose();
+                            detecter = null;
+                        }
                         continue;
                     }
                 SuccessImage:
@@ -656,14 +676,26 @@ namespace WelvaTia.Runtime
                                             case ScoreType.TK:
                                                 foreach (var item in loadScanedImage.TKScoreJson.answer)
                                                 {
-                                                    row["No." + item.number] = item.answer;
+                                                    try
+                                                    {
+                                                        row["No." + item.number] = item.answer;
+                                                    }
+                                                    catch (Exception)
+                                                    {
+                                                    }
                                                 }
                                                 break;
                                             case ScoreType.Intelligent:
                                             case ScoreType.Net:
                                                 foreach (var item in loadScanedImage.ScoreJson.answer.obj_questions)
                                                 {
-                                                    row["No." + item.number] = item.answer;
+                                                    try
+                                                    {
+                                                        row["No." + item.number] = item.answer;
+                                                    }
+                                                    catch (Exception)
+                                                    {
+                                                    }
                                                 }
                                                 break;
                                         }
@@ -759,6 +791,13 @@ namespace WelvaTia.Runtime
                         // page alone. Any later images of this sequence are then not processed.
                         if (i == 0)
                         {
+                            if (detecter != null)
+                            {
+                                detecter.Dispose();
+                                detecter = null;
+                            }
+                            json = null;
+                            UtilityFunction.GCCollection();
                             break;
                         }
                     }
@@ -811,8 +850,8 @@ namespace WelvaTia.Runtime
                             }
                         }
                     }
-                    // The detector is disposed on every error. Further pages of the same sheet
-                    // then run without a detector.
+                    // The detector is disposed on every error, and the sheet's remaining pages
+                    // are not read.
                     if (detecter != null)
                     {
                         detecter.Dispose();
@@ -820,6 +859,7 @@ namespace WelvaTia.Runtime
                     }
                     json = null;
                     UtilityFunction.GCCollection();
+                    break;
                 }
             }
         }
