@@ -129,10 +129,9 @@ namespace WelvaTia.Runtime
                 }
                 else if (ls.Any(x => x.DBStudentId > 0 && x.DBStudentId == ss.DBStudentId && (x.ScoreStatus == StudentScoreStatus.MissInfo || x.ScoreStatus == StudentScoreStatus.MissPaper || x.ScoreStatus == StudentScoreStatus.Absent)))
                 {
-                    // First takes the first student with this id without checking status again, so
-                    // if ls could ever hold two entries with the same DBStudentId, the pages go to
-                    // the earliest one.
-                    ScoreStudentExt ss2 = ls.First(x => x.DBStudentId == ss.DBStudentId);
+                    // First uses the same id and status test as Any, so the pages go to the first
+                    // missing or absent student with this DBStudentId.
+                    ScoreStudentExt ss2 = ls.First(x => x.DBStudentId > 0 && x.DBStudentId == ss.DBStudentId && (x.ScoreStatus == StudentScoreStatus.MissInfo || x.ScoreStatus == StudentScoreStatus.MissPaper || x.ScoreStatus == StudentScoreStatus.Absent));
                     ss2.PageNos.AddRange(ss.PageNos);
                     ss2.ScanObjects.AddRange(ss.ScanObjects);
                     // Absence is only ever turned on by a merge: once any merged part is marked
@@ -339,7 +338,11 @@ namespace WelvaTia.Runtime
                                                 {
                                                     foreach (TKAnswer a in ss.TKScoreJson.answer)
                                                     {
-                                                        dr[string.Format("No.{0}", a.number)] = a.answer;
+                                                        try
+                                                        {
+                                                            dr[string.Format("No.{0}", a.number)] = a.answer;
+                                                        }
+                                                        catch (Exception) { }
                                                     }
                                                 }
                                                 catch (Exception) { 
@@ -351,7 +354,11 @@ namespace WelvaTia.Runtime
                                                 {
                                                     foreach (Obj_Questions q in ss.ScoreJson.answer.obj_questions)
                                                     {
-                                                        dr[string.Format("No.{0}", q.number)] = q.answer;
+                                                        try
+                                                        {
+                                                            dr[string.Format("No.{0}", q.number)] = q.answer;
+                                                        }
+                                                        catch (Exception) { }
                                                     }
                                                 }
                                                 catch (Exception) { 
@@ -533,9 +540,9 @@ namespace WelvaTia.Runtime
                         {
                             dr["异常"] = "学生重复";
                         }
-                        // This is an if and not an else-if, so the else below overwrites "学生重复"
-                        // with the page-count text for InfoRepeate students.
-                        if (ssnew.ScoreStatus == StudentScoreStatus.Absent)
+                        // Absent and missing-page students get their own text; any other status
+                        // gets the page-count text.
+                        else if (ssnew.ScoreStatus == StudentScoreStatus.Absent)
                         {
                             dr["异常"] = "缺考";
                         }else if(ssnew.ScoreStatus == StudentScoreStatus.MissPaper)
