@@ -547,7 +547,10 @@ namespace WelvaTia.Runtime
 
                         for (int i = 1; i <= ss.Images.Count; i++)
                         {
-                            File.Copy(ss.Images[i - 1], targetFolder + "\\" + ss.StudentInfo + "" + "\\" + i + ".png", true);
+                            if (File.Exists(ss.Images[i - 1]))
+                            {
+                                File.Copy(ss.Images[i - 1], targetFolder + "\\" + ss.StudentInfo + "" + "\\" + i + ".png", true);
+                            }
                         }
                         // Web URLs are cleared before saving the local JSON, and an empty string
                         // is stored as WebImages.
@@ -579,7 +582,10 @@ namespace WelvaTia.Runtime
 
                         for (int i = 1; i <= ss.Images.Count; i++)
                         {
-                            File.Copy(ss.Images[i - 1], targetFolder + "\\" + ss.StudentInfo + "" + "\\" + i + ".png", true);
+                            if (File.Exists(ss.Images[i - 1]))
+                            {
+                                File.Copy(ss.Images[i - 1], targetFolder + "\\" + ss.StudentInfo + "" + "\\" + i + ".png", true);
+                            }
                         }
                         ss.ScoreJson.exam_paper_pic.Clear();
                         JsonService.SaveJsonFile(JsonService.CovertToJson(ss.ScoreJson), targetFolder + "\\" + ss.StudentInfo + "" + "\\" + ss.DBStudentId + ".json");
@@ -602,66 +608,65 @@ namespace WelvaTia.Runtime
         protected override UploadResponse UploadImg(string path)
         {
             UploadResponse response = null;
-            // One multipart content is shared by all attempts and the file is added again on each,
-            // so a retry posts the earlier file parts as well.
-            using (MultipartFormDataContent content = new MultipartFormDataContent())
+            // Each attempt builds its own multipart content, so a retry posts the file part once.
+            var issuccess = false;
+            var trynum = 0;
+            while (!issuccess)
             {
-                var issuccess = false;
-                var trynum = 0;
-                while (!issuccess)
+                // At most three attempts; after that response stays null and the caller treats
+                // it as an image failure.
+                if (trynum == 3)
                 {
-                    // At most three attempts; after that response stays null and the caller treats
-                    // it as an image failure.
-                    if (trynum == 3)
-                    {
-                        break;
-                    }
-                    try
+                    break;
+                }
+                try
+                {
+                    UploadHttpClient client = new UploadHttpClient();
+                    client.SetupPlatformHeaders();
+                    client.SetupPlatformHeader(client, "token", AppWebClient.Token);
+                    HttpResponseMessage message;
+                    using (MultipartFormDataContent content = new MultipartFormDataContent())
                     {
                         content.Add(new ByteArrayContent(File.ReadAllBytes(path)), "\"File\"", "\"" + Path.GetFileName(path) + "\"");
-
-                        UploadHttpClient client = new UploadHttpClient();
-                        client.SetupPlatformHeaders();
-                        client.SetupPlatformHeader(client, "token", AppWebClient.Token);
-                        HttpResponseMessage message = client.PostAsync("/single_upload", content).Result;
-                        // Any 2xx ends the retries even if the body's status is not 200; the
-                        // caller checks that status.
-                        if (message.IsSuccessStatusCode)
-                        {
-                            issuccess = true;
-                            var json = message.IsSuccessStatusCode ? message.Content.ReadAsStringAsync().Result : null;
-                            response = json == null ? null : JsonConvert.DeserializeObject<UploadResponse>(json);
-                        }
-                        else if (trynum == 0)
-                        {
-                            // The failure body is read and logged only on the first attempt.
-                            string errMsg = "上传图片出错：" + path + "\r\n出错信息" + message.Content.ReadAsStringAsync().Result;
-                            log.ErrorLog(errMsg);
-                        }
-                        trynum++;
+                        message = client.PostAsync("/single_upload", content).Result;
                     }
-                    catch (Exception ex)
+                    // Any 2xx ends the retries even if the body's status is not 200; the
+                    // caller checks that status.
+                    if (message.IsSuccessStatusCode)
                     {
-                        if (trynum == 0)
-                        {
-                            string exception = "";
-                            if (ex is AggregateException)
-                            {
-                                ((AggregateException)ex).Handle(x =>
-                                {
-                                    exception = x.Message;
-                                    return true;
-                                });
-                            }
-                            else
-                            {
-                                exception = ex.Message;
-                            }
-                            string errMsg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
-                            log.ErrorLog(errMsg);
-                        }
-                        trynum++;
+                        issuccess = true;
+                        var json = message.IsSuccessStatusCode ? message.Content.ReadAsStringAsync().Result : null;
+                        response = json == null ? null : JsonConvert.DeserializeObject<UploadResponse>(json);
                     }
+                    else if (trynum == 0)
+                    {
+                        // The failure body is read and logged only on the first attempt.
+                        string errMsg = "上传图片出错：" + path + "\r\n出错信息" + message.Content.ReadAsStringAsync().Result;
+                        log.ErrorLog(errMsg);
+                    }
+                    trynum++;
+                }
+                catch (Exception ex)
+                {
+                    if (trynum == 0)
+                    {
+                        string exception = "";
+                        if (ex is AggregateException)
+                        {
+                            ((AggregateException)ex).Handle(x =>
+                            {
+                                exception = x.Message;
+                                return true;
+                            });
+                        }
+                        else
+                        {
+                            exception = ex.Message;
+                        }
+                        string errMsg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
+                        log.ErrorLog(errMsg);
+                    }
+                    trynum++;
                 }
             }
             return response;
@@ -870,10 +875,11 @@ namespace WelvaTia.Runtime
             {
                 UploadDetectInfo(_succStudents[index]);
             }
-            catch (Exception )
+            catch (Exception ex)
             {
                 // An exception still marks the group finished, so anything waiting on completion
-                // is not blocked; the error itself is discarded.
+                // is not blocked; the error itself is logged.
+                log.ErrorLog(string.Format("\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
                 _succStudents[index].IsFinished = true;
             }
         }
