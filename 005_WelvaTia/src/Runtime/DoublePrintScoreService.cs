@@ -282,7 +282,7 @@ namespace WelvaTia.Runtime
                                 {
                                     indexr["异常"] = "学生重复";
                                 }
-                                if (scoreStudent.ScoreStatus == StudentScoreStatus.Absent)
+                                else if (scoreStudent.ScoreStatus == StudentScoreStatus.Absent)
                                 {
                                     indexr["异常"] = "缺考";
                                 }
@@ -383,7 +383,7 @@ namespace WelvaTia.Runtime
                                     // The scored row for this student is removed from DtResult and
                                     // its scan sequence reused. If the sequence cannot be parsed,
                                     // it stays at its default.
-                                    DataRow[] dataRows = DtResult.Select("学生信息=" + item.StudentInfo);
+                                    DataRow[] dataRows = DtResult.Select("学生信息='" + examNumber + "'");
                                     if (dataRows.Length > 0)
                                     {
                                         try
@@ -405,7 +405,7 @@ namespace WelvaTia.Runtime
                                         indexr["班级"] = scoreStudent.ClassNumber;
                                         indexr["学号"] = scoreStudent.StudentNumber;
                                     }
-                                    indexr["答卷页数"] = scoreStudent.OriginalImages.Count;
+                                    indexr["答卷页数"] = scoreStudent.Images.Count;
                                     indexr["异常"] = "学生重复";
                                     indexr["是否匹配"] = "否";
 
@@ -438,7 +438,7 @@ namespace WelvaTia.Runtime
                                 var student = _failStudents.FirstOrDefault(x => ((x.ScoreStatus == StudentScoreStatus.ImageFial || x.ScoreStatus == StudentScoreStatus.ScoreFial) && x.StudentInfo == item.StudentInfo));
                                 if (student != null)
                                 {
-                                    var dbr = DtExp.Select("学生信息=" + student.StudentInfo);
+                                    var dbr = DtExp.Select("学生信息='" + examNumber + "'");
                                     if (dbr.Length > 0)
                                     {
                                         DtExp.Rows.Remove(dbr[0]);
@@ -449,7 +449,7 @@ namespace WelvaTia.Runtime
                                         // looks once more. It adds the new row whether or not the
                                         // old one was found.
                                         Thread.Sleep(3500);
-                                        dbr = DtExp.Select("学生信息=" + student.StudentInfo);
+                                        dbr = DtExp.Select("学生信息='" + examNumber + "'");
                                         if (dbr.Length > 0)
                                         {
                                             DtExp.Rows.Remove(dbr[0]);
