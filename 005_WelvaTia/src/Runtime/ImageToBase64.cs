@@ -34,7 +34,9 @@ namespace WelvaTia.Runtime
                     string str = dictionaryEntry.Key.ToString();
                     if (str.IndexOf("http") >= 0)
                     {
-                        string str1 = str.Substring(str.LastIndexOf(".") + 1);
+                        string path = str.Split('?', '#')[0];
+                        int dot = path.LastIndexOf(".");
+                        string str1 = dot > path.LastIndexOf("/") ? path.Substring(dot + 1) : "jpeg";
                         string str2 = ConvertImageURLToBase64(dictionaryEntry.Key.ToString());
                         string str3 = string.Format("data:image/{0};base64,{1}", str1, str2);
                         SrcHtml = SrcHtml.Replace(dictionaryEntry.Key.ToString(), str3);
@@ -88,7 +90,18 @@ namespace WelvaTia.Runtime
                 using (BinaryReader binaryReader = new BinaryReader(stream))
                 {
                     int num = (int)httpWebResponse.ContentLength;
-                    bytes = binaryReader.ReadBytes(num);
+                    if (num >= 0)
+                    {
+                        bytes = binaryReader.ReadBytes(num);
+                    }
+                    else
+                    {
+                        using (MemoryStream ms = new MemoryStream())
+                        {
+                            binaryReader.BaseStream.CopyTo(ms);
+                            bytes = ms.ToArray();
+                        }
+                    }
                     binaryReader.Close();
                 }
                 stream.Close();
@@ -129,9 +142,11 @@ namespace WelvaTia.Runtime
             string strbaser64 = "";
             try
             {
-                Bitmap bmp = new Bitmap(imagefile);// 将图片转为bitmap对象
                 MemoryStream ms = new MemoryStream();
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (Bitmap bmp = new Bitmap(imagefile))// 将图片转为bitmap对象
+                {
+                    bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
                 byte[] arr = new byte[ms.Length];
                 ms.Position = 0;
                 ms.Read(arr, 0, (int)ms.Length);
