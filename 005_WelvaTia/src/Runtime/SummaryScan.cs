@@ -2306,7 +2306,6 @@ namespace WelvaTia.Runtime
 							}
 							radioButton.Text += " 已匹配";
 							radioButton.Enabled = false;
-							this.UpdateStudentPageCounts(scoreStudentExt.DBStudentId, this._paperCount);
 							foreach (ScoreStudentExt other in this._doublePrintService.FailStudents.Where((ScoreStudentExt x) => x.Sequence != seq && x.DBStudentId == scoreStudentExt.DBStudentId))
 							{
 								this.UpdateStudentPageCounts(other.DBStudentId, 0);
@@ -2329,6 +2328,7 @@ namespace WelvaTia.Runtime
 									}
 								}
 							}
+							this.UpdateStudentPageCounts(scoreStudentExt.DBStudentId, this._paperCount);
 						}
 						else
 						{
@@ -2375,7 +2375,7 @@ namespace WelvaTia.Runtime
 							scoreStudentExt.StudentName = dataRow["StudentName"].ToString();
 							scoreStudentExt.DBStudentId = int.Parse(dataRow["StudentId"].ToString());
 							studentExt.ScanObjects.FirstOrDefault<ScanObjectQT>().ScanedJson.StudentId = int.Parse(dataRow["SId"].ToString());
-							studentExt.ScanObjects.FirstOrDefault<ScanObjectQT>().ScanedJson.StudentNumber = dataRow["StudentId"].ToString();
+							studentExt.ScanObjects.FirstOrDefault<ScanObjectQT>().ScanedJson.StudentNumber = dataRow["ExamNumber"].ToString();
 							if (scoreStudentExt.IsAbsent && MessageBox.Show("(1)若学生真实缺考，请点击'是'，该试卷将不上传；\n(2)若学生误涂缺考标记,请点击'否'，该卷作为正常卷上传。\n此操作不可逆，请谨慎操作！", "提示", MessageBoxButtons.YesNo) == DialogResult.No)
 							{
 								scoreStudentExt.IsAbsent = false;
@@ -2785,6 +2785,7 @@ namespace WelvaTia.Runtime
 		private void dgvError_CellClick(object sender, DataGridViewCellEventArgs e)
 		{
 			this.imageIndex = 0;
+			this.isOriginal = false;
 			if (e.RowIndex >= 0)
 			{
 				int seq = int.Parse(this.dgvError.Rows[e.RowIndex].Cells[0].Value.ToString());
@@ -3108,43 +3109,49 @@ namespace WelvaTia.Runtime
 			}
 			Thread thread2 = new Thread(new ThreadStart(this.ScanResultThread));
 			thread2.Start();
-			if (this._isImportService)
-			{
-				this._importService.MissOrFailProcess();
-				while (!this._importService.MissOrFailProcessComplete)
-				{
-					Thread.Sleep(1000);
-				}
-			}
-			else if (this._isDoublePrintService)
-			{
-				this._doublePrintService.MissOrFailProcess();
-				while (!this._doublePrintService.MissOrFailProcessComplete)
-				{
-					Thread.Sleep(1000);
-				}
-			}
-			else
-			{
-				this._scanService.MissOrFailProcess();
-				while (!this._scanService.MissOrFailProcessComplete)
-				{
-					Thread.Sleep(1000);
-				}
-			}
 			try
 			{
-				thread.Abort();
+				if (this._isImportService)
+				{
+					this._importService.MissOrFailProcess();
+					while (!this._importService.MissOrFailProcessComplete)
+					{
+						Thread.Sleep(1000);
+					}
+				}
+				else if (this._isDoublePrintService)
+				{
+					this._doublePrintService.MissOrFailProcess();
+					while (!this._doublePrintService.MissOrFailProcessComplete)
+					{
+						Thread.Sleep(1000);
+					}
+				}
+				else
+				{
+					this._scanService.MissOrFailProcess();
+					while (!this._scanService.MissOrFailProcessComplete)
+					{
+						Thread.Sleep(1000);
+					}
+				}
 			}
-			catch (Exception)
+			finally
 			{
-			}
-			try
-			{
-				thread2.Abort();
-			}
-			catch (Exception)
-			{
+				try
+				{
+					thread.Abort();
+				}
+				catch (Exception)
+				{
+				}
+				try
+				{
+					thread2.Abort();
+				}
+				catch (Exception)
+				{
+				}
 			}
 			// Waits three seconds after stopping the helpers before the final update.
 			Thread.Sleep(3000);
@@ -3209,7 +3216,14 @@ namespace WelvaTia.Runtime
 		private void EndMissAndExp(IAsyncResult iar)
 		{
 			this._isProcessing = false;
-			((SummaryScan.DetecterAsync)iar.AsyncState).EndInvoke(iar);
+			try
+			{
+				((SummaryScan.DetecterAsync)iar.AsyncState).EndInvoke(iar);
+			}
+			catch (Exception)
+			{
+				return;
+			}
 			if (this._isImportService)
 			{
 				if (this._importService.DtMiss.Rows.Count > 0 || this._importService.DtExp.Rows.Count > 0)
@@ -3421,10 +3435,18 @@ namespace WelvaTia.Runtime
 						}
 						else if (scoreStudentExt2.ScoreStatus == StudentScoreStatus.InfoRepeateUpload || scoreStudentExt2.ScoreStatus == StudentScoreStatus.UploadedRepeate)
 						{
+							if (this.imageIndex >= scoreStudentExt2.Images.Count)
+							{
+								this.imageIndex = 0;
+							}
 							path = scoreStudentExt2.Images[this.imageIndex];
 						}
 						else
 						{
+							if (this.imageIndex >= scoreStudentExt2.ScanObjects.Count)
+							{
+								this.imageIndex = 0;
+							}
 							path = this._scanService.Dir + "\\" + scoreStudentExt2.ScanObjects[this.imageIndex].ScanedJson.OutputFilePath;
 						}
 						if (scoreStudentExt2.FImages.Count > 0)
