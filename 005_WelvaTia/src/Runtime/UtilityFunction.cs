@@ -55,37 +55,38 @@ namespace WelvaTia.Runtime
             {
                 // Both the 32-bit and 64-bit registry views are opened, because the Office install
                 // may not match the bitness of this process.
-                RegistryKey microsoftLocalKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                RegistryKey microsoft64LocalKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-                RegistryKey key1 = microsoftLocalKey.OpenSubKey(@"Software\Microsoft\Office\" + version + "\\" + officeComponent + "\\InstallRoot");
-                RegistryKey key2 = microsoft64LocalKey.OpenSubKey(@"Software\Microsoft\Office\" + version + "\\" + officeComponent + "\\InstallRoot");
-
-                if (key1 == null && key2 == null)//没有安装
-                    return false;
-                // The 32-bit view is preferred when both keys exist. A missing Path value makes
-                // ToString throw, and the catch then returns false.
-                string officePath = (key1 != null ? key1 : key2).GetValue("Path").ToString();//找寻宿主位置
-                string officeExe = string.Empty;
-                switch (officeComponent)
+                using (RegistryKey microsoftLocalKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+                using (RegistryKey microsoft64LocalKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey key1 = microsoftLocalKey.OpenSubKey(@"Software\Microsoft\Office\" + version + "\\" + officeComponent + "\\InstallRoot"))
+                using (RegistryKey key2 = microsoft64LocalKey.OpenSubKey(@"Software\Microsoft\Office\" + version + "\\" + officeComponent + "\\InstallRoot"))
                 {
-                    case "Word": officeExe = "WINWORD.EXE"; break;
-                    case "Excel": officeExe = "EXCEL.EXE"; break;
-                    case "PowerPoint": officeExe = "POWERPNT.EXE"; break;
+                    if (key1 == null && key2 == null)//没有安装
+                        return false;
+                    // The 32-bit view is preferred when both keys exist. A missing Path value makes
+                    // ToString throw, and the catch then returns false.
+                    string officePath = (key1 != null ? key1 : key2).GetValue("Path").ToString();//找寻宿主位置
+                    string officeExe = string.Empty;
+                    switch (officeComponent)
+                    {
+                        case "Word": officeExe = "WINWORD.EXE"; break;
+                        case "Excel": officeExe = "EXCEL.EXE"; break;
+                        case "PowerPoint": officeExe = "POWERPNT.EXE"; break;
+                    }
+                    // The path and exe name are joined without a separator, so this relies on Path
+                    // ending in a backslash. An unknown component leaves officeExe empty, which tests
+                    // the folder path as a file and gives false.
+                    if (System.IO.File.Exists(officePath + officeExe))//版本型号
+                        return true;
+                    else
+                        return false;
                 }
-                // The path and exe name are joined without a separator, so this relies on Path
-                // ending in a backslash. An unknown component leaves officeExe empty, which tests
-                // the folder path as a file and gives false.
-                if (System.IO.File.Exists(officePath + officeExe))//版本型号
-                    return true;
-                else
-                    return false;
             }
             catch { return false; }
         }
         #endregion
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
-        public static extern int SetProcessWorkingSetSize(int hProcess, int dwMinimumWorkingSetSize, int dwMaximumWorkingSetSize);
+        public static extern int SetProcessWorkingSetSize(IntPtr hProcess, IntPtr dwMinimumWorkingSetSize, IntPtr dwMaximumWorkingSetSize);
 
         #region GC回收
         /// <summary>
@@ -99,7 +100,7 @@ namespace WelvaTia.Runtime
             GC.WaitForPendingFinalizers();
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle.ToInt32(), -1, -1);   //清除进程缓存的
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));   //清除进程缓存的
             }
             GC.Collect();
         }
