@@ -52,6 +52,23 @@ namespace WelvaTia.Tests
             }
         }
 
+        [Fact]
+        public void ATemplateThatDoesNotParseBuildsNoSchoolRows()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            using (UiDriver ui = new UiDriver())
+            {
+                File.WriteAllText(Path.Combine(platform.StoreFolder, "files", "toa_1page.json"), "{");
+                using (Form form = ProgramProcess.Screen(platform, "TOAScorePaper", 1001))
+                {
+                    form.Show();
+                    UiDriver.RunUntil(() => ui.Messages.Contains("检测Json错误!") && Find<Panel>(form, "panelContain").Visible, 60, ui);
+
+                    Assert.Empty(form.Controls.Find("btn第一中学", true));
+                }
+            }
+        }
+
         /// <summary>
         /// 选择导入 asks for a ticked school first; then the ticked school's two-page,
         /// double-printed sheets go through the scan service (PrintType 0, two pages).

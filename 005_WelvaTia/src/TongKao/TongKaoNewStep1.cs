@@ -44,6 +44,7 @@ namespace WelvaTia.TongKao
         /// </summary>
         private PlatformHttpClient _client = WelvaTia.WebClient.AppWebClient.Client;
         private DownloadHttpClient _downloadClient = WelvaTia.WebClient.AppWebClient.DownloadClient;
+        private readonly object _routeLock = new object();
 
         string _downloadUrl = WelvaTia.WebClient.AppWebClient.DownloadUrl;
 
@@ -161,11 +162,14 @@ namespace WelvaTia.TongKao
             // a leading slash.
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                // Reading .Result blocks the calling thread until the response arrives. The button
-                // handlers call this check on the UI thread, so the window stops responding while
-                // it waits.
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    // Reading .Result blocks the calling thread until the response arrives. The
+                    // button handlers call this check on the UI thread, so the window stops
+                    // responding while it waits.
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
@@ -326,20 +330,26 @@ namespace WelvaTia.TongKao
             }
 
             FileStream file1 = File.OpenWrite(savedownpath + "\\" + filename);
-            int readLength = 0;
-            byte[] buffer = new byte[2048];
-            // The copy loop counts down from the stream's reported Length in reads of up to 2048
-            // bytes. A 5000-byte body is read as 2048, 2048 and 904 bytes, and the loop stops when
-            // len reaches 0.
-            long len = stream.Length;
-            while (len > 0)
+            try
             {
-                readLength = stream.Read(buffer, 0, buffer.Length);
-                file1.Write(buffer, 0, readLength);
-                len -= readLength;
+                int readLength = 0;
+                byte[] buffer = new byte[2048];
+                // The copy loop counts down from the stream's reported Length in reads of up to 2048
+                // bytes. A 5000-byte body is read as 2048, 2048 and 904 bytes, and the loop stops when
+                // len reaches 0.
+                long len = stream.Length;
+                while (len > 0)
+                {
+                    readLength = stream.Read(buffer, 0, buffer.Length);
+                    file1.Write(buffer, 0, readLength);
+                    len -= readLength;
+                }
             }
-            stream.Close();
-            file1.Close();
+            finally
+            {
+                stream.Close();
+                file1.Close();
+            }
 
             // This line is reached only after both streams are closed, so a true status means
             // detect_json.json is complete on disk for InitDownLoadedPaperData to read.
@@ -544,6 +554,10 @@ namespace WelvaTia.TongKao
                     // The template has to be loaded before the rows are built, because every
                     // button on those rows reads _paperJsonQT.
                     InitDownLoadedPaperData();  //加载题卡信息
+                    if (_paperJsonQT == null)
+                    {
+                        return;
+                    }
 
                     // Controls must be created on the UI thread, so the whole row-building loop
                     // and the first statistics request are marshalled through Invoke.
@@ -734,7 +748,19 @@ namespace WelvaTia.TongKao
                 this.panelContain.Visible = true;
             }));
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                string debugInfo = string.Format("获取学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
+                log.SystemErrorLog(debugInfo);   //记录本地日志
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("获取学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+            }
 
             // Old local recognition output is cleared after every student load. The files are
             // removed from this worker thread after the dialog has closed.
@@ -987,7 +1013,18 @@ namespace WelvaTia.TongKao
                 }
             }
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.Invoke((Action)(() =>
@@ -1045,6 +1082,7 @@ namespace WelvaTia.TongKao
                             // Modal with this form as owner. The callback's remaining steps run
                             // only after the operator closes the recognition dialog.
                             dlg.ShowDialog(this);
+                            dlg.Dispose();
                             UtilityFunction.GCCollection();
 
                             // The working copy is rebuilt from the original response, and then the
@@ -1103,6 +1141,7 @@ namespace WelvaTia.TongKao
                             );
 
                         dlg.ShowDialog(this);
+                        dlg.Dispose();
                         UtilityFunction.GCCollection();
 
                         _studentResponse = _localStudentResponse.DeepClone();
@@ -1191,7 +1230,18 @@ namespace WelvaTia.TongKao
             }));
 
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.Invoke((Action)(() =>
@@ -1239,6 +1289,7 @@ namespace WelvaTia.TongKao
                 );
 
             dlg.ShowDialog(this);
+            dlg.Dispose();
 
             UtilityFunction.GCCollection();
 
@@ -1267,8 +1318,8 @@ namespace WelvaTia.TongKao
             RemoveStudentInfo();
             TKSchool school = new TKSchool();
             // The school is found by code in the working copy. If no school matches,
-            // FirstOrDefault returns null, SaveImportStudent throws, the error is logged, and
-            // _oneSchoolCodeLoaded keeps its old value.
+            // FirstOrDefault returns null, SaveImportStudent throws, the error is logged and
+            // rethrown, and _oneSchoolCodeLoaded is cleared.
             school = _studentResponse.data.school.FirstOrDefault(o => o.school_code == Arguments.TK_School_Code);
             try
             {
@@ -1282,6 +1333,8 @@ namespace WelvaTia.TongKao
                 string debugInfo = String.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n",
                     e.GetType().Name, e.Message, e.StackTrace);
                 log.SystemErrorLog(debugInfo);   //记录本地日志             
+                _oneSchoolCodeLoaded = "";
+                throw;
             }
         }
 
@@ -1360,7 +1413,7 @@ namespace WelvaTia.TongKao
         {
             // Sets import='1' on the given school's students by SId, then refreshes upload status
             // for that school only. A null school makes this first line throw, which
-            // SaveStudentForDetect catches and logs.
+            // SaveStudentForDetect logs and rethrows, so the import stops with a message.
             List<TKStudent> student = response.student;
             string canUpdateStudent = "Update TK_Student set import='1' Where SId={0}";
 
@@ -1508,7 +1561,15 @@ namespace WelvaTia.TongKao
             // Only completes the asynchronous call. No dialog was opened for the first statistics
             // request, so there is nothing to close.
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                string debugInfo = string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
+                log.SystemErrorLog(debugInfo);   //记录本地日志
+            }
         }
 
         private void EndLoadScanStatistic(IAsyncResult iar)
@@ -1547,7 +1608,15 @@ namespace WelvaTia.TongKao
                 }
             }
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                string debugInfo = string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
+                log.SystemErrorLog(debugInfo);   //记录本地日志
+            }
         }
 
         /// <summary>
@@ -1562,8 +1631,11 @@ namespace WelvaTia.TongKao
             string url = string.Format("v1/marking/scan/{0}", Arguments.Global_Test);
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
@@ -1636,6 +1708,7 @@ namespace WelvaTia.TongKao
                 string debugInfo = String.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n",
                     e.GetType().Name, e.Message, e.StackTrace);
                 log.SystemErrorLog(debugInfo);   //记录本地日志             
+                throw;
             }
         }
         private void BeginLoadDetectAllStudentToLocalDBScan()     //Added 20170609
@@ -1708,7 +1781,18 @@ namespace WelvaTia.TongKao
             }));
 
             DataAsync da = (DataAsync)iar.AsyncState;
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             // Builds the same inputs as the single-school scan and opens the detect dialog
             // directly, with no folder to choose.
             if (this.InvokeRequired)
@@ -1744,6 +1828,7 @@ namespace WelvaTia.TongKao
                         chkUpdate.Checked
                         );
                     dlg.ShowDialog(this);
+                    dlg.Dispose();
                     UtilityFunction.GCCollection();
 
                     _studentResponse = _localStudentResponse.DeepClone();
@@ -1781,6 +1866,7 @@ namespace WelvaTia.TongKao
                     chkUpdate.Checked
                     );
                 dlg.ShowDialog(this);
+                dlg.Dispose();
                 UtilityFunction.GCCollection();
 
                 _studentResponse = _localStudentResponse.DeepClone();
@@ -1866,7 +1952,18 @@ namespace WelvaTia.TongKao
             // Completes the all-schools save. The flow then matches the single-school import: pick
             // a folder with at least one .jpg, run TongKaoSummaryScan, rebuild the working copy
             // and refresh the counts.
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.Invoke((Action)(() =>
@@ -1909,6 +2006,7 @@ namespace WelvaTia.TongKao
                                 );
 
                             dlg.ShowDialog(this);
+                            dlg.Dispose();
 
                             UtilityFunction.GCCollection();
 
@@ -1962,6 +2060,7 @@ namespace WelvaTia.TongKao
                             );
 
                         dlg.ShowDialog(this);
+                        dlg.Dispose();
 
                         UtilityFunction.GCCollection();
 
@@ -2075,6 +2174,7 @@ namespace WelvaTia.TongKao
                 string debugInfo = String.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n",
                     e.GetType().Name, e.Message, e.StackTrace);
                 log.SystemErrorLog(debugInfo);   //记录本地日志             
+                throw;
             }
         }
 
@@ -2168,7 +2268,18 @@ namespace WelvaTia.TongKao
             // Completes the selected-schools save. The folder and image checks, the
             // TongKaoSummaryScan run and the refresh follow the same order as the single-school
             // import.
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.Invoke((Action)(() =>
@@ -2211,6 +2322,7 @@ namespace WelvaTia.TongKao
                                 );
 
                             dlg.ShowDialog(this);
+                            dlg.Dispose();
 
                             UtilityFunction.GCCollection();
 
@@ -2265,6 +2377,7 @@ namespace WelvaTia.TongKao
                             );
 
                         dlg.ShowDialog(this);
+                        dlg.Dispose();
 
                         UtilityFunction.GCCollection();
 
@@ -2369,7 +2482,18 @@ namespace WelvaTia.TongKao
             DataAsync da = (DataAsync)iar.AsyncState;
             // Completes the save before the detect dialog opens. The objective lists and the
             // print-type flag are built the same way as in every other path.
-            da.EndInvoke(iar);
+            try
+            {
+                da.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.Invoke((Action)(() =>
@@ -2405,6 +2529,7 @@ namespace WelvaTia.TongKao
                         );
 
                     dlg.ShowDialog(this);
+                    dlg.Dispose();
 
                     UtilityFunction.GCCollection();
 
@@ -2446,6 +2571,7 @@ namespace WelvaTia.TongKao
                     );
 
                 dlg.ShowDialog(this);
+                dlg.Dispose();
 
                 UtilityFunction.GCCollection();
 
@@ -2626,8 +2752,11 @@ namespace WelvaTia.TongKao
                 url = url + "&school_codes=" + school_codes;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", url);
-                response = _client.GetAsync("").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", url);
+                    response = _client.GetAsync("").Result;
+                }
             }
             else
             {
