@@ -44,6 +44,10 @@ namespace WelvaTia.V3
         PlatformHttpClient _client = AppWebClient.Client;
         DownloadHttpClient _downloadClient = AppWebClient.DownloadClient;
         /// <summary>
+        /// Held while the route header is set and the request that relies on it is sent.
+        /// </summary>
+        static readonly object _routeLock = new object();
+        /// <summary>
         /// _studentResponse is a deep copy of the roster that SaveStudentForDetect cuts down to the
         /// selected classes. _localStudentResponse keeps the full roster, so the copy can be
         /// rebuilt after every import.
@@ -447,20 +451,26 @@ namespace WelvaTia.V3
                         return false;
                     }
                     FileStream fs = File.OpenWrite(_dirCut + "\\" + i + "_cut" + ".jpg");  //创建写入文件 
-                    int iCount = 0;
-                    byte[] datafile = new byte[2048];
-                    // The copy loop counts down from the stream length, reading up to 2048 bytes
-                    // at a time and writing exactly the count returned. A 5000-byte image is
-                    // copied as 2048, 2048 and 904 bytes.
-                    long datasize = s.Length;
-                    while (datasize > 0)
+                    try
                     {
-                        iCount = s.Read(datafile, 0, datafile.Length);
-                        fs.Write(datafile, 0, iCount);
-                        datasize -= iCount;
+                        int iCount = 0;
+                        byte[] datafile = new byte[2048];
+                        // The copy loop counts down from the stream length, reading up to 2048 bytes
+                        // at a time and writing exactly the count returned. A 5000-byte image is
+                        // copied as 2048, 2048 and 904 bytes.
+                        long datasize = s.Length;
+                        while (datasize > 0)
+                        {
+                            iCount = s.Read(datafile, 0, datafile.Length);
+                            fs.Write(datafile, 0, iCount);
+                            datasize -= iCount;
+                        }
                     }
-                    s.Close();
-                    fs.Close();
+                    finally
+                    {
+                        s.Close();
+                        fs.Close();
+                    }
                 }
             }
             return true;
@@ -493,17 +503,23 @@ namespace WelvaTia.V3
             }
 
             FileStream fs = File.OpenWrite(dname + "\\" + filename);  //创建写入文件 
-            int iCount = 0;
-            byte[] datafile = new byte[2048];
-            long datasize = s.Length;
-            while (datasize > 0)
+            try
             {
-                iCount = s.Read(datafile, 0, datafile.Length);
-                fs.Write(datafile, 0, iCount);
-                datasize -= iCount;
+                int iCount = 0;
+                byte[] datafile = new byte[2048];
+                long datasize = s.Length;
+                while (datasize > 0)
+                {
+                    iCount = s.Read(datafile, 0, datafile.Length);
+                    fs.Write(datafile, 0, iCount);
+                    datasize -= iCount;
+                }
             }
-            s.Close();
-            fs.Close();
+            finally
+            {
+                s.Close();
+                fs.Close();
+            }
             _downLoadStatus = true;
         }
         /// <summary>
@@ -592,7 +608,19 @@ namespace WelvaTia.V3
 
             //此方法（EndInvoke）在线程的异步调用结束时被调用。该方法在回调内使用，调用此方法的目的是在异步调用完成后得到结果（如果有）
             var res = (DataAsync)iar.AsyncState;
-            res.EndInvoke(iar);
+            try
+            {
+                res.EndInvoke(iar);
+            }
+            catch (Exception exc)
+            {
+                string strLog = string.Format("获取学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", exc.GetType().Name, exc.Message, exc.StackTrace);
+                log.SystemErrorLog(strLog);
+                this.Invoke(new Action(() =>
+                {
+                    lblStudentCount.Text = "学生信息获取失败";
+                }));
+            }
         }
         /// <summary>
         /// Worker-thread method that downloads the roster and stores it locally. Back on the UI
@@ -1119,7 +1147,7 @@ namespace WelvaTia.V3
                             ((CheckBox)checkBoxs[0]).Checked = true;
                         }
                     }
-                    if (ArtsAllChecked())
+                    if (ArtsAllChecked() && ScienceAllChecked())
                     {
                         if (chkAllClass.Checked == false)
                             chkAllClass.Checked = true;
@@ -1146,6 +1174,7 @@ namespace WelvaTia.V3
                         ((CheckBox)checkBoxs[0]).Checked = false;
                     }
 
+                    childAction = true;
                     chkAllClass.Checked = false;
                 }
                 childAction = false;
@@ -1177,7 +1206,7 @@ namespace WelvaTia.V3
                             ((CheckBox)checkBoxs[0]).Checked = true;
                         }
                     }
-                    if (ScienceAllChecked())
+                    if (ArtsAllChecked() && ScienceAllChecked())
                     {
                         if (chkAllClass.Checked == false)
                             chkAllClass.Checked = true;
@@ -1200,6 +1229,7 @@ namespace WelvaTia.V3
                         ((CheckBox)checkBoxs[0]).Checked = false;
                     }
 
+                    childAction = true;
                     chkAllClass.Checked = false;
                 }
                 childAction = false;
@@ -1618,8 +1648,11 @@ namespace WelvaTia.V3
             string requestUri = string.Format("?marking_paper_id={0}", Arguments.Global_Test);
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", uri);
-                response = _client.GetAsync(requestUri ?? "").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", uri);
+                    response = _client.GetAsync(requestUri ?? "").Result;
+                }
             }
             else
             {
@@ -1645,8 +1678,8 @@ namespace WelvaTia.V3
         #region 载入扫描统计信息
 
         /// <summary>
-        /// Starts GetScanStatistic in the background once the class rows exist. The callback only
-        /// completes the delegate, and no Processing window is shown.
+        /// Starts GetScanStatistic in the background once the class rows exist. The callback
+        /// completes the delegate and logs any exception, and no Processing window is shown.
         /// </summary>
         void InitLoadScanStatistic()
         {
@@ -1657,7 +1690,15 @@ namespace WelvaTia.V3
         void InitEndLoadScanStatistic(IAsyncResult iar)
         {
             var res = (DataAsync)iar.AsyncState;
-            res.EndInvoke(iar);
+            try
+            {
+                res.EndInvoke(iar);
+            }
+            catch (Exception exc)
+            {
+                string strLog = string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", exc.GetType().Name, exc.Message, exc.StackTrace);
+                log.SystemErrorLog(strLog);
+            }
         }
 
         /// <summary>
@@ -1670,8 +1711,11 @@ namespace WelvaTia.V3
             string requestUri = string.Format("?marking_paper_id={0}", Arguments.Global_Test);
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", uri);
-                response = _client.GetAsync(requestUri ?? "").Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", uri);
+                    response = _client.GetAsync(requestUri ?? "").Result;
+                }
             }
             else
             {
@@ -1794,6 +1838,7 @@ namespace WelvaTia.V3
             RemoveStudentInfo();
             // Filters the working copy in place and recounts it. For example, selecting classes 3
             // and 5 from a 120-student roster with 40 students in each class leaves 80 students.
+            _studentResponse = _localStudentResponse.DeepClone();
             _studentResponse.data.list = (from o in _studentResponse.data.list
                                           where Arguments.Global_Class_No.Contains(o.class_id)
                                           select o).ToList();
@@ -1806,6 +1851,7 @@ namespace WelvaTia.V3
             {
                 string strLog = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", exc.GetType().Name, exc.Message, exc.StackTrace);
                 log.SystemErrorLog(strLog);
+                throw;
             }
         }
 
@@ -1843,9 +1889,8 @@ namespace WelvaTia.V3
         /// <summary>
         /// Completion callback on a pool thread. It resets and closes the Processing window and
         /// collects the worker's result with EndInvoke. It then runs the folder choice and the
-        /// recognition hand-off on the UI thread through Invoke. Of the worker's steps, only
-        /// SaveImportStudent is wrapped in a catch, so anything thrown by RemoveStudentInfo is
-        /// rethrown here by EndInvoke.
+        /// recognition hand-off on the UI thread through Invoke. Anything thrown by the worker is
+        /// rethrown here by EndInvoke, and the import then stops with a message.
         /// </summary>
         void EndLoadDetectStudentToLocalDB(IAsyncResult iar)
         {
@@ -1863,13 +1908,29 @@ namespace WelvaTia.V3
                 }
             }));
             var res = (DataAsync)iar.AsyncState;
-            res.EndInvoke(iar);
+            try
+            {
+                res.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                return;
+            }
 
 
             // The dialog is created here but shown only inside the Invoke below, on the UI thread.
             FolderBrowserDialog ofd = new FolderBrowserDialog();                    
                 this.Invoke(new Action(() =>
                 {
+                    if (_paperJsonQT == null)
+                    {
+                        MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         DirectoryInfo theFolder = new DirectoryInfo(ofd.SelectedPath);
@@ -2005,6 +2066,14 @@ namespace WelvaTia.V3
                 else
                 {
                     chkAllClass_CheckedChanged(null, null);
+                    foreach (var classNo in Arguments.Global_Class_No.ToList())
+                    {
+                        var ctrl = this.panelContainClass.Controls.Find("chkClass" + classNo, true);
+                        if (ctrl.Length == 1)
+                        {
+                            ((CheckBox)ctrl[0]).Checked = false;
+                        }
+                    }
                 }
 
                 if (p == null)
@@ -2020,7 +2089,15 @@ namespace WelvaTia.V3
             }));
 
             var res = (DataAsync)iar.AsyncState;
-            res.EndInvoke(iar);
+            try
+            {
+                res.EndInvoke(iar);
+            }
+            catch (Exception exc)
+            {
+                string strLog = string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", exc.GetType().Name, exc.Message, exc.StackTrace);
+                log.SystemErrorLog(strLog);
+            }
         }
 
         /// <summary>
