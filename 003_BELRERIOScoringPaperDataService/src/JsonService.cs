@@ -15,9 +15,12 @@ namespace BELRERIO.ScoringPaper.Data.Service
             // A missing file returns null rather than an empty array.
             if (File.Exists(jsonPath))
             {
-                StreamReader sr = new StreamReader(jsonPath, false);
-                string jsonString = sr.ReadToEnd().ToString();
-                sr.Close();
+                string jsonString;
+                using (StreamReader sr = new StreamReader(jsonPath, false))
+                {
+                    jsonString = sr.ReadToEnd().ToString();
+                    sr.Close();
+                }
                 // The cast throws if the top-level JSON value is not an array; an existing but
                 // empty file deserializes to null, which is returned.
                 o = (JArray)JsonConvert.DeserializeObject(jsonString);
@@ -30,9 +33,12 @@ namespace BELRERIO.ScoringPaper.Data.Service
             JObject o = null;
             if (File.Exists(jsonPath))
             {
-                StreamReader sr = new StreamReader(jsonPath, false);
-                string jsonString = sr.ReadToEnd().ToString();
-                sr.Close();
+                string jsonString;
+                using (StreamReader sr = new StreamReader(jsonPath, false))
+                {
+                    jsonString = sr.ReadToEnd().ToString();
+                    sr.Close();
+                }
                 // The cast throws if the top-level JSON value is not an object, so array files
                 // must go through LoadJson instead.
                 o = (JObject)JsonConvert.DeserializeObject(jsonString);
@@ -61,9 +67,11 @@ namespace BELRERIO.ScoringPaper.Data.Service
 
             }
             
-            StreamWriter sw = new StreamWriter(filePath, false);
-            sw.Write(jsonString);
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(filePath, false))
+            {
+                sw.Write(jsonString);
+                sw.Close();
+            }
         }
 
         public static T LoadFormJsonFile<T>(string jsonPath)
@@ -72,9 +80,12 @@ namespace BELRERIO.ScoringPaper.Data.Service
             T o =default(T);
             if (File.Exists(jsonPath))
             {
-                StreamReader sr = new StreamReader(jsonPath, false);
-                string jsonString = sr.ReadToEnd().ToString();
-                sr.Close();
+                string jsonString;
+                using (StreamReader sr = new StreamReader(jsonPath, false))
+                {
+                    jsonString = sr.ReadToEnd().ToString();
+                    sr.Close();
+                }
 
                 o = (T)JsonConvert.DeserializeObject<T>(jsonString);
             }
