@@ -79,6 +79,7 @@ namespace WelvaTia.NetScoring
         private int _actionSheetCount;
         private PlatformHttpClient _client;
         private DownloadHttpClient _downloadClient;
+        private readonly object _routeLock = new object();
         private String _downloadUrl;
         private Boolean _isQT;
         private Processing p = new Processing();
@@ -289,8 +290,11 @@ namespace WelvaTia.NetScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", pathUrl);
-                response = _client.GetAsync(arg).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", pathUrl);
+                    response = _client.GetAsync(arg).Result;
+                }
             }
             else
             {
@@ -390,9 +394,16 @@ namespace WelvaTia.NetScoring
         private void InitEndLoadScanStatistic(IAsyncResult iar)
         {
             var ar = (DataAsync)iar.AsyncState;
-            // EndInvoke completes the delegate call and rethrows, on this callback thread, any
-            // exception that GetScanStatistic threw.
-            ar.EndInvoke(iar);
+            // EndInvoke completes the delegate call; any exception from GetScanStatistic that it
+            // rethrows on this callback thread is logged.
+            try
+            {
+                ar.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
         //重新加载扫描统计
          private void BeginLoadScanStatistic()
@@ -458,7 +469,7 @@ namespace WelvaTia.NetScoring
         /// checkbox directly. If chkAllClass is checked, unchecking it fires its handler; if not,
         /// no event would fire, so the handler is called with null arguments to push false down
         /// anyway. In the divided layout the handler sets the arts and science boxes to false, and
-        /// class boxes change only through those boxes' own handlers.
+        /// any class box still ticked after that is unticked directly.
         /// </summary>
         private void EndLoadScanStatistic(IAsyncResult iar)
         {
@@ -471,6 +482,14 @@ namespace WelvaTia.NetScoring
                 else
                 {
                     chkAllClass_CheckedChanged(null, null);
+                    foreach (var classNo in Arguments.Global_Class_No.ToList())
+                    {
+                        var ctrl = this.panelContainClass.Controls.Find("chkClass" + classNo, true);
+                        if (ctrl.Length == 1)
+                        {
+                            ((CheckBox)ctrl[0]).Checked = false;
+                        }
+                    }
                 }
                 if (p == null)
                 {
@@ -488,7 +507,14 @@ namespace WelvaTia.NetScoring
             // EndInvoke runs after the UI work has been queued, so an exception from
             // GetScanStatistic surfaces only after p has been dealt with.
             var ar= (DataAsync)iar.AsyncState;
-            ar.EndInvoke(iar);
+            try
+            {
+                ar.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取试卷扫描信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
         }
         /// <summary>
         /// Runs on a pool thread. For a parsed status-200 response it passes the whole statistics
@@ -502,8 +528,11 @@ namespace WelvaTia.NetScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", pathUrl);
-                response = _client.GetAsync(arg).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", pathUrl);
+                    response = _client.GetAsync(arg).Result;
+                }
             }
             else
             {
@@ -566,20 +595,26 @@ namespace WelvaTia.NetScoring
                 File.Delete(path + "\\" + filename);
             }
             FileStream outStream = File.OpenWrite(path + "\\" + filename);
-            int ReadCount = 0;
-            byte[] buffer = new byte[2048];
-            // The loop copies exactly as many bytes as the response stream reports as its Length,
-            // in reads of at most 2048 bytes. For a 5000-byte body with full reads that is 2048,
-            // 2048 and 904.
-            long toalCount = streamToReadFrom.Length;
-            while (toalCount > 0)
+            try
             {
-                ReadCount = streamToReadFrom.Read(buffer, 0, buffer.Length);
-                outStream.Write(buffer, 0, ReadCount);
-                toalCount -= ReadCount;
+                int ReadCount = 0;
+                byte[] buffer = new byte[2048];
+                // The loop copies exactly as many bytes as the response stream reports as its
+                // Length, in reads of at most 2048 bytes. For a 5000-byte body with full reads that
+                // is 2048, 2048 and 904.
+                long toalCount = streamToReadFrom.Length;
+                while (toalCount > 0)
+                {
+                    ReadCount = streamToReadFrom.Read(buffer, 0, buffer.Length);
+                    outStream.Write(buffer, 0, ReadCount);
+                    toalCount -= ReadCount;
+                }
             }
-            streamToReadFrom.Close();
-            outStream.Close();
+            finally
+            {
+                streamToReadFrom.Close();
+                outStream.Close();
+            }
             // Reached only after both streams are closed, so a true status means the whole file is
             // on disk.
             _downLoadStatus = true;
@@ -710,17 +745,23 @@ namespace WelvaTia.NetScoring
                         return false;
                     }
                     FileStream outStream = File.OpenWrite(this._dirCut + "\\" + x.ToString() + "_cut.jpg");
-                    int ReadCount = 0;
-                    byte[] buffer = new byte[2048];
-                    long toalCount = streamToReadFrom.Length;
-                    while (toalCount > 0)
+                    try
                     {
-                        ReadCount = streamToReadFrom.Read(buffer, 0, buffer.Length);
-                        outStream.Write(buffer, 0, ReadCount);
-                        toalCount -= ReadCount;
+                        int ReadCount = 0;
+                        byte[] buffer = new byte[2048];
+                        long toalCount = streamToReadFrom.Length;
+                        while (toalCount > 0)
+                        {
+                            ReadCount = streamToReadFrom.Read(buffer, 0, buffer.Length);
+                            outStream.Write(buffer, 0, ReadCount);
+                            toalCount -= ReadCount;
+                        }
                     }
-                    streamToReadFrom.Close();
-                    outStream.Close();
+                    finally
+                    {
+                        streamToReadFrom.Close();
+                        outStream.Close();
+                    }
                 }
             }
 
@@ -757,7 +798,7 @@ namespace WelvaTia.NetScoring
         }
         /// <summary>
         /// Closes p and restores panelContain on the UI thread. EndInvoke afterwards rethrows, on
-        /// this callback thread, any exception that LoadStudent did not catch.
+        /// this callback thread, any exception that LoadStudent did not catch, and it is logged.
         /// </summary>
         private void EndLoadStudent(IAsyncResult iar)
         {
@@ -778,7 +819,14 @@ namespace WelvaTia.NetScoring
                 this.panelContain.Visible = true;
             }));
             var ar = (DataAsync)iar.AsyncState;
-            ar.EndInvoke(iar);
+            try
+            {
+                ar.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                this.log.SystemErrorLog(string.Format("获取学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
+            }
 
         }
         /// <summary>
@@ -991,10 +1039,26 @@ namespace WelvaTia.NetScoring
                 }
             }));
             var ar = (DataAsync)iar.AsyncState;
-            ar.EndInvoke(iar);
+            try
+            {
+                ar.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }));
+                return;
+            }
             FolderBrowserDialog ofd = new FolderBrowserDialog();
             this.Invoke(new Action(() =>
             {
+                if (_paperJsonQT == null)
+                {
+                    MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     DirectoryInfo keyFolder = new DirectoryInfo(ofd.SelectedPath);
@@ -1018,6 +1082,7 @@ namespace WelvaTia.NetScoring
                             ThirdPartSummaryScan create = new ThirdPartSummaryScan(ofd.SelectedPath, Global_Paper_Name, _paperJsonQT.CovertToJson(), _actionSheetCount, itemLabels, systemNos, _scanTime, 
                                 false,chkUpdate.Checked);
                             create.ShowDialog(this);
+                            create.Dispose();
                         }
                         else
                         {
@@ -1027,6 +1092,7 @@ namespace WelvaTia.NetScoring
                             SummaryScan create = new SummaryScan(ofd.SelectedPath,Global_Paper_Name, _paperJsonQT.CovertToJson(), _actionSheetCount, itemLabels, systemNos,
                                 ScoreType.SummaryOnlyAnswer, 1, _paperJsonQT.PrintType == 0, false, false, chkUpdate.Checked);
                             create.ShowDialog(this);
+                            create.Dispose();
                         }
                         // Both dialogs are modal, so these lines run only after the user closes
                         // them. The roster copy is then rebuilt because SaveStudentForDetect
@@ -1050,7 +1116,7 @@ namespace WelvaTia.NetScoring
         /// Runs on a pool thread. It first wipes the per-import tables and clears every import
         /// flag, then narrows _studentResponse to students whose class_id is in Global_Class_No and
         /// marks them as imported. Example: a roster of classes 3 and 5 with only 5 selected keeps
-        /// class 5 and sets count to its size. Errors while marking are only logged.
+        /// class 5 and sets count to its size. Errors while marking are logged and rethrown.
         /// </summary>
         private void SaveStudentForDetect()
         {
@@ -1066,6 +1132,7 @@ namespace WelvaTia.NetScoring
             {
                 var errorText = string.Format("保存学生信息出错\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace);
                 log.SystemErrorLog(errorText);
+                throw;
             }
         }
         #endregion
@@ -1412,7 +1479,7 @@ namespace WelvaTia.NetScoring
         /// <summary>
         /// Keeps Global_Class_No equal to the checked classes, adding an id once and removing it if
         /// present. On check, unless a parent is driving, it checks the science box once every
-        /// science class is checked and checks the all box when ArtsAllChecked is true. On uncheck
+        /// science class is checked and checks the all box when every class is checked. On uncheck
         /// it raises childAction before unchecking the science box, then unchecks the all box.
         /// </summary>
         private void ChkScience_CheckedChanged(object sender, EventArgs e)
@@ -1436,7 +1503,7 @@ namespace WelvaTia.NetScoring
                                 ((CheckBox)chkArrParent[0]).Checked = true;
                             }
                     }
-                    if (ArtsAllChecked())
+                    if (ScienceAllChecked() && ArtsAllChecked())
                     {
                         if (!chkAllClass.Checked)
                         {
@@ -1472,7 +1539,7 @@ namespace WelvaTia.NetScoring
 
         /// <summary>
         /// Arts mirror of ChkScience_CheckedChanged, with chkArts as the group parent. On check,
-        /// the all box follows ScienceAllChecked.
+        /// the all box is checked when every class is checked.
         /// </summary>
         private void ChkArts_CheckedChanged(object sender, EventArgs e)
         {
@@ -1495,7 +1562,7 @@ namespace WelvaTia.NetScoring
                                 ((CheckBox)chkArrParent[0]).Checked = true;
                             }
                     }
-                    if (ScienceAllChecked())
+                    if (ArtsAllChecked() && ScienceAllChecked())
                     {
                         if (!chkAllClass.Checked)
                         {
@@ -2040,11 +2107,27 @@ namespace WelvaTia.NetScoring
                 }
             }));
             var ar = (DataAsync)iar.AsyncState;
-            ar.EndInvoke(iar);
+            try
+            {
+                ar.EndInvoke(iar);
+            }
+            catch (Exception)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("保存学生信息出错!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }));
+                return;
+            }
             if (this.InvokeRequired)
             {
             this.Invoke(new Action(() =>
             {
+                if (_paperJsonQT == null)
+                {
+                    MessageBox.Show("检测Json错误!", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
                 _scanTime++;
                  List<String> itemLabels = new List<string>();
                         List<String> systemNos = new List<string>();
@@ -2061,12 +2144,14 @@ namespace WelvaTia.NetScoring
                             ThirdPartSummaryScan create = new ThirdPartSummaryScan("",Global_Paper_Name, _paperJsonQT.CovertToJson(), _actionSheetCount, itemLabels, systemNos, _scanTime,
                                  false,chkUpdate.Checked);
                             create.ShowDialog(this);
+                            create.Dispose();
                         }
                         else
                         {
                             SummaryScan create = new SummaryScan("",Global_Paper_Name, _paperJsonQT.CovertToJson(), _actionSheetCount, itemLabels, systemNos,
                                 ScoreType.SummaryOnlyAnswer, _scanTime, _paperJsonQT.PrintType == 0,false,false,chkUpdate.Checked);
                             create.ShowDialog(this);
+                            create.Dispose();
                         }
                         UtilityFunction.GCCollection();
                         this._studentResponse = _localStudentResponse.DeepClone();
@@ -2116,8 +2201,11 @@ namespace WelvaTia.NetScoring
             HttpResponseMessage response;
             if (Arguments.Global_Route)
             {
-                _client.SetupPlatformHeader(_client, "k12url", pathUrl);
-                response = _client.GetAsync(arg).Result;
+                lock (_routeLock)
+                {
+                    _client.SetupPlatformHeader(_client, "k12url", pathUrl);
+                    response = _client.GetAsync(arg).Result;
+                }
             }
             else
             {
