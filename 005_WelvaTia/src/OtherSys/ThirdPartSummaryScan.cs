@@ -1472,6 +1472,7 @@ namespace WelvaTia.OtherSys
 		private void dgvError_CellClick(object sender, DataGridViewCellEventArgs e)
 		{
 			imageIndex = 0;
+			isOriginal = false;
 			if (e.RowIndex >= 0)
 			{
 				int seq = int.Parse(dgvError.Rows[e.RowIndex].Cells[0].Value.ToString());
@@ -1733,24 +1734,30 @@ namespace WelvaTia.OtherSys
 			progressThread.Start((_scanService.MissStudents.Count + _scanService.FailStudents.Count) * 1.5);
 			Thread resultThread = new Thread(ScanResultThread);
 			resultThread.Start();
-			_scanService.MissOrFailProcess();
-			while (!_scanService.MissOrFailProcessComplete)
-			{
-				Thread.Sleep(1000);
-			}
 			try
 			{
-				progressThread.Abort();
+				_scanService.MissOrFailProcess();
+				while (!_scanService.MissOrFailProcessComplete)
+				{
+					Thread.Sleep(1000);
+				}
 			}
-			catch (Exception)
+			finally
 			{
-			}
-			try
-			{
-				resultThread.Abort();
-			}
-			catch (Exception)
-			{
+				try
+				{
+					progressThread.Abort();
+				}
+				catch (Exception)
+				{
+				}
+				try
+				{
+					resultThread.Abort();
+				}
+				catch (Exception)
+				{
+				}
 			}
 			Thread.Sleep(3000);
 			if (base.InvokeRequired)
@@ -1789,7 +1796,14 @@ namespace WelvaTia.OtherSys
 		private void EndMissAndExp(IAsyncResult iar)
 		{
 			_isProcessing = false;
-			((DetecterAsync)iar.AsyncState).EndInvoke(iar);
+			try
+			{
+				((DetecterAsync)iar.AsyncState).EndInvoke(iar);
+			}
+			catch (Exception)
+			{
+				return;
+			}
 			if (_scanService.DtMiss.Rows.Count > 0 || _scanService.DtExp.Rows.Count > 0)
 			{
 				Invoke(new Action(delegate
@@ -1915,10 +1929,18 @@ namespace WelvaTia.OtherSys
 						}
 						else if (scoreStudentExtQT.ScoreStatus == StudentScoreStatus.InfoRepeateUpload || scoreStudentExtQT.ScoreStatus == StudentScoreStatus.UploadedRepeate)
 						{
+							if (imageIndex >= scoreStudentExtQT.Images.Count)
+							{
+								imageIndex = 0;
+							}
 							imageFile = scoreStudentExtQT.Images[imageIndex];
 						}
 						else
 						{
+							if (imageIndex >= scoreStudentExtQT.ScanObjects.Count)
+							{
+								imageIndex = 0;
+							}
 							imageFile = _scanService.Dir + "\\" + scoreStudentExtQT.ScanObjects[imageIndex].ScanedJson.OutputFilePath;
 						}
 						if (scoreStudentExtQT.FImages.Count > 0)
