@@ -468,7 +468,7 @@ namespace WelvaTia.Runtime
                     // Absence carries over if any fragment was absent.
                     if (uploaded.Any(x => x.DBStudentId > 0 && x.DBStudentId == item.DBStudentId && (x.ScoreStatus == StudentScoreStatus.MissInfo || x.ScoreStatus == StudentScoreStatus.MissPaper || x.ScoreStatus == StudentScoreStatus.Absent)))
                     {
-                        ScoreStudentExt ss = uploaded.First(x => x.DBStudentId == item.DBStudentId);
+                        ScoreStudentExt ss = uploaded.First(x => x.DBStudentId > 0 && x.DBStudentId == item.DBStudentId && (x.ScoreStatus == StudentScoreStatus.MissInfo || x.ScoreStatus == StudentScoreStatus.MissPaper || x.ScoreStatus == StudentScoreStatus.Absent));
                         ss.PageNos.AddRange(item.PageNos);
                         ss.ScanObjects.AddRange(item.ScanObjects);
                         if (!ss.IsAbsent)
@@ -627,14 +627,22 @@ namespace WelvaTia.Runtime
                                         {
                                             foreach (var q in ss.TKScoreJson.answer)
                                             {
-                                                newRow["No." + q.number] = q.answer;
+                                                try
+                                                {
+                                                    newRow["No." + q.number] = q.answer;
+                                                }
+                                                catch (Exception) { }
                                             }
                                         }
                                         else
                                         {
                                             foreach (var q in ss.ScoreJson.answer.obj_questions)
                                             {
-                                                newRow["No." + q.number] = q.answer;
+                                                try
+                                                {
+                                                    newRow["No." + q.number] = q.answer;
+                                                }
+                                                catch (Exception) { }
                                             }
                                         }
                                     }
@@ -1028,7 +1036,10 @@ namespace WelvaTia.Runtime
                     // Pages are joined to the first student with the same exam number who is not
                     // yet matched. A matched student with that number leads to a duplicate entry
                     // further down.
-                    ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    lock (Locker)
+                    {
+                        ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    }
                     studentScaned = true;
                     // An absent sheet never joins an existing student. Its number is cleared, but
                     // it still takes the path below for a new student, with status Absent.
@@ -1721,7 +1732,10 @@ namespace WelvaTia.Runtime
                 bool studentScaned = false;
                 if (!String.IsNullOrEmpty(obj.ScanedJson.StudentNumber))
                 {
-                    ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    lock (Locker)
+                    {
+                        ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    }
                     studentScaned = true;
                     if (obj.ScanedJson.Absent)
                     {
@@ -1902,10 +1916,13 @@ namespace WelvaTia.Runtime
                             detecter.Dispose();
                             detecter = null;
                             jsonReturn = null;
-                            _failStudents.Remove(o);
-                            foreach (var item in DtExp.Select("扫描序号=" + ss.Sequence + " and 是否匹配='不能匹配'"))
+                            lock (Locker)
                             {
-                                DtExp.Rows.Remove(item);
+                                _failStudents.Remove(o);
+                                foreach (var item in DtExp.Select("扫描序号=" + ss.Sequence + " and 是否匹配='不能匹配'"))
+                                {
+                                    DtExp.Rows.Remove(item);
+                                }
                             }
                             UtilityFunction.GCCollection();
                             return;
@@ -2059,14 +2076,22 @@ namespace WelvaTia.Runtime
                                             {
                                                 foreach (var q in ss.TKScoreJson.answer)
                                                 {
-                                                    newRow["No." + q.number] = q.answer;
+                                                    try
+                                                    {
+                                                        newRow["No." + q.number] = q.answer;
+                                                    }
+                                                    catch (Exception) { }
                                                 }
                                             }
                                             else
                                             {
                                                 foreach (var q in ss.ScoreJson.answer.obj_questions)
                                                 {
-                                                    newRow["No." + q.number] = q.answer;
+                                                    try
+                                                    {
+                                                        newRow["No." + q.number] = q.answer;
+                                                    }
+                                                    catch (Exception) { }
                                                 }
                                             }
                                         }
@@ -2149,10 +2174,13 @@ namespace WelvaTia.Runtime
                 }
                 // o is removed from _failStudents even when the student is still incomplete. The
                 // re-recognised page then waits in _scoreStudents.
-                _failStudents.Remove(o);
-                foreach (var item in DtExp.Select("扫描序号=" + o.Sequence + " and 是否匹配='不能匹配'"))
+                lock (Locker)
                 {
-                    DtExp.Rows.Remove(item);
+                    _failStudents.Remove(o);
+                    foreach (var item in DtExp.Select("扫描序号=" + o.Sequence + " and 是否匹配='不能匹配'"))
+                    {
+                        DtExp.Rows.Remove(item);
+                    }
                 }
                 if (detecter != null)
                 {
@@ -2185,10 +2213,13 @@ namespace WelvaTia.Runtime
         {
             Detecter detecter = new Detecter(_jsonStr);
             ScoreStudentExt ss = null;
-            // This runs outside the lock while workers may still be writing DtExp.
-            foreach (var item in DtExp.Select("扫描序号=" + o.Sequence))
+            // This runs under the lock, as workers may still be writing DtExp.
+            lock (Locker)
             {
-                DtExp.Rows.Remove(item);
+                foreach (var item in DtExp.Select("扫描序号=" + o.Sequence))
+                {
+                    DtExp.Rows.Remove(item);
+                }
             }
             ScanObjectQT obj = new ScanObjectQT();
             string imagePath = o.FImages[0];
@@ -2299,7 +2330,10 @@ namespace WelvaTia.Runtime
                 bool studentScaned = false;
                 if (!String.IsNullOrEmpty(obj.ScanedJson.StudentNumber))
                 {
-                    ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    lock (Locker)
+                    {
+                        ss = _scoreStudents.FirstOrDefault(x => x.StudentInfo == obj.ScanedJson.StudentNumber && !x.Matched);
+                    }
                     studentScaned = true;
                     if (obj.ScanedJson.Absent)
                     {
@@ -2481,10 +2515,13 @@ namespace WelvaTia.Runtime
                             detecter.Dispose();
                             detecter = null;
                             jsonReturn = null;
-                            _failStudents.Remove(o);
-                            foreach (var item in DtExp.Select("扫描序号=" + ss.Sequence + " and 是否匹配='不能匹配'"))
+                            lock (Locker)
                             {
-                                DtExp.Rows.Remove(item);
+                                _failStudents.Remove(o);
+                                foreach (var item in DtExp.Select("扫描序号=" + ss.Sequence + " and 是否匹配='不能匹配'"))
+                                {
+                                    DtExp.Rows.Remove(item);
+                                }
                             }
                             UtilityFunction.GCCollection();
                             return;
@@ -2637,14 +2674,22 @@ namespace WelvaTia.Runtime
                                             {
                                                 foreach (var q in ss.TKScoreJson.answer)
                                                 {
-                                                    newRow["No." + q.number] = q.answer;
+                                                    try
+                                                    {
+                                                        newRow["No." + q.number] = q.answer;
+                                                    }
+                                                    catch (Exception) { }
                                                 }
                                             }
                                             else
                                             {
                                                 foreach (var q in ss.ScoreJson.answer.obj_questions)
                                                 {
-                                                    newRow["No." + q.number] = q.answer;
+                                                    try
+                                                    {
+                                                        newRow["No." + q.number] = q.answer;
+                                                    }
+                                                    catch (Exception) { }
                                                 }
                                             }
                                         }
@@ -4096,7 +4141,10 @@ namespace WelvaTia.Runtime
                     Directory.CreateDirectory(uploadDir + "\\" + ss.StudentInfo);
                     for (int i = 1; i <= ss.Images.Count; i++)
                     {
-                        File.Copy(ss.Images[i - 1], uploadDir + "\\" + ss.StudentInfo + "\\" + i + ".png", true);
+                        if (File.Exists(ss.Images[i - 1]))
+                        {
+                            File.Copy(ss.Images[i - 1], uploadDir + "\\" + ss.StudentInfo + "\\" + i + ".png", true);
+                        }
                     }
                     // URLs are cleared before the JSON is saved, so the local copy has no picture
                     // links.
@@ -4123,7 +4171,10 @@ namespace WelvaTia.Runtime
                     Directory.CreateDirectory(uploadDir + "\\" + ss.StudentInfo);
                     for (int i = 1; i <= ss.Images.Count; i++)
                     {
-                        File.Copy(ss.Images[i - 1], uploadDir + "\\" + ss.StudentInfo + "\\" + i + ".png", true);
+                        if (File.Exists(ss.Images[i - 1]))
+                        {
+                            File.Copy(ss.Images[i - 1], uploadDir + "\\" + ss.StudentInfo + "\\" + i + ".png", true);
+                        }
                     }
                     ss.ScoreJson.exam_paper_pic.Clear();
                     JsonService.SaveJsonFile(JsonService.CovertToJson(ss.ScoreJson), uploadDir + "\\" + ss.StudentInfo + "\\" + ss.DBStudentId + ".json");
@@ -4143,63 +4194,64 @@ namespace WelvaTia.Runtime
         protected override UploadResponse UploadImg(string path)
         {
             UploadResponse resp = null;
-            using (var content = new MultipartFormDataContent())
+            bool flag = false;
+            int i = 0;
+            while (!flag)
             {
-                bool flag = false;
-                int i = 0;
-                while (!flag)
+                if (i == 3)
                 {
-                    if (i == 3)
-                    {
-                        break;
-                    }
-                    try
+                    break;
+                }
+                try
+                {
+                    var httpClient = new UploadHttpClient();
+                    httpClient.SetupPlatformHeaders();
+                    httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
+                    HttpResponseMessage response;
+                    using (var content = new MultipartFormDataContent())
                     {
                         content.Add(new ByteArrayContent(File.ReadAllBytes(path)), $"\"File\"", $"\"{Path.GetFileName(path)}\"");
-                        var httpClient = new UploadHttpClient();
-                        httpClient.SetupPlatformHeaders();
-                        httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
-                        HttpResponseMessage response = httpClient.PostAsync("/single_upload", content).Result;
-                        if (response.IsSuccessStatusCode)
-                        {
-                            flag = true;
-                            var content1 = response.IsSuccessStatusCode ? response.Content.ReadAsStringAsync().Result : null;
-                            resp = content1 != null ? JsonConvert.DeserializeObject<UploadResponse>(content1) : null;
-                        }
-                        else
-                        {
-                            if (i == 0)
-                            {
-                                string errMsg = "上传图片出错：" + path + "\r\n出错信息" + response.Content.ReadAsStringAsync().Result;
-                                log.ErrorLog(errMsg);
-                            }
-                        }
-                        i++;
+                        response = httpClient.PostAsync("/single_upload", content).Result;
                     }
-                    catch (Exception ex)
+                    if (response.IsSuccessStatusCode)
+                    {
+                        flag = true;
+                        var content1 = response.IsSuccessStatusCode ? response.Content.ReadAsStringAsync().Result : null;
+                        resp = content1 != null ? JsonConvert.DeserializeObject<UploadResponse>(content1) : null;
+                    }
+                    else
                     {
                         if (i == 0)
                         {
-                            string exception = "";
-                            if (ex is AggregateException)
-                            {
-                                (ex as AggregateException).Handle(x =>
-                                {
-                                    exception = x.Message;
-                                    return true;
-                                });
-                            }
-                            else
-                            {
-                                exception = ex.Message;
-                            }
-                            string errMsg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
+                            string errMsg = "上传图片出错：" + path + "\r\n出错信息" + response.Content.ReadAsStringAsync().Result;
                             log.ErrorLog(errMsg);
                         }
-                        i++;
                     }
-
+                    i++;
                 }
+                catch (Exception ex)
+                {
+                    if (i == 0)
+                    {
+                        string exception = "";
+                        if (ex is AggregateException)
+                        {
+                            (ex as AggregateException).Handle(x =>
+                            {
+                                exception = x.Message;
+                                return true;
+                            });
+                        }
+                        else
+                        {
+                            exception = ex.Message;
+                        }
+                        string errMsg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
+                        log.ErrorLog(errMsg);
+                    }
+                    i++;
+                }
+
             }
             return resp;
         }
@@ -4275,8 +4327,9 @@ namespace WelvaTia.Runtime
             {
                 UploadDetectInfo(_succStudents[index]);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.ErrorLog(string.Format("\r\n异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n", ex.GetType().Name, ex.Message, ex.StackTrace));
                 _succStudents[index].IsFinished = true;
             }
         }
@@ -4519,63 +4572,64 @@ namespace WelvaTia.Runtime
         private UploadResponse UploadJson(string path)
         {
             UploadResponse resp = null;
-            using (var content = new MultipartFormDataContent())
+            bool flag = false;
+            int i = 0;
+            while (!flag)
             {
-                bool flag = false;
-                int i = 0;
-                while (!flag)
+                if (i == 3)
                 {
-                    if (i == 3)
-                    {
-                        break;
-                    }
-                    try
+                    break;
+                }
+                try
+                {
+                    var httpClient = new UploadHttpClient();
+                    httpClient.SetupPlatformHeaders();
+                    httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
+                    HttpResponseMessage response;
+                    using (var content = new MultipartFormDataContent())
                     {
                         content.Add(new ByteArrayContent(File.ReadAllBytes(path)), $"\"File\"", $"\"{Path.GetFileName(path)}\"");
-                        var httpClient = new UploadHttpClient();
-                        httpClient.SetupPlatformHeaders();
-                        httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
-                        HttpResponseMessage response = httpClient.PostAsync("/single_upload", content).Result;
-                        if (response.IsSuccessStatusCode)
-                        {
-                            flag = true;
-                            var content1 = response.IsSuccessStatusCode ? response.Content.ReadAsStringAsync().Result : null;
-                            resp = content1 != null ? JsonConvert.DeserializeObject<UploadResponse>(content1) : null;
-                        }
-                        else
-                        {
-                            if (i == 0)
-                            {
-                                string errMsg = "上传Json出错：" + path + "\r\n出错信息" + response.Content.ReadAsStringAsync().Result;
-                                log.ErrorLog(errMsg);
-                            }
-                        }
-                        i++;
+                        response = httpClient.PostAsync("/single_upload", content).Result;
                     }
-                    catch (Exception ex)
+                    if (response.IsSuccessStatusCode)
+                    {
+                        flag = true;
+                        var content1 = response.IsSuccessStatusCode ? response.Content.ReadAsStringAsync().Result : null;
+                        resp = content1 != null ? JsonConvert.DeserializeObject<UploadResponse>(content1) : null;
+                    }
+                    else
                     {
                         if (i == 0)
                         {
-                            string exception = "";
-                            if (ex is AggregateException)
-                            {
-                                (ex as AggregateException).Handle(x =>
-                                {
-                                    exception = x.Message;
-                                    return true;
-                                });
-                            }
-                            else
-                            {
-                                exception = ex.Message;
-                            }
-                            string errMsg = string.Format("\r\n上传Json出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
+                            string errMsg = "上传Json出错：" + path + "\r\n出错信息" + response.Content.ReadAsStringAsync().Result;
                             log.ErrorLog(errMsg);
                         }
-                        i++;
                     }
-
+                    i++;
                 }
+                catch (Exception ex)
+                {
+                    if (i == 0)
+                    {
+                        string exception = "";
+                        if (ex is AggregateException)
+                        {
+                            (ex as AggregateException).Handle(x =>
+                            {
+                                exception = x.Message;
+                                return true;
+                            });
+                        }
+                        else
+                        {
+                            exception = ex.Message;
+                        }
+                        string errMsg = string.Format("\r\n上传Json出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n", path, ex.GetType().Name, exception, ex.StackTrace);
+                        log.ErrorLog(errMsg);
+                    }
+                    i++;
+                }
+
             }
             return resp;
         }
