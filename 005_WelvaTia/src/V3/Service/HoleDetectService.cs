@@ -891,7 +891,14 @@ namespace WelvaTia.V3.Service
                                             {
                                                 foreach (var q in s.Ss.TKScoreJson.answer)
                                                 {
-                                                    sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                    try
+                                                    {
+                                                        sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                    }
+                                                    catch (Exception)
+                                                    {
+
+                                                    }
                                                 }
                                             }
                                             catch (Exception)
@@ -1025,77 +1032,77 @@ namespace WelvaTia.V3.Service
         protected override UploadResponse UploadImg(string path)
         {
             UploadResponse response = null;
-            using (var formData = new System.Net.Http.MultipartFormDataContent())
+            bool flag = false;
+            int cou = 0;
+            while (!flag)
             {
-                bool flag = false;
-                int cou = 0;
-                while (!flag)
+                if (cou == 3)
                 {
-                    if (cou == 3)
-                    {
-                        break;
-                    }
-                    try
+                    break;
+                }
+                try
+                {
+                    var httpClient = new WelvaTia.WebClient.UploadHttpClient();
+                    httpClient.SetupPlatformHeaders();
+                    httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
+                    System.Net.Http.HttpResponseMessage baseResponse;
+                    using (var formData = new System.Net.Http.MultipartFormDataContent())
                     {
                         formData.Add(new System.Net.Http.ByteArrayContent(File.ReadAllBytes(path)), "\"File\"", "\"" + Path.GetFileName(path) + "\"");
-
-                        var httpClient = new WelvaTia.WebClient.UploadHttpClient();
-                        httpClient.SetupPlatformHeaders();
-                        httpClient.SetupPlatformHeader(httpClient, "token", AppWebClient.Token);
-                        var baseResponse = httpClient.PostAsync("/single_upload", formData).Result;
-
-
-                        if (baseResponse.IsSuccessStatusCode)
-                        {
-                            flag = true;
-                            var content = baseResponse.IsSuccessStatusCode ? baseResponse.Content.ReadAsStringAsync().Result : null;
-                            response = content != null ? JsonConvert.DeserializeObject<UploadResponse>(content) : null;
-                        }
-                        else
-                        {
-                            if (cou == 0)
-                            {
-                                string msg = "上传图片出错：" + path + "\r\n出错信息" + baseResponse.Content.ReadAsStringAsync().Result;
-                                log.ErrorLog(msg);
-                            }
-
-                        }
-                        cou++;
+                        baseResponse = httpClient.PostAsync("/single_upload", formData).Result;
                     }
-                    catch (Exception x)
+
+
+                    if (baseResponse.IsSuccessStatusCode)
+                    {
+                        flag = true;
+                        var content = baseResponse.IsSuccessStatusCode ? baseResponse.Content.ReadAsStringAsync().Result : null;
+                        response = content != null ? JsonConvert.DeserializeObject<UploadResponse>(content) : null;
+                    }
+                    else
                     {
                         if (cou == 0)
                         {
-                            string msg = "";
-                            if (x is AggregateException)
-                            {
-                                (x as AggregateException).Handle(t =>
-                                {
-                                    msg = t.Message;
-                                    return true;
-                                });
-                                msg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n",
-                                                   path,
-                                                   x.GetType().Name, msg,
-                                                   x.StackTrace);
-                            }
-                            else
-                            {
-                                msg = x.Message;
-                                msg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n",
-                                                   path,
-                                                   x.GetType().Name, msg,
-                                                   x.StackTrace);
-
-                            }
+                            string msg = "上传图片出错：" + path + "\r\n出错信息" + baseResponse.Content.ReadAsStringAsync().Result;
                             log.ErrorLog(msg);
+                        }
+
+                    }
+                    cou++;
+                }
+                catch (Exception x)
+                {
+                    if (cou == 0)
+                    {
+                        string msg = "";
+                        if (x is AggregateException)
+                        {
+                            (x as AggregateException).Handle(t =>
+                            {
+                                msg = t.Message;
+                                return true;
+                            });
+                            msg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n",
+                                               path,
+                                               x.GetType().Name, msg,
+                                               x.StackTrace);
+                        }
+                        else
+                        {
+                            msg = x.Message;
+                            msg = string.Format("\r\n上传图片出错：path:{0}\r\n异常类型：{1}\r\n异常消息：{2}\r\n异常信息：{3}\r\n",
+                                               path,
+                                               x.GetType().Name, msg,
+                                               x.StackTrace);
 
                         }
-                        cou++;
-                    }
-                }
+                        log.ErrorLog(msg);
 
+                    }
+                    cou++;
+                }
             }
+
             return response;
         }
 
@@ -1507,6 +1514,7 @@ namespace WelvaTia.V3.Service
                         if (ss.ScoreStatus == StudentScoreStatus.InfoRepeate)
                         {
                             string detectSql = "";
+                            string examNumber = (ss.StudentInfo ?? "").Replace("'", "''");
                             switch (this._scoreType)
                             {
                                 case ScoreType.TK:
@@ -1538,9 +1546,9 @@ namespace WelvaTia.V3.Service
                                     temp_ss.Images = ds.Tables[0].Rows[0][0].ToString().Split('|').ToList();
                                     temp_ss.StudentInfo = ss.StudentInfo;
                                     temp_ss.StudentName = ds.Tables[0].Rows[0][2].ToString();
-                                    // The filter concatenates StudentInfo unquoted, so it compares
-                                    // as a number expression.
-                                    var dr = DtResult.Select("学生信息=" + ss.StudentInfo);
+                                    // The filter quotes StudentInfo, with single quotes doubled, so
+                                    // it compares as text.
+                                    var dr = DtResult.Select("学生信息='" + examNumber + "'");
                                     if (dr.Length > 0)
                                     {
                                         try
@@ -1559,7 +1567,7 @@ namespace WelvaTia.V3.Service
                                     sdr["姓名"] = temp_ss.StudentName;
                                     sdr["班级"] = temp_ss.ClassNumber;
                                     sdr["学号"] = temp_ss.StudentNumber;
-                                    sdr["答卷页数"] = temp_ss.OriginalImages.Count;
+                                    sdr["答卷页数"] = temp_ss.Images.Count;
                                     sdr["异常"] = "学生重复";
                                     sdr["是否匹配"] = "否";
                                     DtExp.Rows.Add(sdr);
@@ -1585,7 +1593,7 @@ namespace WelvaTia.V3.Service
                                 && x.StudentInfo == ss.StudentInfo);
                                 if (csStatus != null)
                                 {
-                                    var csRow =DtExp.Select("学生信息=" + csStatus.StudentInfo);
+                                    var csRow =DtExp.Select("学生信息='" + examNumber + "'");
                                     if (csRow.Length > 0)
                                     {
                                         DtExp.Rows.Remove(csRow[0]);
@@ -1595,7 +1603,7 @@ namespace WelvaTia.V3.Service
                                         // The row may not be in the table yet, so the code waits
                                         // 3.5 seconds and looks once more.
                                         Thread.Sleep(3500);
-                                       csRow = DtExp.Select("学生信息=" + csStatus.StudentInfo);
+                                       csRow = DtExp.Select("学生信息='" + examNumber + "'");
                                         if (csRow.Length > 0)
                                         {
                                             DtExp.Rows.Remove(csRow[0]);
@@ -1644,9 +1652,11 @@ namespace WelvaTia.V3.Service
                         // Each image is re-saved as a JPEG copy under HandingImagesExp and the
                         // scan is pointed at that copy, then the thread is aborted and the scan is
                         // recorded as a load failure.
-                        System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(System.Drawing.Image.FromFile(o.ImagePath, false));
-                      
-                        bitmap.MakeThumbnail(Application.StartupPath + "\\HandingImagesExp\\" + sa[sa.Length-1],ExtensionHelper.ThumbType.Scale, bitmap.Width,bitmap.Height, System.Drawing.Imaging.ImageFormat.Jpeg,true,200);
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(o.ImagePath, false))
+                        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image))
+                        {
+                            bitmap.MakeThumbnail(Application.StartupPath + "\\HandingImagesExp\\" + sa[sa.Length-1],ExtensionHelper.ThumbType.Scale, bitmap.Width,bitmap.Height, System.Drawing.Imaging.ImageFormat.Jpeg,true,200);
+                        }
                         o.ImagePath = Application.StartupPath + "\\HandingImagesExp\\" + sa[sa.Length - 1];
                     }
                 }
@@ -1776,14 +1786,28 @@ namespace WelvaTia.V3.Service
                                         {
                                             foreach (var q in item.TKScoreJson.answer)
                                             {
-                                                sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                try
+                                                {
+                                                    sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                }
+                                                catch (Exception)
+                                                {
+
+                                                }
                                             }
                                         }
                                         else
                                         {
                                             foreach (var q in item.ScoreJson.answer.obj_questions)
                                             {
-                                                sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                try
+                                                {
+                                                    sdr[string.Format("No.{0}", q.number)] = q.answer;
+                                                }
+                                                catch (Exception)
+                                                {
+
+                                                }
                                             }
                                         }
                                     }
@@ -2705,10 +2729,13 @@ namespace WelvaTia.V3.Service
                    
                     if (n == o.FixedImages.Count - 1)
                     {
-                        _failStudents.Remove(o);
-                        foreach (var m in DtExp.Select("扫描序号=" + o.Sequence + " and 是否匹配='不能匹配'"))
+                        lock (Locker)
                         {
-                            DtExp.Rows.Remove(m);
+                            _failStudents.Remove(o);
+                            foreach (var m in DtExp.Select("扫描序号=" + o.Sequence + " and 是否匹配='不能匹配'"))
+                            {
+                                DtExp.Rows.Remove(m);
+                            }
                         }
                         if (detecter != null)
                         {
