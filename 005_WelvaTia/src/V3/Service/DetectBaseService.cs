@@ -906,7 +906,11 @@ namespace WelvaTia.V3.Service
                                 {
                                     foreach (var q in s.Ss.TKScoreJson.answer)
                                     {
-                                        newRow["No." + q.number] = q.answer;
+                                        try
+                                        {
+                                            newRow["No." + q.number] = q.answer;
+                                        }
+                                        catch (Exception) { }
                                     }
                                 }
                                 catch (Exception) { }
