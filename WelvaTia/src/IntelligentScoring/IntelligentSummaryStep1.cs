@@ -591,7 +591,7 @@ namespace WelvaTia.IntelligentScoring
         {
             var response = _downloadClient.GetAsync(reqUrl).Result;
             response.EnsureSuccessStatusCode();
-            var stream = response.IsSuccessStatusCode == true ? response.Content.ReadAsStreamAsync().Result : null;
+            var stream = response.Content.ReadAsStreamAsync().Result;
             if (stream != null)
             {
                 string dirPath = Application.StartupPath + "\\download";
