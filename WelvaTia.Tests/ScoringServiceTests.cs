@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
@@ -86,6 +87,25 @@ namespace WelvaTia.Tests
             Assert.Equal(new[] { "1199:学生不存在", ":图片无法识别" }, Rows(service.DtExp, r => r["学生信息"] + ":" + r["异常"]));
             Assert.Equal("B,C", (string)Score("marking_new", 1101)["answer"]["obj_questions"][1]["answer"]);
             Assert.Null(Score("marking_new", 1199));
+        }
+
+        /// <summary>A config file without filledRate: the service takes its default of 0.45.</summary>
+        [Fact]
+        public void ImportScoreServiceStartsWithoutAFillRateSetting()
+        {
+            Configuration config = ConfigurationManager.OpenExeConfiguration(Assembly.GetEntryAssembly().Location);
+            string rate = config.AppSettings.Settings["filledRate"].Value;
+            config.AppSettings.Settings.Remove("filledRate");
+            config.Save();
+            try
+            {
+                Assert.Null(Record.Exception(() => new ImportScoreService("英语", SheetDrawer.Template(1, 2, 0).ToString(), ScoreType.Net, 1)));
+            }
+            finally
+            {
+                config.AppSettings.Settings.Add("filledRate", rate);
+                config.Save();
+            }
         }
 
         /// <summary>A student on two double-printed sheets (four pages) sent as two groups of two.</summary>

@@ -88,7 +88,7 @@ namespace WelvaTia.Runtime
         {
             // The configured value is parsed with the current culture, so a machine that uses a
             // decimal comma needs a setting such as "0,45".
-            string filledRate = config.AppSettings.Settings["filledRate"].Value ?? "0.45";
+            string filledRate = config.AppSettings.Settings["filledRate"]?.Value ?? "0.45";
             // The fill rate is passed to every DoDetect call as the threshold for a mark to count
             // as filled.
             _fillRate = float.Parse(filledRate);
