@@ -1,7 +1,9 @@
 using System.IO;
+using System.Net;
 using BELRERIO.ScoringPaper.Data;
 using BELRERIO.ScoringPaper.Data.Service;
 using BELRERIO.ScoringPaper.Enums;
+using WelvaTia.Runtime;
 using Xunit;
 
 namespace WelvaTia.Tests
@@ -31,6 +33,15 @@ namespace WelvaTia.Tests
             JsonService.SaveJsonFile(JsonService.CovertToJson(new PaperData { Name = "A" }), path);
 
             Assert.Equal("A", JsonService.LoadFormJsonFile<PaperData>(path).Name);
+        }
+
+        [Fact]
+        public void ImageToBase64PassesOnAFailedDownload()
+        {
+            using (PlatformStandIn platform = new PlatformStandIn())
+            {
+                Assert.Throws<WebException>(() => ImageToBase64.ConvertImageURLToBase64(platform.BaseUrl + "/files/none.png"));
+            }
         }
     }
 }

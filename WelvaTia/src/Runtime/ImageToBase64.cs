@@ -109,7 +109,7 @@ namespace WelvaTia.Runtime
             }
             catch (Exception)
             {
-                bytes = null;
+                throw;
             }
             return bytes;
         }
