@@ -154,6 +154,29 @@ namespace WelvaTia.Tests
         }
 
         /// <summary>
+        /// A group with a student the platform refuses: its score post is given up and both are
+        /// listed as upload failures; the retry then uploads the other one with its page.
+        /// </summary>
+        [Fact]
+        public void ScanScoreServiceListsAGroupThePlatformRefusedAndRetriesItsStudents()
+        {
+            Arguments.Global_Test = PlatformStandIn.PaperId;
+            JObject template = SheetDrawer.Template(1, 2, 1);
+            string dir = Sheets(template, ("1101", new[] { "C", "D" }), ("1199", new[] { "A", "B" }));
+            Roster(1101, 1199);
+            var service = Create(2, () => new ScanScoreService("英语", template.ToString(), ScoreType.Intelligent, 1, false, false), template);
+
+            Run(() => service.HoleDetectedComplete, () => Directory.GetFiles(dir).OrderBy(f => f).ToList().ForEach(f => service.ScanScore.AddMultiScanObject(new List<string> { f })));
+            Assert.Empty(service.DtResult.Rows);
+            Assert.Equal(new[] { "1101:分数上传失败", "1199:分数上传失败" }, Rows(service.DtExp, r => r["学生信息"] + ":" + r["异常"]));
+
+            Run(() => service.MissOrFailProcessComplete, service.MissOrFailProcess);
+            Assert.Equal(new[] { "1101" }, Rows(service.DtResult, r => r["学生信息"]));
+            Assert.Equal(new[] { "1199:分数上传失败" }, Rows(service.DtExp, r => r["学生信息"] + ":" + r["异常"]));
+            Assert.StartsWith(_run.Platform.BaseUrl, (string)Score("marking_new", 1101)["exam_paper_pic"].Single());
+        }
+
+        /// <summary>
         /// ThirdPartSummaryScan's service on a TK exam: the sheet whose number is not on the
         /// roster is matched to a student the way the screen does it, then MissOrFailProcess
         /// uploads it.

@@ -1000,7 +1000,7 @@ namespace WelvaTia.V3.Service
 
            
             // Failed students lose their picture list so a later individual upload can rebuild it
-            // with URLs.
+            // with URLs, and each is listed as a score upload failure.
             if (sug.IsError)
             {
                 foreach (var s in stus)
@@ -1016,7 +1016,20 @@ namespace WelvaTia.V3.Service
                         s.Ss.ScoreStatus = StudentScoreStatus.ScoreFial;
                     }
 
-                    this._failStudents.Add(s.Ss);
+                    lock (Locker)
+                    {
+                        DataRow newRow = DtExp.NewRow();
+                        newRow["扫描序号"] = s.Ss.Sequence;
+                        newRow["学生信息"] = s.Ss.StudentInfo;
+                        newRow["姓名"] = s.Ss.StudentName;
+                        newRow["班级"] = s.Ss.ClassNumber;
+                        newRow["学号"] = s.Ss.StudentNumber;
+                        newRow["答卷页数"] = s.Ss.PageNos.Count;
+                        newRow["异常"] = "分数上传失败";
+                        newRow["是否匹配"] = "是";
+                        DtExp.Rows.Add(newRow);
+                        this._failStudents.Add(s.Ss);
+                    }
                 }
             }
             lock (Locker)
@@ -1108,8 +1121,8 @@ namespace WelvaTia.V3.Service
 
 
 		/// <summary>
-		/// A network exception ends with false at once. A reply without code 0 is retried with no
-		/// attempt limit, and only the first such reply is logged.
+		/// A network exception ends with false at once. A reply without code 0 is retried, three
+		/// attempts in all, and only the first such reply is logged.
 		/// </summary>
 		private bool UploadZipStudentScoreTK(TKScoreList paperList)
         {
@@ -1118,6 +1131,10 @@ namespace WelvaTia.V3.Service
             string strPostJson = JsonService.CovertToJson(paperList);
             while (!flag)
             {
+                if (cou == 3)
+                {
+                    break;
+                }
 
                 var formContent = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string>() { { "paper_data", strPostJson } });
                 var httpClient = new WelvaTia.WebClient.PlatformHttpClient();
@@ -1215,6 +1232,10 @@ namespace WelvaTia.V3.Service
             string strPostJson = JsonService.CovertToJson(paperList);
             while (!flag)
             {
+                if (cou == 3)
+                {
+                    break;
+                }
 
                 var formContent = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string>() { { "paper_data", strPostJson } });
                 var httpClient = new WelvaTia.WebClient.PlatformHttpClient();
@@ -1910,8 +1931,9 @@ namespace WelvaTia.V3.Service
             {
                 ss.ScanObjects = ss.ScanObjects.OrderBy(x => x.ScanedJson.PageNumber).ToList();
                 // A ScoreFial student keeps its image URLs from the earlier attempt, so only the
-                // score post is repeated.
-                if (ss.ScoreStatus != StudentScoreStatus.ScoreFial)
+                // score post is repeated. One from a failed group upload has none (Images is
+                // empty), so its pages go up here.
+                if (ss.ScoreStatus != StudentScoreStatus.ScoreFial || ss.Images.Count == 0)
                 {
                     switch (this._scoreType)
                     {
